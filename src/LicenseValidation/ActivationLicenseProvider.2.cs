@@ -20,7 +20,7 @@ namespace LicenseValidation
 			try {
 				string registryBase = ActivationLicenseProvider.StoragePaths.RegistryPath;
 				string alternateBase = ActivationLicenseProvider.StoragePaths.AlternateRegistryPath;
-				string keySuffix = keyName + StringTable.StringDecoder.DecodeString(4230);
+				string keySuffix = keyName + JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(4230);
 				RegistryKey root = null;
 				root = Registry.CurrentUser;
 				RegistryKey licenseKey = null;
@@ -35,7 +35,7 @@ namespace LicenseValidation
 				}
 				if (licenseKey != null) {
 					LicenseData loaded = new LicenseData();
-					loaded.LoadEncrypted(((string)(licenseKey.GetValue(StringTable.StringDecoder.DecodeString(21274)))), SecretKey, InitializationVector);
+					loaded.LoadEncrypted(((string)(licenseKey.GetValue(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21274)))), SecretKey, InitializationVector);
 					if (license == null)
 						license = loaded;
 					// Strictly greater, so on equal revisions the copy loaded first stays, and the
@@ -50,9 +50,9 @@ namespace LicenseValidation
 		{
 			try {
 				// An empty location, or one that is not an existing file, skips this source.
-				if (StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString().Length > 0 && System.IO.File.Exists(StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString())) {
+				if (JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString().Length > 0 && System.IO.File.Exists(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString())) {
 					LicenseData loaded = new LicenseData();
-					string content = ReadLicenseFile(System.IO.Path.GetDirectoryName(StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString()), LicenseFileName);
+					string content = ReadLicenseFile(System.IO.Path.GetDirectoryName(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString()), LicenseFileName);
 					if (content != null && content.Length > 0) {
 						loaded.LoadEncrypted(content, SecretKey, InitializationVector);
 						if (license == null)
@@ -102,7 +102,7 @@ namespace LicenseValidation
 			if (saveAlternate) {
 				try {
 					string registryBase = ActivationLicenseProvider.StoragePaths.RegistryPath;
-					string keySuffix = ActivationLicenseProvider.AlternateLicenseFileName + StringTable.StringDecoder.DecodeString(4230);
+					string keySuffix = ActivationLicenseProvider.AlternateLicenseFileName + JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(4230);
 					RegistryKey root = Registry.CurrentUser;
 					RegistryKey licenseKey = root.OpenSubKey(registryBase + keySuffix, false);
 					if (licenseKey == null) {
@@ -115,7 +115,7 @@ namespace LicenseValidation
 					licenseKey = root.OpenSubKey(registryBase + keySuffix, true);
 					if (licenseKey != null) {
 						string encrypted = license.ToEncryptedString(SecretKey, InitializationVector);
-						licenseKey.SetValue(StringTable.StringDecoder.DecodeString(21274), encrypted);
+						licenseKey.SetValue(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21274), encrypted);
 						licenseKey.Close();
 					}
 				} catch {
@@ -123,7 +123,7 @@ namespace LicenseValidation
 			}
 			try {
 				string registryBase = ActivationLicenseProvider.StoragePaths.RegistryPath;
-				string keySuffix = ActivationLicenseProvider.LicenseFileName + StringTable.StringDecoder.DecodeString(4230);
+				string keySuffix = ActivationLicenseProvider.LicenseFileName + JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(4230);
 				RegistryKey root = Registry.CurrentUser;
 				RegistryKey licenseKey = root.OpenSubKey(registryBase + keySuffix, false);
 				if (licenseKey == null) {
@@ -134,14 +134,14 @@ namespace LicenseValidation
 				licenseKey = root.OpenSubKey(registryBase + keySuffix, true);
 				if (licenseKey != null) {
 					string encrypted = license.ToEncryptedString(SecretKey, InitializationVector);
-					licenseKey.SetValue(StringTable.StringDecoder.DecodeString(21274), encrypted);
+					licenseKey.SetValue(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21274), encrypted);
 					licenseKey.Close();
 				}
 			} catch {
 			}
 			try {
-				if (StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString().Length > 0 && System.IO.File.Exists(StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString()))
-					WriteLicenseFile(System.IO.Path.GetDirectoryName(StringTable.StringDecoder.GetAssemblyLocation(type.Assembly).ToString()), ActivationLicenseProvider.LicenseFileName, license.ToEncryptedString(SecretKey, InitializationVector));
+				if (JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString().Length > 0 && System.IO.File.Exists(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString()))
+					WriteLicenseFile(System.IO.Path.GetDirectoryName(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.GetAssemblyLocation(type.Assembly).ToString()), ActivationLicenseProvider.LicenseFileName, license.ToEncryptedString(SecretKey, InitializationVector));
 			} catch {
 			}
 			try {

@@ -214,7 +214,7 @@ namespace LicenseValidation
 					// An enabled segment is bytes 3 and 11 of the hashed machine value, each as
 					// two uppercase hex digits (0x0A becomes "0A"). Encoding.Unicode hashes two
 					// bytes per character, so changing the encoding changes every key.
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(JvjWumUK9c()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(JvjWumUK9c()));
 					result = hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
@@ -226,7 +226,7 @@ namespace LicenseValidation
 
 				if (useSegment2 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(IDsWWQpkn7()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(IDsWWQpkn7()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
@@ -236,7 +236,7 @@ namespace LicenseValidation
 					// A disabled segment is hashed from the key built so far, so it depends on
 					// every earlier segment. Reordering the steps or changing the byte indices
 					// changes the key. Indices up to 15 need a hash of at least 16 bytes.
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[6].ToString("X02");
 					result += hashBytes[7].ToString("X02");
 					result += "-";
@@ -244,14 +244,14 @@ namespace LicenseValidation
 
 				if (useSegment3 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(yGNW106JlG()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(yGNW106JlG()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[15].ToString("X02");
 					result += hashBytes[7].ToString("X02");
 					result += "-";
@@ -259,14 +259,14 @@ namespace LicenseValidation
 
 				if (useSegment4 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(EaKWIQjo1O()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(EaKWIQjo1O()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[2].ToString("X02");
 					result += hashBytes[14].ToString("X02");
 					result += "-";
@@ -274,14 +274,14 @@ namespace LicenseValidation
 
 				if (useSegment5 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(HpGWE3HScE()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(HpGWE3HScE()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[1].ToString("X02");
 					result += hashBytes[9].ToString("X02");
 					result += "-";
@@ -289,13 +289,13 @@ namespace LicenseValidation
 
 				if (useSegment6 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(aR7WCOJvHT()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(aR7WCOJvHT()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[6].ToString("X02");
 					result += hashBytes[8].ToString("X02");
 				}
@@ -322,7 +322,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				return oI5FUVAe5N( useSegment2, useSegment3, useSegment4, useSegment5, useSegment1, useSegment6, true);
+				return BuildPrimaryKey( useSegment2, useSegment3, useSegment4, useSegment5, useSegment1, useSegment6, true);
 			}
 		}
 		/// <summary>
@@ -344,7 +344,7 @@ namespace LicenseValidation
 				string result = "";
 				if (useSegment1 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(JvjWumUK9c()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(JvjWumUK9c()));
 					result = hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
@@ -356,14 +356,14 @@ namespace LicenseValidation
 
 				if (useSegment2 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(IDsWWQpkn7()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(IDsWWQpkn7()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[6].ToString("X02");
 					result += hashBytes[7].ToString("X02");
 					result += "-";
@@ -371,14 +371,14 @@ namespace LicenseValidation
 
 				if (useSegment3 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(yGNW106JlG()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(yGNW106JlG()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[15].ToString("X02");
 					result += hashBytes[7].ToString("X02");
 					result += "-";
@@ -386,14 +386,14 @@ namespace LicenseValidation
 
 				if (useSegment4 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(EaKWIQjo1O()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(EaKWIQjo1O()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[2].ToString("X02");
 					result += hashBytes[14].ToString("X02");
 					result += "-";
@@ -401,14 +401,14 @@ namespace LicenseValidation
 
 				if (useSegment5 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(gkSWS6thJq()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(gkSWS6thJq()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 					result += "-";
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[1].ToString("X02");
 					result += hashBytes[9].ToString("X02");
 					result += "-";
@@ -416,13 +416,13 @@ namespace LicenseValidation
 
 				if (useSegment6 == true)
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(aR7WCOJvHT()));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(aR7WCOJvHT()));
 					result += hashBytes[3].ToString("X02");
 					result += hashBytes[11].ToString("X02");
 				}
 				else
 				{
-					hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+					hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 					result += hashBytes[6].ToString("X02");
 					result += hashBytes[8].ToString("X02");
 				}
@@ -452,7 +452,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				byte[] hashBytes = StringTable.StringDecoder.B4R76OkQIr( System.Text.Encoding.Unicode.GetBytes( result ) );
+				byte[] hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr( System.Text.Encoding.Unicode.GetBytes( result ) );
 				result += hashBytes[6].ToString( "X02" );
 				result += hashBytes[7].ToString( "X02" ) + "-";
 			}
@@ -463,7 +463,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				byte[] hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+				byte[] hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 				result += hashBytes[15].ToString("X02");
 				result += hashBytes[7].ToString("X02") + "-";
 			}
@@ -474,7 +474,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				byte[] hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+				byte[] hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 				result += hashBytes[2].ToString("X02");
 				result += hashBytes[14].ToString("X02") + "-";
 			}
@@ -485,7 +485,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				byte[] hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+				byte[] hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 				result += hashBytes[1].ToString("X02");
 				result += hashBytes[9].ToString("X02") + "-";
 			}
@@ -496,7 +496,7 @@ namespace LicenseValidation
 			}
 			else
 			{
-				byte[] hashBytes = StringTable.StringDecoder.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
+				byte[] hashBytes = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(System.Text.Encoding.Unicode.GetBytes(result));
 				result += hashBytes[6].ToString("X02");
 				result += hashBytes[8].ToString("X02");
 			}

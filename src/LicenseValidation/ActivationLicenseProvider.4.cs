@@ -43,7 +43,7 @@ namespace LicenseValidation
                     {
                         LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().uyrXVLyEEb(LicenseMessages.ExpiryKind.FloatingLicenseServerTimeout);
                     }
-                    lrOtp0PePQ();
+                    Stop();
                     LicenseHost.eGxUKObnhH3C1p0crT.VEnSytIxiU();
                     txPt0o7Niq(PietCTDOFS);
                 }
@@ -69,12 +69,12 @@ namespace LicenseValidation
                         Array.Copy(LicenseId.ToByteArray(), 0, request, 17, 16);
                         Array.Copy(SharedKey, 0, request, 33, SharedKey.Length);
                         LicenseRequestClient client = new LicenseRequestClient(yEattBemH1);
-                        byte[] response = client.LvrLfYh767(request);
+                        byte[] response = client.SendRequest(request);
 
                         if (response != null && response.Length >= 8)
                         {
                             byte[] decrypted = new byte[0];
-                            SymmetricAlgorithm algorithm = StringTable.StringDecoder.TS97SCGBPg();
+                            SymmetricAlgorithm algorithm = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.TS97SCGBPg();
                             algorithm.Mode = CipherMode.CBC;
                             ICryptoTransform decryptor = algorithm.CreateDecryptor(SecretKey, InitializationVector);
                             MemoryStream output = new MemoryStream();
@@ -458,7 +458,7 @@ namespace LicenseValidation
         /// Periodically compares the stored usage time with the licence limit. It shares a lock and
         /// expiry counts with DateExpiryChecker.
         /// </summary>
-        private class UsageCountChecker
+        internal class UsageCountChecker
         {
             internal static UsageCountChecker Instance;
             internal System.Threading.Timer CheckTimer;
@@ -597,7 +597,7 @@ namespace LicenseValidation
         /// Counts days of use from the stored last-seen date and expires the licence once the used
         /// days exceed the allowed number.
         /// </summary>
-        private class DateExpiryChecker
+        internal class DateExpiryChecker
         {
             internal static DateExpiryChecker Instance;
             internal System.Threading.Timer CheckTimer;
@@ -748,7 +748,7 @@ namespace LicenseValidation
 
         }
 
-        private partial class TimerLicenseChecker
+        internal partial class TimerLicenseChecker
         {
             /// <summary>
             /// Static so other code can find the active checker. StopCheck clears it.

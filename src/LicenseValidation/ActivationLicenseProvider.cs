@@ -49,7 +49,7 @@ namespace LicenseValidation
 		{
 			if(maxValue < 0)
 			{
-				throw new Exception(StringTable.StringDecoder.GetString(21076)+maxValue.ToString()+StringTable.StringDecoder.GetString(21102));
+				throw new Exception(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21076)+maxValue.ToString()+JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21102));
 			}
 			uint mixed = stateA ^ (stateA << 11);
 			stateA = stateB;
@@ -81,7 +81,7 @@ namespace LicenseValidation
 		{
 			if(minValue > maxValue)
 			{
-				throw new Exception(StringTable.StringDecoder.GetString(21154));
+				throw new Exception(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21154));
 			}
 			uint mixed = stateA ^ (stateA << 11);
 			stateA = stateB;
@@ -247,9 +247,9 @@ namespace LicenseValidation
 			directory = typeof(ActivationLicenseProvider).Assembly.CodeBase;
 			// A CodeBase without the expected prefix is not used. The module's full path is used
 			// instead.
-			if (directory.StartsWith(StringTable.StringDecoder.GetString(21056)))
+			if (directory.StartsWith(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21056)))
 			{
-				directory = directory.Replace(StringTable.StringDecoder.GetString(21056), "");
+				directory = directory.Replace(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21056), "");
 			}
 			else
 			{
@@ -389,7 +389,7 @@ namespace LicenseValidation
 				else
 				{
 					byte[] decrypted = new byte[0];
-					SymmetricAlgorithm cipher = StringTable.StringDecoder.CreateCipher();
+					SymmetricAlgorithm cipher = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.TS97SCGBPg();
 					cipher.Mode = System.Security.Cryptography.CipherMode.CBC;
 					System.Security.Cryptography.ICryptoTransform decryptor = cipher.CreateDecryptor(key, iv);
 					System.IO.MemoryStream output = new System.IO.MemoryStream();
@@ -436,7 +436,7 @@ namespace LicenseValidation
 								FloatingLicenseSession.Current = new FloatingLicenseSession(nonceValue, machineKey, sessionId,sessionValue, serverParameters.ServerUrl, heartbeatSeconds, failureParameters);
 								// The heartbeat in seconds is used as both the first delay and the
 								// period. For example, 60 gives 60000 ms.
-								FloatingLicenseSession.Current.HeartbeatTimer = new System.Threading.Timer(new System.Threading.TimerCallback(FloatingLicenseSession.Current.SendHeartbeat), null, heartbeatSeconds*1000, heartbeatSeconds*1000);
+								FloatingLicenseSession.Current.HeartbeatTimer = new System.Threading.Timer(new System.Threading.TimerCallback(FloatingLicenseSession.Current.CheckServer), null, heartbeatSeconds*1000, heartbeatSeconds*1000);
 								return true;
 							}
 							else//SERVER ERROR
@@ -532,7 +532,7 @@ namespace LicenseValidation
 					byte[] data = response;
 					// This reply is not encrypted. It is checked with the static service signature
 					// and then parsed with the same layout as the floating reply.
-					if(LicenseParameters.VerifyServiceSignature(data))
+					if(LicenseParameters.sRM1MXRf1H(data))
 					{
 						MemoryStream stream=new MemoryStream(data);
 						BinaryReader reader=new BinaryReader(stream);
@@ -670,7 +670,7 @@ namespace LicenseValidation
 					{
 						connections = new LicenseData();
 					}
-					connections.ProductInfo = ProductCode+StringTable.StringDecoder.GetString(4230)+LicenseEdition+StringTable.StringDecoder.GetString(4230)+SerialNumber;
+					connections.ProductInfo = ProductCode+JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(4230)+LicenseEdition+JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(4230)+SerialNumber;
 					connections.EncodedUser = System.Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(REPI0h36aI));
 					
 					SaveLicense(ref connections, typeof(LicenseValidation.ActivationLicenseProvider), false);
@@ -857,7 +857,7 @@ namespace LicenseValidation
 						if((parameters.AllowedMismatches-mismatches) < 0)
 						{
 							machineKey = GetProductTag();
-							if(parameters.LicenseKey == machineKey && machineKey != StringTable.StringDecoder.GetString(21220))
+							if(parameters.LicenseKey == machineKey && machineKey != JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(21220))
 							{
 								mismatches = 0;
 							}

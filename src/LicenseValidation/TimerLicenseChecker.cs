@@ -2,7 +2,7 @@ namespace LicenseValidation
 {
     internal partial class ActivationLicenseProvider : System.ComponentModel.LicenseProvider
     {
-        private partial class TimerLicenseChecker
+        internal partial class TimerLicenseChecker
         {
             internal void OnTimerElapsed(object e)
             {
@@ -13,25 +13,25 @@ namespace LicenseValidation
                 try
                 {
                     Usage.UsageCount++;
-                    LicenseHost.Notifier.GetInstance().SetUsageCount(Usage.UsageCount);
+                    LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().t3CumGGwei(Usage.UsageCount);
                     ActivationLicenseProvider.SaveLicense(ref Usage, ProtectedType, true);
                     if (Usage.UsageCount >= Config.MaxUsageCount)
                     {
                         if (Config != null && Config.IsFullVersion)
                         {
-                            LicenseHost.Notifier.GetInstance().SetExpiryKind(LicenseMessages.ExpiryKind.FullVersionExpired);
+                            LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().hBYXK1RGTH(LicenseMessages.ExpiryKind.FullVersionExpired);
                         }
                         else
                         {
-                            LicenseHost.Notifier.GetInstance().SetExpiryKind(LicenseMessages.ExpiryKind.EvaluationExpired);
+                            LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().hBYXK1RGTH(LicenseMessages.ExpiryKind.EvaluationExpired);
                         }
-                        if (LicenseHost.Notifier.GetInstance().GetExpiryAction() == ExpiryAction.ActionKind.RaiseEvent)
+                        if (LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().ARTudnvfQL() == ExpiryAction.wbLYhJisCVQ3YxcVhv.FloatingLicense)
                         {
-                            LicenseHost.Notifier.GetInstance().RaiseExpired(LicenseHost.Notifier.GetInstance().CreateExpiryArgs());
+                            LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().S5HusG5TaI(LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().UsfXT3nxKk());
                         }
-                        if (LicenseHost.Notifier.GetInstance().GetExpiryAction() == ExpiryAction.ActionKind.ShowDialog)
+                        if (LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().ARTudnvfQL() == ExpiryAction.wbLYhJisCVQ3YxcVhv.NodeLockedLicense)
                         {
-                            LicenseHost.Notifier.GetInstance().ShowExpired(LicenseHost.Notifier.GetInstance().CreateExpiryArgs());
+                            LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().uyrXVLyEEb(LicenseHost.eGxUKObnhH3C1p0crT.WrhStrPjI5().UsfXT3nxKk());
                         }
                         CheckTimer.Dispose();
                         if (Config.ShowExpiryMessage)
@@ -80,11 +80,11 @@ namespace LicenseValidation
             }
         }
         [System.ComponentModel.LicenseProviderAttribute(typeof(ActivationLicenseProvider))]
-        private class LicenseValidator
+        internal class LicenseValidator
         {
-            private void ValidateLicense()
+            internal void ValidateLicense()
             {
-                System.ComponentModel.LicenseManager.Validate(typeof(ActivationLicenseProvider));
+                System.ComponentModel.LicenseManager.Validate(typeof(LicenseValidator));
             }
             public LicenseValidator()
             {
@@ -179,7 +179,7 @@ namespace LicenseValidation
                         case System.Xml.XmlNodeType.Element:
                             {
                                 string text = xmlTextReader.Name;
-                                if (!ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29934), ref Modulus) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29952), ref Exponent) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29972), ref PrimeP) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29978), ref PrimeQ) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29984), ref ExponentP) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(29992), ref ExponentQ) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(30000), ref Coefficient) && !ReadBase64Element(xmlTextReader, text, StringTable.StringDecoder.GetString(24860), ref PrivateExponent))
+                                if (!ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29934), ref Modulus) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29952), ref Exponent) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29972), ref PrimeP) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29978), ref PrimeQ) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29984), ref ExponentP) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(29992), ref ExponentQ) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30000), ref Coefficient) && !ReadBase64Element(xmlTextReader, text, JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(24860), ref PrivateExponent))
                                 {
                                     xmlTextReader.ReadString();
                                 }
@@ -224,16 +224,16 @@ namespace LicenseValidation
             {
                 if (e.Length != KeySizeBytes)
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30020));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30020));
                 }
                 if (object.ReferenceEquals(Modulus, null))
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30092));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30092));
                 }
                 ActivationLicenseProvider.BigNumber left = new ActivationLicenseProvider.BigNumber(e);
                 if (left >= Modulus)
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30118));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30118));
                 }
                 left = left.ModPow(Exponent, Modulus);
                 byte[] e2 = left.GetBytes();
@@ -243,16 +243,16 @@ namespace LicenseValidation
             {
                 if (e.Length != KeySizeBytes)
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30020));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30020));
                 }
                 if (object.ReferenceEquals(PrivateExponent, null))
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30164));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30164));
                 }
                 ActivationLicenseProvider.BigNumber left = new ActivationLicenseProvider.BigNumber(e);
                 if (left >= Modulus)
                 {
-                    throw new System.ArgumentException(StringTable.StringDecoder.GetString(30118));
+                    throw new System.ArgumentException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30118));
                 }
                 left = left.ModPow(PrivateExponent, Modulus);
                 byte[] e2 = left.GetBytes();
@@ -285,7 +285,6 @@ namespace LicenseValidation
                                 {
                                     return false;
                                 }
-                                array[j + 13] = 0;
                                 if (!BytesEqual(array, j, DigestInfoPrefix, 0, 18))
                                 {
                                     return false;
@@ -303,7 +302,7 @@ namespace LicenseValidation
             }
             public bool VerifyDataSignature(byte[] e, byte[] i)
             {
-                byte[] array = StringTable.StringDecoder.ComputeHash(e);
+                byte[] array = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.B4R76OkQIr(e);
                 return VerifyPkcs1Signature(array, i);
             }
             public override byte[] EncryptValue(byte[] e)
@@ -318,14 +317,14 @@ namespace LicenseValidation
             {
                 get
                 {
-                    return StringTable.StringDecoder.GetString(30206);
+                    return JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30206);
                 }
             }
             public override string SignatureAlgorithm
             {
                 get
                 {
-                    return StringTable.StringDecoder.GetString(30240);
+                    return JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30240);
                 }
             }
             public override int KeySize
@@ -480,7 +479,7 @@ namespace LicenseValidation
             {
                 if (e < 0)
                 {
-                    throw new System.ArgumentOutOfRangeException(StringTable.StringDecoder.GetString(30328));
+                    throw new System.ArgumentOutOfRangeException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30328));
                 }
                 return new BigNumber((uint)e);
             }
@@ -558,11 +557,11 @@ namespace LicenseValidation
                 }
                 if (e.Words.Length < e.WordCount)
                 {
-                    throw new System.IndexOutOfRangeException(StringTable.StringDecoder.GetString(30342));
+                    throw new System.IndexOutOfRangeException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30342));
                 }
                 if (i.Words.Length < i.WordCount)
                 {
-                    throw new System.IndexOutOfRangeException(StringTable.StringDecoder.GetString(30378));
+                    throw new System.IndexOutOfRangeException(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(30378));
                 }
                 BigNumber product = new BigNumber(SignValue.Positive, e.WordCount + i.WordCount);
                 BigNumberMath.Multiply(e.Words, 0u, e.WordCount, i.Words, 0u, i.WordCount, product.Words, 0u);

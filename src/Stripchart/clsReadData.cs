@@ -141,6 +141,8 @@ namespace Stripchart
             List<clsTrendData> TrendData = new List<clsTrendData>();
 
             Data.New();
+            // The file's pens replace the blank pens New made, as in the .st3 reader.
+            Data.Pens.Clear();
             FileStream fs = File.Open(filename, FileMode.Open);
             BinaryFormatter binStream = new BinaryFormatter();
             try

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Tools;
+using StripchartOPC.Tools;
 using ZedGraph;
 using StripchartOPC.Apps;
 
@@ -129,6 +129,35 @@ namespace StripchartOPC
             #endregion
 
             #region "Subroutines"
+
+            public clszgPlot()
+            {
+                zed = GraphPane;
+
+                // Eleven date/time labels under the ten major X steps, shown only in DTFormat.
+                for (int i = 0; i <= 10; i++)
+                {
+                    TextObj tick = new TextObj("", i / 10.0, 1.01, CoordType.ChartFraction, AlignH.Center, AlignV.Top);
+                    tick.FontSpec.Border.IsVisible = false;
+                    tick.FontSpec.Fill.IsVisible = false;
+                    tick.IsClippedToChartRect = false;
+                    tick.IsVisible = false;
+                    XAxisTicks.Add(tick);
+                    zed.GraphObjList.Add(tick);
+                }
+
+                // Marks a zoomed chart.
+                XAxisText = new TextObj("Zoom", 1.0, 0.0, CoordType.ChartFraction, AlignH.Right, AlignV.Top);
+                XAxisText.FontSpec.Border.IsVisible = false;
+                XAxisText.FontSpec.Fill.IsVisible = false;
+                XAxisText.IsVisible = false;
+                zed.GraphObjList.Add(XAxisText);
+
+                this.ZoomEvent += new ZoomEventHandler(zedControl_ZoomEvent);
+                this.SizeChanged += new EventHandler(zedControl_SizeChanged);
+                this.ContextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(ContextMenuStrip_Opening);
+                this.ContextMenuStrip.ItemClicked += new ToolStripItemClickedEventHandler(ContextMenuStrip_ItemClicked);
+            }
 
             /// <summary>
             /// Init must run before ShowGraph, the scale methods or any mouse handling, because

@@ -2,10 +2,10 @@ using System.ComponentModel;
 using System.IO;
 using System.Security.Cryptography;
 
-namespace yeOZFrSu0AdKHqeSBo
+namespace LicenseValidation
 {
-    internal partial class nQASdPCEn5ZtiQgrVV : LicenseProvider {
-        internal partial class Lc9ltOON65CGR4Ak7C {
+    internal partial class ActivationLicenseProvider : LicenseProvider {
+        internal partial class LicenseParameters {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static bool
             sRM1MXRf1H(byte[] e)
@@ -16,7 +16,7 @@ namespace yeOZFrSu0AdKHqeSBo
                         // Failures here are swallowed, so the check below still runs with whatever
                         // was built, possibly nothing.
                         if (wugLi7ypqs == null) {
-                            using (var reader = new BinaryReader(typeof(nQASdPCEn5ZtiQgrVV).Assembly
+                            using (var reader = new BinaryReader(typeof(ActivationLicenseProvider).Assembly
                                     .GetManifestResourceStream(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(27452)))) {
                                 reader.BaseStream.Position = 0;
                                 var license = reader.ReadBytes((int) reader.BaseStream.Length);
@@ -42,21 +42,21 @@ namespace yeOZFrSu0AdKHqeSBo
                                 reader.Close();
 
                                 wugLi7ypqs = new
-                                    Qo9bST4g1miGcoRlgd(1024);
+                                    SignatureRsa(1024);
                                 int offset = 0;
                                 // Each read advances offset, so these reads must stay in the same
                                 // order as the values are laid out in the decrypted data.
-                                wugLi7ypqs.RhP8BPDFZP = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                wugLi7ypqs.Wuh8iMg292 = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
+                                wugLi7ypqs.Modulus = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                wugLi7ypqs.Exponent = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
                                 // The remaining six values are read only when more than one byte
                                 // is left; otherwise only the first two are set.
                                 if (offset < decLicense.Length - 1) {
-                                    wugLi7ypqs.PXh8fDxr89 = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                    wugLi7ypqs.ehD8UdXl9K = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                    wugLi7ypqs.Fn08Tj9piW = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                    wugLi7ypqs.WBy8K5vKT0 = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                    wugLi7ypqs.mwx85FfoSl = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
-                                    wugLi7ypqs.D0c8bRvq5B = new CrUMNxD4kbpOfBftRn(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.PrimeP = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.PrimeQ = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.ExponentP = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.ExponentQ = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.Coefficient = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
+                                    wugLi7ypqs.PrivateExponent = new BigNumber(mtn1GNj5WC(ref offset, decLicense));
                                 }
                             }
                         }

@@ -7,21 +7,21 @@ using System.Text;
 
 
 
-namespace yeOZFrSu0AdKHqeSBo
+namespace LicenseValidation
 {
-	internal partial class nQASdPCEn5ZtiQgrVV : LicenseProvider
+	internal partial class ActivationLicenseProvider : LicenseProvider
 	{
         #region Methods
 
-		internal static string GetMachineCode(bool useSecondId, bool useThirdId, bool useFourthId, bool useFifthId, bool useFirstId, bool useSixthId, bool checkStored)
+		internal static string BuildMachineKey(bool useSecondId, bool useThirdId, bool useFourthId, bool useFifthId, bool useFirstId, bool useSixthId, bool checkStored)
 		{
-			lock (vxxWAukU6u)
+			lock (LockObject)
 			{
 				if (checkStored)
 				{
-					if (p2RIPZOi9n != null && p2RIPZOi9n.Length >= 29)
+					if (SerialNumber != null && SerialNumber.Length >= 29)
 					{
-						CbyFfK7Vfs(p2RIPZOi9n, useSecondId, useThirdId, useFourthId, useFifthId, useFirstId, useSixthId);
+						return ExtractKeySegments(SerialNumber, useSecondId, useThirdId, useFourthId, useFifthId, useFirstId, useSixthId);
 					}
 				}
 				string text = "";
@@ -122,7 +122,7 @@ namespace yeOZFrSu0AdKHqeSBo
 		{
 			if (reload)
 			{
-				Sr4F5ETM6I();
+				CheckLicense(true);
 			}
 			q5LIIj47QE = JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(22684);
 			if (SLMWV4All6.Length > 0)

@@ -51,7 +51,7 @@ namespace StripchartOPC.Apps
         private bool justStarted;
         private EventHandler TriggerEventHandler;
         private EventHandler DurationEventHandler;
-        private PauseEventHandler PauseEventHandler;
+        private PauseEventHandler PausedEventHandler;
         private EventHandler ClearEventHandler;
         private EventHandler ReadEventHandler;
         private EventHandler RunningEventHandler;
@@ -60,6 +60,20 @@ namespace StripchartOPC.Apps
         public static int minstartrate = 10;
 
         #endregion
+
+        /// <summary>
+        /// The plot pages follow the given tab control; the setup starts as New.
+        /// </summary>
+        public clsData1405( TabControl TabMain )
+        {
+            PlotSetup = new clsPlotSetup( this, TabMain );
+            Pens = new List<clsPenSetup1405>();
+            Buffer = new List<clsPenSetup1405>();
+            CustomColors = new int[ 16 ];
+            _OPCServer = "";
+            _Note = "";
+            New();
+        }
 
         #region Properties
 
@@ -193,8 +207,8 @@ namespace StripchartOPC.Apps
 
         public event PauseEventHandler PauseEvent
         {
-            add { PauseEventHandler += value; }
-            remove { PauseEventHandler -= value; }
+            add { PausedEventHandler += value; }
+            remove { PausedEventHandler -= value; }
         }
 
         public event EventHandler ClearEvent
@@ -474,8 +488,8 @@ namespace StripchartOPC.Apps
             Paused = !Paused;
             if ( Paused )
                 S = "Resume";
-            if ( PauseEventHandler != null )
-                PauseEventHandler( S );
+            if ( PausedEventHandler != null )
+                PausedEventHandler( S );
         }
 
         public void AutoMapTags( clsOPCread OPCRead )
@@ -506,7 +520,7 @@ namespace StripchartOPC.Apps
         /// The file begins with a fixed 2000-byte header, followed by each pen and then the host.
         /// The header offsets here must match Save exactly.
         /// </summary>
-        public bool Open( FileStream fstream )
+        public bool Open( FileStream fstream, int MinVersion = 1405 )
         {
             this.OnOpen = false;
             this._SelectedPlot = 0;
@@ -517,8 +531,9 @@ namespace StripchartOPC.Apps
                 byte[] inBuffer = new byte[ 2000 ];
                 inBuffer = br.ReadBytes( 2000 );
                 int version = BitConverter.ToInt32( inBuffer, 0 );
-                // Files older than 1405 are refused and the stream is closed.
-                if ( version < 1405 )
+                // Files older than MinVersion (1405 unless the 1403 reader asks) are refused and
+                // the stream is closed.
+                if ( version < MinVersion )
                 {
                     fstream.Close();
                     return false;

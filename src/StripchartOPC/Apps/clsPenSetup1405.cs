@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using ZedGraph;
-using Tools;
+using StripchartOPC.Tools;
 
 namespace StripchartOPC.Apps
 {
@@ -62,6 +62,36 @@ namespace StripchartOPC.Apps
         PointPairList points;
 
         #endregion
+
+        /// <summary>
+        /// A blank pen for the given row: no tag or group, disabled, 0..100 ranges on every plot
+        /// page, no trigger, and the row's default line colour.
+        /// </summary>
+        public clsPenSetup1405(clsData1405 Data, int row)
+        {
+            data = Data;
+            _Group = "";
+            _Tag = "";
+            _Label = "Pen" + (row + 1);
+            _DataLo = 0;
+            _DataHi = 100;
+            _EULo = 0;
+            _EUHi = 100;
+            _PlotLo = new List<double>();
+            _PlotHi = new List<double>();
+            _Show = new List<bool>();
+            for (int i = 0; i < data.PlotSetup.PlotPages.Count; i++)
+            {
+                _PlotLo.Add(0);
+                _PlotHi.Add(100);
+                _Show.Add(true);
+            }
+            tt = enumTriggerType.None;
+            _TriggerValue = "0";
+            pen = new clsPenDraw(GetColors(row), 2.0f);
+            points = new PointPairList();
+            _Expand = true;
+        }
 
         #region Public Accessors
 

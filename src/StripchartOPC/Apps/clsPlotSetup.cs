@@ -351,8 +351,7 @@ namespace StripchartOPC.Apps
 
         /// <summary>
         /// Writes one page: a 200-byte header, then Data.Pens.Count entries of 40 bytes each (index
-        /// at 0, hi at 4, lo at 12, show at 20). Tabs named "Defaults" or "+" are skipped and write
-        /// nothing.
+        /// at 0, hi at 4, lo at 12, show at 20). A tab named "+" is skipped and writes nothing.
         /// </summary>
         public void SaveTab(TabPage tabpage, clsData1405 Data, int PlotIndex, FileStream fstream)
         {
@@ -361,7 +360,6 @@ namespace StripchartOPC.Apps
             //           int 4  PenCount + xx for panelseleected + 88 space for info if need be
             //byte[40]   PenIndex,  Plot Hi,  Plot lo, 1 byte show
 
-            if (tabpage.Text == "Defaults") return;
             if (tabpage.Text == "+") return;
 
             BinaryWriter bw = new BinaryWriter(fstream);

@@ -20,10 +20,17 @@ namespace StripchartOPC.Apps
             // Grants the current user read, write, create and delete on the key itself;
             // InheritanceFlags.None keeps the rule off subkeys. Windows applies this security only
             // when the key is first created.
+            // An account that cannot be mapped (Mono has no account database) leaves the key with
+            // its default security.
+            try
+            {
             rs.AddAccessRule(new RegistryAccessRule(user,
                 RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey |
                 RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.Delete | RegistryRights.ReadPermissions,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
+            }
+            catch (System.Security.Principal.IdentityNotMappedException)
+            { }
 
             RegistryKey rk = null;
             try
@@ -31,7 +38,7 @@ namespace StripchartOPC.Apps
                 // CreateSubKey opens the key if it already exists, so repeated saves reuse it.
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("DarkBackground", Dark);
+                rk.SetValue("DarkBackground", Dark ? "1" : "0");
             }
             catch (Exception e)
             {
@@ -68,17 +75,24 @@ namespace StripchartOPC.Apps
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
             RegistrySecurity rs = new RegistrySecurity();
+            // An account that cannot be mapped (Mono has no account database) leaves the key with
+            // its default security.
+            try
+            {
             rs.AddAccessRule(new RegistryAccessRule(user,
                 RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey |
                 RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.Delete | RegistryRights.ReadPermissions,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
+            }
+            catch (System.Security.Principal.IdentityNotMappedException)
+            { }
 
             RegistryKey rk = null;
             try
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("Nags", UseNags);
+                rk.SetValue("Nags", UseNags ? "1" : "0");
             }
             catch (Exception e)
             {
@@ -108,17 +122,24 @@ namespace StripchartOPC.Apps
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
             RegistrySecurity rs = new RegistrySecurity();
+            // An account that cannot be mapped (Mono has no account database) leaves the key with
+            // its default security.
+            try
+            {
             rs.AddAccessRule(new RegistryAccessRule(user,
                 RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey | 
                 RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.Delete | RegistryRights.ReadPermissions,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
+            }
+            catch (System.Security.Principal.IdentityNotMappedException)
+            { }
 
             RegistryKey rk = null;
             try
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC", 
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("52Mode", SetCursorMode);
+                rk.SetValue("52Mode", SetCursorMode ? "1" : "0");
             }
             catch (Exception e)
             {
@@ -156,17 +177,24 @@ namespace StripchartOPC.Apps
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
             RegistrySecurity rs = new RegistrySecurity();
+            // An account that cannot be mapped (Mono has no account database) leaves the key with
+            // its default security.
+            try
+            {
             rs.AddAccessRule(new RegistryAccessRule(user,
                 RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey |
                 RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.Delete | RegistryRights.ReadPermissions,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
+            }
+            catch (System.Security.Principal.IdentityNotMappedException)
+            { }
 
             RegistryKey rk = null;
             try
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("DTFormat", SetDTFormat);
+                rk.SetValue("DTFormat", SetDTFormat ? "1" : "0");
             }
             catch (Exception e)
             {
@@ -202,10 +230,17 @@ namespace StripchartOPC.Apps
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
             RegistrySecurity rs = new RegistrySecurity();
+            // An account that cannot be mapped (Mono has no account database) leaves the key with
+            // its default security.
+            try
+            {
             rs.AddAccessRule(new RegistryAccessRule(user,
                 RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey |
                 RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.Delete | RegistryRights.ReadPermissions,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
+            }
+            catch (System.Security.Principal.IdentityNotMappedException)
+            { }
 
             RegistryKey rk = null;
             try
@@ -240,6 +275,21 @@ namespace StripchartOPC.Apps
             catch
             {
                 return "";
+            }
+        }
+
+        /// <summary>
+        /// Captions of the chart's image menu items, by id.
+        /// </summary>
+        public static string TeeCaption(int Id)
+        {
+            switch (Id)
+            {
+                case 21: return "Page Setup...";
+                case 22: return "Print Preview...";
+                case 23: return "Save Image As...";
+                case 24: return "Copy Image";
+                default: return "";
             }
         }
 

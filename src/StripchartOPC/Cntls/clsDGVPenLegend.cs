@@ -38,12 +38,12 @@ namespace StripchartOPC.Cntls {
       // The column set depends on the chart's cursor mode when Init runs; call Init again after
       // cursormode changes so the columns match.
       if (clszgPlot.cursormode != 0) {
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Dataname", "Dataname");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Units", "Units");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "Label", "Dataname");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "Value", "Units");
         AddnewColumn(new DataGridViewCheckBoxColumn(), "Show", "Show");
-        AddnewColumn(new DataGridViewImageColumn(), "Line", "Linea");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "CursorV", "CursorVal");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "CursorT", "CursorTime");
+        AddnewColumn(new DataGridViewImageColumn(), "LineImage", "Linea");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "ValueBlue", "CursorVal");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "Delta", "CursorTime");
         AddnewColumn(new DataGridViewButtonColumn(), "Trend", "Trend");
         Columns["Dataname"].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
         Columns["Dataname"].MinimumWidth = 70;
@@ -62,11 +62,11 @@ namespace StripchartOPC.Cntls {
         Columns["Trend"].ToolTipText = "Press on this button to open the Trend";
       }
       else {
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Dataname", "Dataname");
-        AddnewColumn(new DataGridViewImageColumn(), "Line", "Linea");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Upperscale", "Upperscale");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Units", "Unittext");
-        AddnewColumn(new DataGridViewTextBoxColumn(), "Lowerscale", "Lowerscale");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "Label", "Dataname");
+        AddnewColumn(new DataGridViewImageColumn(), "LineImage", "Linea");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "PlotHi", "Upperscale");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "Value", "Unittext");
+        AddnewColumn(new DataGridViewTextBoxColumn(), "PlotLo", "Lowerscale");
         Columns["Dataname"].MinimumWidth = 60;
         Columns["Dataname"].ToolTipText = "The data-name (topic) from the OPC server";
         Columns["Linea"].AutoSizeMode = DataGridViewAutoSizeColumnMode.None;

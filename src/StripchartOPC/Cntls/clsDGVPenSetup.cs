@@ -55,6 +55,32 @@ namespace StripchartOPC.Cntls
             Copy = 2,
         }
 
+        public clsDGVPenSetup()
+        {
+            // Init adds every column by hand with its DataPropertyName.
+            AutoGenerateColumns = false;
+            ContextMenuStrip ctmGridView = new ContextMenuStrip();
+            ctmPaste = new ToolStripMenuItem("Cut");
+            ctmiPaste = new ToolStripMenuItem("Copy");
+            ctmiPasteIn = new ToolStripMenuItem("Insert");
+            ctmiPasteOut = new ToolStripMenuItem("PasteInsert");
+            ctmiPasteInsert = new ToolStripMenuItem("PasteAppend");
+            ctmiAppend = new ToolStripMenuItem("AppendX");
+            ctmSameValue = new ToolStripMenuItem("Make Same");
+            ctmiToggle = new ToolStripMenuItem("Toggle Visible");
+            ctmGridView.Items.AddRange(new ToolStripItem[] {
+                ctmPaste, ctmiPaste, ctmiPasteIn, ctmiPasteOut, new ToolStripSeparator(),
+                ctmiPasteInsert, ctmiAppend, new ToolStripSeparator(),
+                new ToolStripMenuItem("Select All"), new ToolStripMenuItem("Find/Replace"), ctmSameValue, ctmiToggle });
+            ctmGridView.ItemClicked += new ToolStripItemClickedEventHandler(ctmGridView_ItemClicked);
+            this.ContextMenuStrip = ctmGridView;
+
+            this.SelectionChanged += new EventHandler(clsDGVPenSetup_EnabledChanged);
+            this.DataError += new DataGridViewDataErrorEventHandler(clsDataGridView_DataError);
+            this.DragDrop += new DragEventHandler(clsDataGridView_DragDrop);
+            this.DragEnter += new DragEventHandler(clsDataGridView_DragEnter);
+        }
+
         //--
         public void Init(clsData1405 Data)
         {
@@ -74,7 +100,7 @@ namespace StripchartOPC.Cntls
             // Create text columns. 
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "FilteredDispGroup",
+                "ExpandString",
                 "BarGroup"
                 );
             AppendColumn(
@@ -83,17 +109,17 @@ namespace StripchartOPC.Cntls
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Name",
+                "Tag",
                 "Name"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "LongName",
+                "Label",
                 "LongName"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "VisibleTag", "VisibleTag"
+                "DataLo", "VisibleTag"
                 );
             AppendColumn(
                 new System.Windows.Forms.DataGridViewCheckBoxColumn(),
@@ -102,42 +128,42 @@ namespace StripchartOPC.Cntls
                 );
             AppendColumn(
                 new System.Windows.Forms.DataGridViewImageColumn(),
-                "LinePen",
+                "LineImage",
                 "LinePen"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Units",
+                "DataHi",
                 "Units"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "LowerControlLimit",
+                "EULo",
                 "LowerControlLimit"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Lo",
+                "PlotLo",
                 "Lo"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Hi",
+                "PlotHi",
                 "Hi"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Conv",
+                "EUHi",
                 "Conv"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Trigger",
+                "TriggerType",
                 "Trigger"
                 );
             AppendColumn(
                 new DataGridViewTextBoxColumn(),
-                "Math", 
+                "TriggerValue", 
                 "Math"
                 );
 
@@ -165,7 +191,6 @@ namespace StripchartOPC.Cntls
             column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
             column = this.Columns["VisibleTag"];
-            column.ReadOnly = true;
             column.MinimumWidth = 90;
             column.ToolTipText = "Show or Hide Strip Chart for this tag - Old";
 
@@ -681,7 +706,7 @@ namespace StripchartOPC.Cntls
                     string CopyMe = CellValue.ToString();
                     // The pen cell's clipboard text comes from the pen object in the list, not
                     // from the cell value.
-                    if (CellValue.GetType() == typeof(System.Drawing.Pen))
+                    if (CellValue.GetType() == typeof(System.Drawing.Bitmap))
                         CopyMe = data.Pens[CellCopy.RowIndex].LinePen.ToString();
                     TempString += CopyMe + "\t";
                     if (e != enumCutMode.Copy)
@@ -694,7 +719,7 @@ namespace StripchartOPC.Cntls
                             CellCopy.Value = false;
                         else if (CellValue.GetType() == typeof(string))
                             CellCopy.Value = "";
-                        else if (CellValue.GetType() == typeof(Pen))
+                        else if (CellValue.GetType() == typeof(Bitmap))
                         {
                             // A cleared pen goes back to the row's default color, width 2 and a
                             // solid line.
@@ -741,7 +766,7 @@ namespace StripchartOPC.Cntls
 
                     object CellValue = CellCopy.Value;
                     string CopyMe = CellValue.ToString();
-                    if (CellValue.GetType() == typeof(System.Drawing.Pen))
+                    if (CellValue.GetType() == typeof(System.Drawing.Bitmap))
                         CopyMe = data.Pens[CellCopy.RowIndex].LinePen.ToString();
                     TempString += CopyMe + "\t";
                     if (e != enumCutMode.Copy)
@@ -754,7 +779,7 @@ namespace StripchartOPC.Cntls
                                     CellCopy.Value = false;
                         else if (CellValue.GetType() == typeof(string))
                             CellCopy.Value = "";
-                        else if (CellValue.GetType() == typeof(Pen))
+                        else if (CellValue.GetType() == typeof(Bitmap))
                         {
                             data.Pens[row].LinePen.Color = clsPenSetup1405.GetColors(row);
                             data.Pens[row].LinePen.Width = 2.0f;
@@ -852,7 +877,7 @@ namespace StripchartOPC.Cntls
                     }
                     else if (CellPaste.ValueType == typeof(bool))
                         CellPaste.Value = (lines[line].ToLower() == "true");
-                    else if (CellPaste.ValueType == typeof(Pen))
+                    else if (CellPaste.ValueType == typeof(Image))
                     {
                         String[] xy;
                         string tempstrng = lines[line];
@@ -936,7 +961,7 @@ namespace StripchartOPC.Cntls
                     }
                     else if (CellPaste.ValueType == typeof(bool))
                         CellPaste.Value = (cellFields[row].ToLower() == "true");
-                    else if (CellPaste.ValueType == typeof(Pen))
+                    else if (CellPaste.ValueType == typeof(Image))
                     {
                         String[] xy;
                         string tempstring = cellFields[row];
@@ -1070,7 +1095,7 @@ namespace StripchartOPC.Cntls
                 {
                     // Pen properties are copied field by field, so each row keeps its own pen
                     // object.
-                    if (Cell.ValueType == typeof(Pen))
+                    if (Cell.ValueType == typeof(Image))
                     {
                         data.Pens[Cell.RowIndex].LinePen.Color = data.Pens[lastrow].LinePen.Color;
                         data.Pens[Cell.RowIndex].LinePen.DashStyle = data.Pens[lastrow].LinePen.DashStyle;

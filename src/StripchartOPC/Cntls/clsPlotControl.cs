@@ -11,6 +11,7 @@ using Stats = StripchartOPC.Apps.clsStatic;
 using StartUps = StripchartOPC.clsForms.clsfrmLinePick;
 using Clib = StripchartOPC.Tools.clsTools;
 using ZedGraph;
+using Label = System.Windows.Forms.Label;
 using StripchartOPC.Tools;
 using System.Linq;
 using System.Collections;
@@ -66,6 +67,23 @@ namespace StripchartOPC.Cntls
         private int PlotIndex;
         private List<Pens> RunPenSetups;
         private Pens PlotPen;
+
+        public clsPlotControl()
+        {
+            InitializeComponent();
+            tooltipString();
+
+            zgPlot.XAxisScaleChange += ResetAxisMinMax;
+            zgPlot.PrintCopySave += CopySave;
+            zgPlot.CursorMove += cursorStats;
+            zgPlot.PenSelect += SelectPen;
+
+            dgvPenLegend.SelectionChanged += dgvPenLegend_SelectionChanged;
+            dgvPenLegend.CellContentClick += dgvPenLegend_CellContentClick;
+            dgvPenLegend.CellClick += dgvPenLegend_CellClick;
+            dgvPenLegend.CellMouseDown += dgvPenLegend_CellMouseDown;
+            dgvPenLegend.MouseDown += DgvPenLegend_MouseDown;
+        }
 
         private void InitializeComponent()
         {
@@ -712,6 +730,13 @@ namespace StripchartOPC.Cntls
             SetColor();
 			dgvCursors.Hide();
 
+			// The Pan and date/time choices are kept between runs.
+			zgPlot.Pan = Stats.GetCursorMode();
+			rbFixed.Checked = zgPlot.Pan;
+			rbSub.Checked = !zgPlot.Pan;
+			zgPlot.DTFormat = Stats.GetDTFormat();
+			cbBackGDB.Checked = zgPlot.DTFormat;
+
 			RunTime.PauseEvent += RunTime_PauseEvent;
 			RunTime.ReadEvent += RunTime_ReadEvent;
 			RunTime.RunningEvent += RunTime_RunningEvent;
@@ -998,7 +1023,7 @@ namespace StripchartOPC.Cntls
 
 			switch (opCode)
 			{
-				case Clib.ImageOpEnum.pageCopy:
+				case Clib.ImageOpEnum.Copy:
 					{
 						Clib.CopyScreen(this);
 						break;
@@ -1131,7 +1156,7 @@ namespace StripchartOPC.Cntls
 				return;
 			}
 
-			if (dgvPenLegend.Columns[e.ColumnIndex].Name == "Max/Min" &&
+			if (dgvPenLegend.Columns[e.ColumnIndex].Name == "Trend" &&
 				RunPenSetups[e.RowIndex].Show)
 			{
 				RunPenSetups[e.RowIndex].AutoScale(true);
@@ -1194,7 +1219,7 @@ namespace StripchartOPC.Cntls
 				return;
 			}
 
-			if (dgvPenLegend.Columns[e.ColumnIndex].Name == "pColor")
+			if (dgvPenLegend.Columns[e.ColumnIndex].Name == "Linea")
 			{
 				StartUps.frmLinePick.Init(RunPenSetups[e.RowIndex], RunTime);
 				StartUps.frmLinePick.Location = Cursor.Position;

@@ -152,6 +152,30 @@ namespace StripchartOPC.clsForms
 		private delegate void WriteStatusCallBack(string txt);
 
 		/// <summary>
+		/// The main window; FilePath is the setup to open on load, or the "no file" text
+		/// </summary>
+		public clsfrmMain(string FilePath)
+		{
+			InitializeComponent();
+			KeyPreview=true;
+			lblFilePath.Text=FilePath;
+			tmrScan=new System.Windows.Forms.Timer(components);
+			tmrScan.Tick+=new System.EventHandler(tmrScan_Tick);
+			plotControl=chartPlot;
+			Data=new clsData1405(tabControl);
+			plotControl.Init(Data);
+			Data.PauseEvent+=new clsData1405.PauseEventHandler(SetPauseState);
+			Data.DurationEvent+=new System.EventHandler(StopSampling);
+			Data.ClearEvent+=new System.EventHandler(SetSampleCountText);
+			Data.ClearEvent+=new System.EventHandler(ResetStartTime);
+			dgvPenSetup.SelectionChanged+=new System.EventHandler(UpdateEditState);
+			clsfrmLinePick.frmLinePick.LineChange+=new System.EventHandler(RefreshPens);
+			clsfrmCustomStatus.frmCustomStatus.StatusChange+=new System.EventHandler(RefreshCustomStatus);
+			tabControl.MouseDown+=new MouseEventHandler(SelectTabAtMouse);
+			CreateHook();
+		}
+
+		/// <summary>
 		/// OnLoad
 		/// </summary>
 		/// <param name="sender">The sender</param>
@@ -860,6 +884,7 @@ namespace StripchartOPC.clsForms
 			// An index below 2 is refused, so a plot page never moves in front of the Sample tab
 			// at index 0.
 			if (Index<2) return;
+			SwapPlotPages(Index-2);
 			TabPage tbPage=tabControl.TabPages[Index];
       tabControl.TabPages.Remove(tbPage);
       tabControl.TabPages.Insert(Index-1,tbPage);
@@ -877,10 +902,26 @@ namespace StripchartOPC.clsForms
 			if (Index<1) return;
 			// A tab is never moved onto or past the last tab, so that tab stays at the end.
 			if (Index>=tabControl.TabPages.Count-2) return;
+			SwapPlotPages(Index-1);
 			TabPage tbPage=tabControl.TabPages[Index];
 			tabControl.TabPages.Remove(tbPage);
 			tabControl.TabPages.Insert(Index+1,tbPage);
 			tabControl.SelectedIndex=Index+1;
+		}
+
+
+		/// <summary>
+		/// Swap plot page Index with the next one in Data and in every pen, as its tab moves
+		/// </summary>
+		private void SwapPlotPages(int Index)
+		{
+			Data.PlotSetup.PlotPages.Reverse(Index,2);
+			foreach (clsPenSetup1405 pen in Data.Pens)
+			{
+				pen._PlotLo.Reverse(Index,2);
+				pen._PlotHi.Reverse(Index,2);
+				pen._Show.Reverse(Index,2);
+			}
 		}
 
 

@@ -105,7 +105,12 @@ namespace LicenseValidation
 			}
 			try
 			{
-				MessageBox.Show( message );
+				// From a worker thread the box is shown on the main window's thread.
+				Form owner = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+				if ( owner != null && owner.InvokeRequired )
+					owner.BeginInvoke( new Action( () => MessageBox.Show( owner, message ) ) );
+				else
+					MessageBox.Show( message );
 			}
 			catch
 			{

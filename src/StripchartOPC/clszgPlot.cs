@@ -133,6 +133,8 @@ namespace StripchartOPC
             public clszgPlot()
             {
                 zed = GraphPane;
+                // A plain fill, so that SetColor's colour is the chart's background.
+                zed.Chart.Fill.Type = FillType.Solid;
 
                 // Eleven date/time labels under the ten major X steps, shown only in DTFormat.
                 for (int i = 0; i <= 10; i++)

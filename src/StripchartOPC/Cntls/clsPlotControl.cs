@@ -729,6 +729,7 @@ namespace StripchartOPC.Cntls
             zgPlot.Init(Data);
             SetColor();
 			dgvCursors.Hide();
+			dgvCursors.Rows.Add();	//	The readings row; Mono keeps no values in the new-row line
 
 			// The Pan and date/time choices are kept between runs.
 			zgPlot.Pan = Stats.GetCursorMode();

@@ -14,9 +14,13 @@ namespace gPBB8Xyh1Cf16Yt65I
 		public xNfQUNHMBCcU0t6sat(clsfrmMain Form)
 		{
 			form=Form;
-			Thread worker=new Thread(Check);
-			worker.IsBackground=true;
-			worker.Start();
+			// The check starts once the window is up, so that its messages have a window to go to.
+			form.Shown+=delegate
+			{
+				Thread worker=new Thread(Check);
+				worker.IsBackground=true;
+				worker.Start();
+			};
 		}
 
 		private void Check()

@@ -135,6 +135,9 @@ namespace StripchartOPC
                 zed = GraphPane;
                 // A plain fill, so that SetColor's colour is the chart's background.
                 zed.Chart.Fill.Type = FillType.Solid;
+                // The pens are listed in the plot control's legend grid; the chart rectangle leaves
+                // no room for ZedGraph's own legend.
+                zed.Legend.IsVisible = false;
 
                 // Eleven date/time labels under the ten major X steps, shown only in DTFormat.
                 for (int i = 0; i <= 10; i++)
@@ -142,6 +145,7 @@ namespace StripchartOPC
                     TextObj tick = new TextObj("", i / 10.0, 1.01, CoordType.ChartFraction, AlignH.Center, AlignV.Top);
                     tick.FontSpec.Border.IsVisible = false;
                     tick.FontSpec.Fill.IsVisible = false;
+                    tick.FontSpec.Size = 8;
                     tick.IsClippedToChartRect = false;
                     tick.IsVisible = false;
                     XAxisTicks.Add(tick);
@@ -152,6 +156,7 @@ namespace StripchartOPC
                 XAxisText = new TextObj("Zoom", 1.0, 0.0, CoordType.ChartFraction, AlignH.Right, AlignV.Top);
                 XAxisText.FontSpec.Border.IsVisible = false;
                 XAxisText.FontSpec.Fill.IsVisible = false;
+                XAxisText.FontSpec.FontColor = Color.Gray;
                 XAxisText.IsVisible = false;
                 zed.GraphObjList.Add(XAxisText);
 

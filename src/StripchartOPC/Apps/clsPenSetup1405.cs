@@ -234,9 +234,9 @@ namespace StripchartOPC.Apps
         public string ValueBlue
         {
             get { 
-                // With no stored blue value, the first sample's Y is used, which needs at least
-                // one point.
-                if (_ValueBlue == null) return clsTools.FormatNum(Points[0].Y);
+                // With no stored blue value, the first sample's Y is used, or the current value
+                // while there are no samples (the legend shows it before any sampling).
+                if (_ValueBlue == null) return clsTools.FormatNum(Points.Count > 0 ? Points[0].Y : EUValue);
                 return _ValueBlue; }
             set 
                 { _ValueBlue = value; }

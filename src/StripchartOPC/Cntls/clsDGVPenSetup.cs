@@ -244,6 +244,9 @@ namespace StripchartOPC.Cntls
         {
             e.DataPropertyName = i;
             e.Name = m;
+            // The cell rules test ValueType, which .NET takes from the bound property; Mono's cells
+            // keep their own type, so the template is given the property's type.
+            e.CellTemplate.ValueType = typeof(clsPenSetup1405).GetProperty(i).PropertyType;
             Columns.Add(e);
         }
 
@@ -881,9 +884,9 @@ namespace StripchartOPC.Cntls
                     {
                         String[] xy;
                         string tempstrng = lines[line];
-                        // The pen format is "argb:width:dashstyle". Text without exactly three
+                        // The pen format is "argb|width|dashstyle". Text without exactly three
                         // parts is skipped. Non-numeric parts make Parse throw.
-                        xy = tempstrng.Split(':');
+                        xy = tempstrng.Split('|');
                         if (xy.Length == 3)
                         {
                             data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(Int32.Parse(xy[0]));
@@ -910,7 +913,7 @@ namespace StripchartOPC.Cntls
         //--
         private void PasteRows(string clipboardcontent, bool Insert)
         {
-            clipboardcontent = clipboardcontent.Replace("\n", "");
+            clipboardcontent = clipboardcontent.Replace("\r", "");
             string line = clipboardcontent;
             string[] lines = line.Split("\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string[] cellFields = { "" };
@@ -965,7 +968,7 @@ namespace StripchartOPC.Cntls
                     {
                         String[] xy;
                         string tempstring = cellFields[row];
-                        xy = tempstring.Split(':');
+                        xy = tempstring.Split('|');
                         if (xy.Length == 3)
                         {
                             data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(Int32.Parse(xy[0]));
@@ -986,13 +989,13 @@ namespace StripchartOPC.Cntls
                 // The three fields after the column values hold the per-plot lists. A line with
                 // fewer fields throws.
                 string strPlot1 = cellFields[Columns.Count];
-                string[] strPlotList1 = strPlot1.Split(':');
+                string[] strPlotList1 = strPlot1.Split(',');
 
                 string strPlot2 = cellFields[Columns.Count + 1];
-                string[] strPlotList2 = strPlot2.Split(':');
+                string[] strPlotList2 = strPlot2.Split(',');
 
                 string strPlot3 = cellFields[Columns.Count + 2];
-                string[] strPlotList3 = strPlot3.Split(':');
+                string[] strPlotList3 = strPlot3.Split(',');
 
                 int pen_index = start_position + cline;
                 // Only as many entries are taken as both the pen's lists and the pasted list can
@@ -1145,6 +1148,7 @@ namespace StripchartOPC.Cntls
                 }
                 data.Pens[0].Enable = !data.Pens[0].Enable;
             }
+            Invalidate();
         }
 
         /// <summary>

@@ -725,6 +725,7 @@ namespace StripchartOPC.Cntls
         public void Init(Libs Data)
 		{
 			RunTime = Data;	//	Initialization
+			PlotPen = new Pens(RunTime, 0);	//	No pen plotted yet
 
             zgPlot.Init(Data);
             SetColor();
@@ -872,7 +873,7 @@ namespace StripchartOPC.Cntls
 			for (int i = 0; i < RunPenSetups.Count; i++)
 			{
 				bool state = RunPenSetups[i].Show | (cbShowAll.Checked & !(zgPlot.CursorMode == clszgPlot.CursorModes.Cursor));
-				dgvPenLegend.Rows[i].Visible = state;
+				try { dgvPenLegend.Rows[i].Visible = state; } catch (InvalidOperationException) { }	//	Mono keeps the list position's row shown even with no current cell
 				zgPlot.GraphPane.CurveList[i].IsVisible = RunPenSetups[i].Show;	//	Very important
 			}
 

@@ -213,9 +213,12 @@ namespace StripchartOPC.Tools
             try
             {
                 printImage = Capture(ctl);
+                // Mono's preview leaves its own controller on the document; Print needs the old one.
+                PrintController controller = printDoc.PrintController;
                 PrintPreviewDialog dlg = new PrintPreviewDialog();
                 dlg.Document = printDoc;
                 dlg.ShowDialog();
+                printDoc.PrintController = controller;
             }
             catch (Exception e)
             {

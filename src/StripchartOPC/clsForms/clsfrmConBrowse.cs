@@ -48,6 +48,9 @@ namespace StripchartOPC.clsForms
             txtPassword.Text = data.Host.Password;
             tvBranches.Nodes.Clear();
             lstItems.Items.Clear();
+            // A connection that is still open is browsed again at once.
+            if (opcread.Srv != null)
+                tvBranches.SelectedNode = tvBranches.Nodes.Add(data.OPCServer);
             btnFind_Click(this, new EventArgs());
         }
 
@@ -324,6 +327,7 @@ namespace StripchartOPC.clsForms
             this.lstItems.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.lstItems.BackColor = System.Drawing.SystemColors.Window;
             this.lstItems.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             this.lstItems.ImageList = this.imlItems;
             this.lstItems.ItemHeight = 16;

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using StripchartOPC.Apps;
+using StripchartOPC.Cntls;
+using StripchartOPC.clsForms;
+using Xunit;
+
+namespace StripchartOPC.Tests
+{
+    [Collection("UI")]
+    public class ChartTests
+    {
+        public ChartTests()
+        {
+            Environment.SetEnvironmentVariable("LicenseShowMessages", "false");
+            clsStatic.SetNags(false);
+            clsData1405.isDirty = false;
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static clsfrmMain Open()
+        {
+            clsfrmMain form = new clsfrmMain(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606));
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        [Fact]
+        public void PagesStayInStepWithTheirTabsWhenAddedMovedAndRemoved()
+        {
+            using (clsfrmMain form = Open())
+            {
+                TabControl tabs = Field<TabControl>(form, "tabControl");
+                clsData1405 d = form.Data;
+                // Two more pages, as the last tab's branch adds them (its text is hidden, see NOTES).
+                foreach (string name in new[] { "B", "C" })
+                {
+                    d.AddPlotPage();
+                    tabs.TabPages.Insert(tabs.TabPages.Count - 1, new TabPage(name));
+                }
+                // Each tab's page object and a per-page value of every pen, to follow through the moves.
+                var page = new Dictionary<string, clsPlotPage>();
+                var hi = new Dictionary<string, double>();
+                for (int t = 1; t < tabs.TabPages.Count - 1; t++)
+                {
+                    page[tabs.TabPages[t].Text] = d.PlotSetup.PlotPages[t - 1];
+                    hi[tabs.TabPages[t].Text] = 100 + t;
+                    foreach (clsPenSetup1405 pen in d.Pens) pen._PlotHi[t - 1] = 100 + t;
+                }
+                Action inStep = () =>
+                {
+                    Assert.Equal(tabs.TabPages.Count - 2, d.PlotSetup.PlotPages.Count);
+                    for (int t = 1; t < tabs.TabPages.Count - 1; t++)
+                    {
+                        Assert.Same(page[tabs.TabPages[t].Text], d.PlotSetup.PlotPages[t - 1]);
+                        foreach (clsPenSetup1405 pen in d.Pens)
+                        {
+                            Assert.Equal(d.PlotSetup.PlotPages.Count, pen._Show.Count);
+                            Assert.Equal(hi[tabs.TabPages[t].Text], pen._PlotHi[t - 1]);
+                        }
+                    }
+                };
+
+                tabs.SelectedIndex = 3;
+                Field<ToolStripMenuItem>(form, "moveLeftMenuItem").PerformClick();
+                Assert.Equal("C", tabs.SelectedTab.Text);
+                Assert.Equal(2, tabs.SelectedIndex);
+                inStep();
+
+                tabs.SelectedIndex = 1;
+                Field<ToolStripMenuItem>(form, "moveRightMenuItem").PerformClick();
+                Assert.Equal(new[] { "C", "Defaults", "B" }, new[] { tabs.TabPages[1].Text, tabs.TabPages[2].Text, tabs.TabPages[3].Text });
+                inStep();
+                // The page shown is the moved tab's own.
+                Assert.Equal(1, d.SelectedPlot);
+
+                Field<ToolStripMenuItem>(form, "removeTabMenuItem").PerformClick();
+                Assert.Equal(4, tabs.TabPages.Count);
+                inStep();
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SettingsReadBackAsStoredAndChartTakesThemAtStart()
+        {
+            bool dark = clsStatic.GetDarkBackground(), mode = clsStatic.GetCursorMode(), dt = clsStatic.GetDTFormat();
+            try
+            {
+                var pairs = new (Action<bool> set, Func<bool> get)[] {
+                    (clsStatic.SetDarkBackground, clsStatic.GetDarkBackground), (clsStatic.SetNags, clsStatic.GetNags),
+                    (clsStatic.SetCursorMode, clsStatic.GetCursorMode), (clsStatic.SetDTFormat, clsStatic.GetDTFormat) };
+                foreach (var p in pairs)
+                {
+                    p.set(false);
+                    Assert.False(p.get());
+                    p.set(true);
+                    Assert.True(p.get());
+                }
+
+                // Pan off and the date/time axis on, as the check boxes left them in an earlier run.
+                clsStatic.SetCursorMode(false);
+                TabControl tc = new TabControl();
+                tc.TabPages.Add("Sample");
+                using (clsPlotControl plot = new clsPlotControl())
+                {
+                    plot.Init(new clsData1405(tc));
+                    Assert.False(plot.zgPlot.Pan);
+                    Assert.True(plot.zgPlot.DTFormat);
+                }
+            }
+            finally
+            {
+                clsStatic.SetDarkBackground(dark);
+                clsStatic.SetCursorMode(mode);
+                clsStatic.SetDTFormat(dt);
+                clsStatic.SetNags(false);
+            }
+        }
+
+        [Fact]
+        public void ToolsMenuSwitchesDarkChartAndStopsThePromptWhenMessagesAreOff()
+        {
+            bool dark = clsStatic.GetDarkBackground();
+            clsStatic.SetDarkBackground(true);
+            clsStatic.SetNags(true);
+            try
+            {
+                using (clsfrmMain form = Open())
+                {
+                    clsPlotControl plot = Field<clsPlotControl>(form, "plotControl");
+                    Assert.Equal(SystemColors.ControlText, plot.zgPlot.GraphPane.Chart.Fill.Color);
+                    Field<ToolStripMenuItem>(form, "darkBackgroundMenuItem").PerformClick();
+                    Assert.False(clsStatic.GetDarkBackground());
+                    Assert.Equal(SystemColors.Window, plot.zgPlot.GraphPane.Chart.Fill.Color);
+
+                    Field<ToolStripMenuItem>(form, "nagsMenuItem").PerformClick();
+                    Assert.False(clsStatic.GetNags());
+                    clsData1405.isDirty = true;
+                    Assert.True(clsData1405.NagPrompt());
+                    form.Close();
+                }
+            }
+            finally
+            {
+                clsData1405.isDirty = false;
+                clsStatic.SetNags(false);
+                clsStatic.SetDarkBackground(dark);
+            }
+        }
+
+        [Fact]
+        public void CustomMessageGoesToTheStatusBarAndDefaultResetsIt()
+        {
+            using (clsfrmMain form = Open())
+            {
+                Field<ToolStripMenuItem>(form, "customSelectMenuItem").PerformClick();
+                clsfrmCustomStatus dlg = clsfrmCustomStatus.frmCustomStatus;
+                Assert.True(dlg.Visible);
+                Field<TextBox>(dlg, "txtMessage").Text = "Line 4";
+                Field<ColorDialog>(dlg, "colorDialog").Color = Color.Yellow;
+                Field<Button>(dlg, "btnOK").PerformClick();
+
+                Assert.False(dlg.Visible);
+                Assert.Equal("Line 4", form.Data.MenuText);
+                Assert.Equal("Line 4", Field<ToolStripStatusLabel>(form, "lblCustomText").Text);
+                Assert.Equal(Color.Yellow.ToArgb(), Field<StatusStrip>(form, "statusStrip").BackColor.ToArgb());
+
+                Field<ToolStripMenuItem>(form, "customDefaultMenuItem").PerformClick();
+                Assert.Equal("<none>", Field<ToolStripStatusLabel>(form, "lblCustomText").Text);
+                Assert.Equal(SystemColors.Control.ToArgb(), Field<StatusStrip>(form, "statusStrip").BackColor.ToArgb());
+                form.Close();
+            }
+        }
+    }
+}

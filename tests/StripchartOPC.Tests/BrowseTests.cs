@@ -19,7 +19,7 @@ namespace StripchartOPC.Tests
         }
 
         [Fact]
-        public void BrowseListsServersConnectsAndEnterAddsPensAtSelectedRow()
+        public void BrowseListsServersConnectsAndEnterOrDropAddsPensAtTheRow()
         {
             string dir = Path.Combine(Path.GetTempPath(), "browse" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -28,17 +28,11 @@ namespace StripchartOPC.Tests
             string oldDir = Environment.GetEnvironmentVariable("OPC_STANDIN_DIR");
             Environment.SetEnvironmentVariable("OPC_STANDIN_DIR", dir);
             clsfrmMain form = new clsfrmMain(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606));
-            // Closes the licence check's notice when it comes; the test starts behind the check
-            // as a passed check would.
-            int closed = 0;
-            Timer closer = new Timer { Interval = 50 };
-            closer.Tick += (o, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.Close(); closed++; } };
-            closer.Start();
             try
             {
                 form.Show();
-                for (DateTime end = DateTime.Now.AddSeconds(10); closed == 0 && DateTime.Now < end; )
-                    Application.DoEvents();
+                Application.DoEvents();
+                // Behind the licence check, as a passed check would go on.
                 new StripchartOPC.Init.clsOpcInit(form);
                 clsStatic.SetNags(false);
                 Find<Button>(form, "btnBrowse").PerformClick();
@@ -75,18 +69,25 @@ namespace StripchartOPC.Tests
                 Assert.Equal(new[] { "U.A", "U.B" }, form.Data.Pens.Skip(2).Take(2).Select(p => p.Tag));
                 Assert.Equal(form.Data.Pens.Count, grid.Rows.Count);
                 Assert.Contains(grid.Rows[3].Cells.Cast<DataGridViewCell>(), c => "U.B".Equals(c.Value));
+
+                // Items dropped on the grid go in at the row under the pointer.
+                System.Drawing.Point at = grid.PointToScreen(grid.GetCellDisplayRectangle(3, 1, false).Location);
+                DataObject nodes = new DataObject(items.Items.Cast<GListBoxItem>().Select(i => i.Node).ToList());
+                typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid,
+                    new object[] { new DragEventArgs(nodes, 0, at.X + 5, at.Y + 5, DragDropEffects.Copy, DragDropEffects.Copy) });
+                Assert.Equal(new[] { "", "U.A", "U.B", "" }, form.Data.Pens.Take(4).Select(p => p.Tag));
             }
             finally
             {
                 clsfrmConBrowse.frmConBrowse.Hide();
-                // Under Mono a live window with a handle can become the owner of later message
-                // boxes, which then fail at exit; the shared window gets a new handle when shown.
+                // The shared window leaves Application.OpenForms (the program takes OpenForms[0] for
+                // its main form) and so owns no later message box (under Mono such a box fails at
+                // exit); it gets a new handle when shown again.
                 typeof(Control).GetMethod("DestroyHandle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clsfrmConBrowse.frmConBrowse, null);
                 // The server link is dropped without the reader's Disconnected event, whose handler
                 // fails on a hidden column name and reports it in a box.
                 if (form.OPCRead.Srv != null) form.OPCRead.Srv.Disconnect();
                 form.Dispose();
-                closer.Dispose();
                 Environment.SetEnvironmentVariable("OPC_STANDIN_DIR", oldDir);
                 Directory.Delete(dir, true);
             }

@@ -64,7 +64,6 @@ namespace StripchartOPC.Tests
             p.Tag = "Demo.Sim.Ramp";
             p.Label = "Ramp";
             p.Group = "G1";
-            p.Enable = true;
             p.DataHi = "200";
             p.EULo = "-5";
             p.TriggerType = clsPenSetup1405.enumTriggerType.Falling;
@@ -89,12 +88,11 @@ namespace StripchartOPC.Tests
                 clsData1405 o = f.Data;
                 Assert.Equal(20, o.Pens.Count);
                 clsPenSetup1405 q = o.Pens[1];
-                Assert.Equal(new object[] { "Demo.Sim.Ramp", "Ramp", "G1", true, 200.0, -5.0, clsPenSetup1405.enumTriggerType.Falling, "12.5", Color.FromArgb(255, 1, 2, 3).ToArgb(), System.Drawing.Drawing2D.DashStyle.Dot },
-                    new object[] { q.Tag, q.Label, q.Group, q.Enable, q._DataHi, q._EULo, q.TriggerType, q.TriggerValue, q.LinePen.Color.ToArgb(), q.LinePen.DashStyle });
+                Assert.Equal(new object[] { "Demo.Sim.Ramp", "Ramp", "G1", 200.0, -5.0, clsPenSetup1405.enumTriggerType.Falling, "12.5", Color.FromArgb(255, 1, 2, 3).ToArgb(), System.Drawing.Drawing2D.DashStyle.Dot },
+                    new object[] { q.Tag, q.Label, q.Group, q._DataHi, q._EULo, q.TriggerType, q.TriggerValue, q.LinePen.Color.ToArgb(), q.LinePen.DashStyle });
                 Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5 }, new[] { q.Points[0].X, q.Points[0].Y, q.Points[1].X, q.Points[1].Y });
                 Assert.Equal(new[] { 100.0, 50.0 }, q._PlotHi);
                 Assert.Equal(new[] { true, false }, q._Show);
-                Assert.False(o.Pens[0].Enable);
                 TabControl ot = Tabs(o);
                 Assert.Equal(new[] { "Flow", "Page2", "+" }, new[] { ot.TabPages[1].Text, ot.TabPages[2].Text, ot.TabPages[3].Text });
                 Assert.Equal("G1", o.PlotSetup.PlotPages[1].SelectedGroup);
@@ -114,6 +112,7 @@ namespace StripchartOPC.Tests
         {
             clsData1405 d = NewData();
             d.Pens[2].Tag = "Old.Tag";
+            d.Pens[2].Enable = true;
             d.Pens[2].Points.Add(7, 8);
             d.Note = "from 1403";
             string file = Path.Combine(dir, "old.sfs");
@@ -126,6 +125,8 @@ namespace StripchartOPC.Tests
             Assert.True(clsFileIO.Open(ref o, file));
             Assert.Equal("from 1403", o.Note);
             Assert.Equal("Old.Tag", o.Pens[2].Tag);
+            Assert.True(o.Pens[2].Enable);
+            Assert.False(o.Pens[1].Enable);
             Assert.Equal(8, o.Pens[2].Points[0].Y);
         }
 

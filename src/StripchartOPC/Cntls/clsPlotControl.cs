@@ -82,7 +82,6 @@ namespace StripchartOPC.Cntls
             dgvPenLegend.CellContentClick += dgvPenLegend_CellContentClick;
             dgvPenLegend.CellClick += dgvPenLegend_CellClick;
             dgvPenLegend.CellMouseDown += dgvPenLegend_CellMouseDown;
-            dgvPenLegend.MouseDown += DgvPenLegend_MouseDown;
         }
 
         private void InitializeComponent()

@@ -764,6 +764,7 @@ namespace StripchartOPC.clsForms
 		{
 			plotControl.zgPlot.SetPenFormat();
 			this.Invalidate(true);
+			plotControl.zgPlot.Invalidate();	// Mono does not pass the form's invalidation down to the chart
 		}
 		
 		/// <summary>

@@ -7,6 +7,7 @@ using StripchartOPC.Apps;
 using StripchartOPC.Cntls;
 using StripchartOPC.clsForms;
 using Xunit;
+using static StripchartOPC.Tests.UI;
 
 namespace StripchartOPC.Tests
 {
@@ -18,19 +19,6 @@ namespace StripchartOPC.Tests
             Environment.SetEnvironmentVariable("LicenseShowMessages", "false");
             clsStatic.SetNags(false);
             clsData1405.isDirty = false;
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
-        static clsfrmMain Open()
-        {
-            clsfrmMain form = new clsfrmMain(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606));
-            form.Show();
-            Application.DoEvents();
-            return form;
         }
 
         [Fact]

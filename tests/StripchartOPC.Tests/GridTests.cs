@@ -8,6 +8,7 @@ using StripchartOPC.Apps;
 using StripchartOPC.Cntls;
 using StripchartOPC.clsForms;
 using Xunit;
+using static StripchartOPC.Tests.UI;
 
 namespace StripchartOPC.Tests
 {
@@ -23,19 +24,6 @@ namespace StripchartOPC.Tests
             Environment.SetEnvironmentVariable("LicenseShowMessages", "false");
             clsStatic.SetNags(false);
             clsData1405.isDirty = false;
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
-        static clsfrmMain Open()
-        {
-            clsfrmMain form = new clsfrmMain(JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606));
-            form.Show();
-            Application.DoEvents();
-            return form;
         }
 
         static void Select(clsDGVPenSetup grid, string column, params int[] rows)

@@ -5,17 +5,13 @@ using System.Windows.Forms;
 using StripchartOPC.Cntls;
 using StripchartOPC.clsForms;
 using Xunit;
+using static StripchartOPC.Tests.UI;
 
 namespace StripchartOPC.Tests
 {
     [Collection("UI")]
     public class StartTests
     {
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         [Fact]
         public void MainWindowOpensWithItsParts()
         {

@@ -865,7 +865,7 @@ namespace StripchartOPC
                             // update the text under the Axis
 
                             XAxisTicks[i].Text =
-                                t.ToString("mm:ss") +
+                                t.ToString("HH:mm:ss") +
                                 ".\n" +
                                 t.ToString("dd-MMM-yyyy") + "\n" +
                                 t.Millisecond;

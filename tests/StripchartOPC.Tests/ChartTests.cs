@@ -115,6 +115,27 @@ namespace StripchartOPC.Tests
         }
 
         [Fact]
+        public void DateTimeAxisLabelsTellApartTimesAnHourApart()
+        {
+            TabControl tc = new TabControl();
+            tc.TabPages.Add("Sample");
+            using (clsPlotControl plot = new clsPlotControl())
+            {
+                clsData1405 d = new clsData1405(tc);
+                plot.Init(d);
+                plot.zgPlot.DTFormat = true;
+                // A two-hour trend: its eleven labels lie 12 minutes apart.
+                plot.zgPlot.GraphPane.XAxis.Scale.Min = 0;
+                plot.zgPlot.GraphPane.XAxis.Scale.Max = 7200;
+                plot.zgPlot.XAxisStepUpdate();
+
+                List<string> labels = Field<List<ZedGraph.TextObj>>(plot.zgPlot, "XAxisTicks").ConvertAll(t => t.Text);
+                Assert.Equal(11, new HashSet<string>(labels).Count);
+                Assert.StartsWith(d.StartTime.AddHours(1).ToString("HH:mm:ss"), labels[5]);
+            }
+        }
+
+        [Fact]
         public void ToolsMenuSwitchesDarkChartAndStopsThePromptWhenMessagesAreOff()
         {
             bool dark = clsStatic.GetDarkBackground();

@@ -394,7 +394,8 @@ namespace StripchartOPC
 
                     object nearestobj;
                     int index;
-                    zed.FindNearestObject(e.Location, this.CreateGraphics(), out nearestobj, out index);
+                    using (Graphics g = this.CreateGraphics())
+                        zed.FindNearestObject(e.Location, g, out nearestobj, out index);
 
                     if (nearestobj != null)
                     {
@@ -464,7 +465,8 @@ namespace StripchartOPC
                 {
                     object nearestobj;
                     int index;
-                    zed.FindNearestObject(e.Location, this.CreateGraphics(), out nearestobj, out index);
+                    using (Graphics g = this.CreateGraphics())
+                        zed.FindNearestObject(e.Location, g, out nearestobj, out index);
 
                     if (nearestobj != null)
                     {
@@ -601,7 +603,8 @@ namespace StripchartOPC
                 float xAxisMargin = 50 * scaleFactor;
 
                 float XSpace = 0;
-                zed.XAxis.CalcSpace(this.CreateGraphics(), zed, scaleFactor, out XSpace);
+                using (Graphics g = this.CreateGraphics())
+                    zed.XAxis.CalcSpace(g, zed, scaleFactor, out XSpace);
                 XSpace += zed.XAxis.Title.FontSpec.GetHeight(scaleFactor);
                 XSpace += zed.XAxis.Title.Gap * scaleFactor;
                 if (!DTFormat)
@@ -1028,6 +1031,7 @@ namespace StripchartOPC
                 }
 
                 LineItem Line = (LineItem)((List<CurveItem>)zed.CurveList)[Index];
+                lock (Line)
                 {
                     float Width = Line.Line.Width;
                     // The line widens by 2 and shrinks back by 0.1 every 50 ms, about one second

@@ -45,6 +45,8 @@ namespace StripchartOPC.clsForms
             Pen fw = new Pen(pen.LinePen.Color);
 
             gr.FillRectangle(fw.Brush, new Rectangle(0, 0, 100, 20));
+            gr.Dispose();
+            if (picColor.Image != null) picColor.Image.Dispose();
             picColor.Image = dd;
 
 
@@ -56,11 +58,14 @@ namespace StripchartOPC.clsForms
             hmw.FillRectangle(fw.Brush, 0, 0, 110, 20);
 
             hmw.DrawLine(penSetup.LinePen.GetPen() , 0, 8, 120, 8);
+            hmw.Dispose();
 
+            if (picPattern.Image != null) picPattern.Image.Dispose();
             picPattern.Image = iuj;
 
             // A fresh ImageList is made on every call, so images from the previous call are not
             // kept.
+            if (lstWidth.ImageList != null) lstWidth.ImageList.Dispose();
             lstWidth.ImageList = new ImageList();
 
             lstWidth.Items.Clear();
@@ -91,6 +96,7 @@ namespace StripchartOPC.clsForms
             i = new GListBoxItem("", 3);
             lstWidth.Items.Add(i);
 
+            if (lstDashStyle.ImageList != null) lstDashStyle.ImageList.Dispose();
             lstDashStyle.ImageList = new ImageList();
 
             lstDashStyle.Items.Clear();
@@ -121,6 +127,7 @@ namespace StripchartOPC.clsForms
             lstDashStyle.ImageList.Images.Add(GetImage(fw));
             i = new GListBoxItem("", 3);
             lstDashStyle.Items.Add(i);
+            fw.Dispose();
         }
 
         /// <summary>
@@ -136,6 +143,8 @@ namespace StripchartOPC.clsForms
             Pen fw = new Pen(SystemColors.ControlText);
             gr.FillRectangle(fw.Brush, new Rectangle(0, 0, 60, 20));
             gr.DrawLine(pen, 0, 9, 60, 9);
+            gr.Dispose();
+            fw.Dispose();
             return dd; ;
         }
         private void picColor_Click(object e, EventArgs i)

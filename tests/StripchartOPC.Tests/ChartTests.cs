@@ -115,6 +115,33 @@ namespace StripchartOPC.Tests
         }
 
         [Fact]
+        public void SettingsSavedAsTrueOrFalseReadBackAsSaved()
+        {
+            bool dark = clsStatic.GetDarkBackground(), mode = clsStatic.GetCursorMode(), dt = clsStatic.GetDTFormat();
+            try
+            {
+                var gets = new (string name, Func<bool> get)[] {
+                    ("DarkBackground", clsStatic.GetDarkBackground), ("Nags", clsStatic.GetNags),
+                    ("52Mode", clsStatic.GetCursorMode), ("DTFormat", clsStatic.GetDTFormat) };
+                foreach (var g in gets)
+                    foreach (bool saved in new[] { true, false })
+                    {
+                        // The value as a bool is saved: the registry keeps the text True or False.
+                        using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC"))
+                            rk.SetValue(g.name, saved);
+                        Assert.True(saved == g.get(), g.name + " saved as " + saved);
+                    }
+            }
+            finally
+            {
+                clsStatic.SetDarkBackground(dark);
+                clsStatic.SetCursorMode(mode);
+                clsStatic.SetDTFormat(dt);
+                clsStatic.SetNags(false);
+            }
+        }
+
+        [Fact]
         public void ToolsMenuSwitchesDarkChartAndStopsThePromptWhenMessagesAreOff()
         {
             bool dark = clsStatic.GetDarkBackground();

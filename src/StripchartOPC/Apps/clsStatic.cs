@@ -61,11 +61,13 @@ namespace StripchartOPC.Apps
             {
                 // A missing value gives null, which compares false, so a key without this value
                 // returns false, not true. A non-string value makes the cast throw, and the catch
-                // keeps the default true.
-                Dark = (string)rk.GetValue("DarkBackground") == "1";
+                // keeps the default true. A bool saved as such is kept as the text True or False.
+                string v = (string)rk.GetValue("DarkBackground");
+                Dark = v == "1" || v == "True";
             }
             catch
             { }
+            rk.Close();
             return Dark;
         }
 
@@ -110,10 +112,12 @@ namespace StripchartOPC.Apps
             bool UseNags = true;
             try
             {
-                UseNags = (string)rk.GetValue("Nags") == "1";
+                string v = (string)rk.GetValue("Nags");
+                UseNags = v == "1" || v == "True";
             }
             catch
             { }
+            rk.Close();
             return UseNags;
         }
 
@@ -156,12 +160,13 @@ namespace StripchartOPC.Apps
 
             bool Mode = true;
             string v = (string)rk.GetValue("52Mode"); 
+            rk.Close();
             // Unlike the dark and nag getters, a missing value here returns true, the same as a
             // missing key.
             if (v == null) return true;
             try
             {
-                Mode = v == "1";
+                Mode = v == "1" || v == "True";
             }
             catch
             { }
@@ -215,10 +220,11 @@ namespace StripchartOPC.Apps
 
             bool Mode = true;
             string v = (string)rk.GetValue("DTFormat");
+            rk.Close();
             if (v == null) return false;
             try
             {
-                Mode = v == "1";
+                Mode = v == "1" || v == "True";
             }
             catch
             { }
@@ -275,6 +281,10 @@ namespace StripchartOPC.Apps
             catch
             {
                 return "";
+            }
+            finally
+            {
+                rk.Close();
             }
         }
 

@@ -209,5 +209,18 @@ namespace StripchartOPC.Tests
                 Assert.False(d.Open(fs));
             Assert.False(clsData.Read1403(ref d, file));
         }
+
+        [Fact]
+        public void TagLongerThanHalfItsPlaceOpensAgainWhole()
+        {
+            clsData1405 d = NewData();
+            d.Pens[3].Tag = "Plant.Area." + new string('T', 150);
+            string file = Path.Combine(dir, "longtag.sfs");
+            clsFileIO.Save(file, d);
+
+            clsData1405 o = NewData();
+            Assert.True(clsFileIO.Open(ref o, file));
+            Assert.Equal(d.Pens[3].Tag, o.Pens[3].Tag);
+        }
     }
 }

@@ -76,6 +76,7 @@ namespace StripchartOPC.Apps
             if (strTemp == DashStyle.Solid.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid; return pendraw; }
             if (strTemp == DashStyle.Dash.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash; return pendraw; }
             if (strTemp == DashStyle.Dot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot; return pendraw; }
+            if (strTemp == DashStyle.DashDotDot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot; return pendraw; }
             pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot; return pendraw;
         }
         public void Save(FileStream fstream)

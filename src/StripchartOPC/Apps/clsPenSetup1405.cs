@@ -916,8 +916,8 @@ namespace StripchartOPC.Apps
             BinaryReader breader = new BinaryReader(fstream);
             byte[] data = new byte[700];
             data = breader.ReadBytes((int)data.Length);
-            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 60).TrimEnd('\0');
-            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 100).TrimEnd('\0');
+            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 120).TrimEnd('\0');
+            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 200).TrimEnd('\0');
             // Fixed 700-byte header: label at 0, tag at 120, enable at 320, raw value as a double
             // at 321, ranges as text at 330/370/410/450/490/530, show at 570, trigger type at 571,
             // trigger value at 611, point count at 651, expand at 655, group at 657. Save writes

@@ -60,6 +60,8 @@ namespace StripchartOPC.Apps
         enumTriggerType tt;
         clsPenDraw pen;
         PointPairList points;
+        // One generator for every pen, so pens made within the same clock tick differ in colour.
+        static Random rand = new Random();
 
         #endregion
 
@@ -866,7 +868,9 @@ namespace StripchartOPC.Apps
             if (!clsStatic.GetDarkBackground()) p.Color = Color.White;
             g.Clear(p.Color);
             float y = 9 - pen.Width;
-            g.DrawLine(pen.GetPen(), 0, y, 60, y);
+            using (Pen line = pen.GetPen()) g.DrawLine(line, 0, y, 60, y);
+            p.Dispose();
+            g.Dispose();
             return img;
         }
 
@@ -898,11 +902,10 @@ namespace StripchartOPC.Apps
             Colors.Add(Color.SeaGreen);
             Colors.Add(Color.Chartreuse);
             Colors.Add(Color.DarkMagenta);
-            // Rows past the 20 fixed colours get a random known colour. Known colours include
-            // system colours, so repeats are possible.
+            // Rows past the 20 fixed colours get a random named colour, past the system colours
+            // and Transparent; repeats are possible.
             if (row < Colors.Count) return Colors[row];
-            Random rand = new Random();
-            return Color.FromKnownColor((KnownColor)rand.Next(100));
+            return Color.FromKnownColor((KnownColor)rand.Next((int)KnownColor.AliceBlue, 100));
         }
 
         /// <summary>

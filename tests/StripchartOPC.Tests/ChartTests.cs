@@ -136,6 +136,31 @@ namespace StripchartOPC.Tests
         }
 
         [Fact]
+        public void SettingsReadBackAsSaved()
+        {
+            bool dark = clsStatic.GetDarkBackground(), mode = clsStatic.GetCursorMode(), dt = clsStatic.GetDTFormat();
+            try
+            {
+                foreach (bool saved in new[] { true, false })
+                {
+                    clsStatic.SetDarkBackground(saved);
+                    clsStatic.SetNags(saved);
+                    clsStatic.SetCursorMode(saved);
+                    clsStatic.SetDTFormat(saved);
+                    Assert.Equal(new[] { saved, saved, saved, saved },
+                        new[] { clsStatic.GetDarkBackground(), clsStatic.GetNags(), clsStatic.GetCursorMode(), clsStatic.GetDTFormat() });
+                }
+            }
+            finally
+            {
+                clsStatic.SetDarkBackground(dark);
+                clsStatic.SetCursorMode(mode);
+                clsStatic.SetDTFormat(dt);
+                clsStatic.SetNags(false);
+            }
+        }
+
+        [Fact]
         public void ToolsMenuSwitchesDarkChartAndStopsThePromptWhenMessagesAreOff()
         {
             bool dark = clsStatic.GetDarkBackground();

@@ -60,6 +60,8 @@ namespace StripchartOPC.Apps
         enumTriggerType tt;
         clsPenDraw pen;
         PointPairList points;
+        // One generator for every pen, so pens made within the same clock tick differ in colour.
+        static Random rand = new Random();
 
         #endregion
 
@@ -866,7 +868,9 @@ namespace StripchartOPC.Apps
             if (!clsStatic.GetDarkBackground()) p.Color = Color.White;
             g.Clear(p.Color);
             float y = 9 - pen.Width;
-            g.DrawLine(pen.GetPen(), 0, y, 60, y);
+            using (Pen line = pen.GetPen()) g.DrawLine(line, 0, y, 60, y);
+            p.Dispose();
+            g.Dispose();
             return img;
         }
 
@@ -898,11 +902,10 @@ namespace StripchartOPC.Apps
             Colors.Add(Color.SeaGreen);
             Colors.Add(Color.Chartreuse);
             Colors.Add(Color.DarkMagenta);
-            // Rows past the 20 fixed colours get a random known colour. Known colours include
-            // system colours, so repeats are possible.
+            // Rows past the 20 fixed colours get a random named colour, past the system colours
+            // and Transparent; repeats are possible.
             if (row < Colors.Count) return Colors[row];
-            Random rand = new Random();
-            return Color.FromKnownColor((KnownColor)rand.Next(100));
+            return Color.FromKnownColor((KnownColor)rand.Next((int)KnownColor.AliceBlue, 100));
         }
 
         /// <summary>
@@ -916,8 +919,8 @@ namespace StripchartOPC.Apps
             BinaryReader breader = new BinaryReader(fstream);
             byte[] data = new byte[700];
             data = breader.ReadBytes((int)data.Length);
-            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 60).TrimEnd('\0');
-            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 100).TrimEnd('\0');
+            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 120).TrimEnd('\0');
+            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 200).TrimEnd('\0');
             // Fixed 700-byte header: label at 0, tag at 120, enable at 320, raw value as a double
             // at 321, ranges as text at 330/370/410/450/490/530, show at 570, trigger type at 571,
             // trigger value at 611, point count at 651, expand at 655, group at 657. Save writes

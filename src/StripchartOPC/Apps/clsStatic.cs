@@ -38,7 +38,7 @@ namespace StripchartOPC.Apps
                 // CreateSubKey opens the key if it already exists, so repeated saves reuse it.
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("DarkBackground", Dark ? "1" : "0");
+                rk.SetValue("DarkBackground", Dark);
             }
             catch (Exception e)
             {
@@ -61,11 +61,12 @@ namespace StripchartOPC.Apps
             {
                 // A missing value gives null, which compares false, so a key without this value
                 // returns false, not true. A non-string value makes the cast throw, and the catch
-                // keeps the default true.
-                Dark = (string)rk.GetValue("DarkBackground") == "1";
+                // keeps the default true. The setter's bool is kept as the text True or False.
+                Dark = (string)rk.GetValue("DarkBackground") == "True";
             }
             catch
             { }
+            rk.Close();
             return Dark;
         }
 
@@ -92,7 +93,7 @@ namespace StripchartOPC.Apps
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("Nags", UseNags ? "1" : "0");
+                rk.SetValue("Nags", UseNags);
             }
             catch (Exception e)
             {
@@ -110,10 +111,11 @@ namespace StripchartOPC.Apps
             bool UseNags = true;
             try
             {
-                UseNags = (string)rk.GetValue("Nags") == "1";
+                UseNags = (string)rk.GetValue("Nags") == "True";
             }
             catch
             { }
+            rk.Close();
             return UseNags;
         }
 
@@ -139,7 +141,7 @@ namespace StripchartOPC.Apps
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC", 
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("52Mode", SetCursorMode ? "1" : "0");
+                rk.SetValue("52Mode", SetCursorMode);
             }
             catch (Exception e)
             {
@@ -156,12 +158,13 @@ namespace StripchartOPC.Apps
 
             bool Mode = true;
             string v = (string)rk.GetValue("52Mode"); 
+            rk.Close();
             // Unlike the dark and nag getters, a missing value here returns true, the same as a
             // missing key.
             if (v == null) return true;
             try
             {
-                Mode = v == "1";
+                Mode = v == "True";
             }
             catch
             { }
@@ -194,7 +197,7 @@ namespace StripchartOPC.Apps
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("DTFormat", SetDTFormat ? "1" : "0");
+                rk.SetValue("DTFormat", SetDTFormat);
             }
             catch (Exception e)
             {
@@ -215,10 +218,11 @@ namespace StripchartOPC.Apps
 
             bool Mode = true;
             string v = (string)rk.GetValue("DTFormat");
+            rk.Close();
             if (v == null) return false;
             try
             {
-                Mode = v == "1";
+                Mode = v == "True";
             }
             catch
             { }
@@ -275,6 +279,10 @@ namespace StripchartOPC.Apps
             catch
             {
                 return "";
+            }
+            finally
+            {
+                rk.Close();
             }
         }
 

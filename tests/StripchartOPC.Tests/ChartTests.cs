@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using StripchartOPC.Apps;
@@ -73,6 +74,44 @@ namespace StripchartOPC.Tests
                 Field<ToolStripMenuItem>(form, "removeTabMenuItem").PerformClick();
                 Assert.Equal(4, tabs.TabPages.Count);
                 inStep();
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void LegendCopyFormatCopiesShowAndTheLineFromTheLastSelectedCell()
+        {
+            using (clsfrmMain form = Open())
+            {
+                List<clsPenSetup1405> pens = form.Data.Pens.GetRange(0, 3);
+                foreach (clsPenSetup1405 pen in pens) pen.Enable = true;
+                pens[0].LinePen.Color = Color.Red;
+                pens[0].LinePen.Width = 3;
+                pens[0].LinePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+                pens[1].Show = false;
+                clsPlotControl plot = Field<clsPlotControl>(form, "plotControl");
+                plot.ShowPlot(0);
+                clsDGVPenLegend legend = plot.dgvPenLegend;
+                Func<clsPenSetup1405, string> line = p => p.LinePen.Color.ToArgb() + " " + p.LinePen.Width + " " + p.LinePen.DashStyle;
+                string[] lines = pens.Select(line).ToArray();
+                // The menu's item click, as a mouse click on the shown item raises it (under Mono
+                // PerformClick does not).
+                Action copyFormat = () => typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(legend.ContextMenuStrip, new object[] { new ToolStripItemClickedEventArgs(legend.ContextMenuStrip.Items[0]) });
+
+                // Show boxes: the last selected one's value goes to the others, and no pen's line changes.
+                foreach (int r in new[] { 0, 2, 1 }) legend.Rows[r].Cells["Show"].Selected = true;
+                int from = legend.SelectedCells[legend.SelectedCells.Count - 1].RowIndex;
+                copyFormat();
+                Assert.Equal(new[] { pens[from].Show, pens[from].Show, pens[from].Show }, pens.Select(p => p.Show));
+                Assert.Equal(lines, pens.Select(line));
+
+                // Line images: the last selected one's colour, width and dash go to the others.
+                legend.ClearSelection();
+                foreach (int r in new[] { 1, 2, 0 }) legend.Rows[r].Cells["Linea"].Selected = true;
+                from = legend.SelectedCells[legend.SelectedCells.Count - 1].RowIndex;
+                copyFormat();
+                Assert.Equal(new[] { lines[from], lines[from], lines[from] }, pens.Select(line));
                 form.Close();
             }
         }

@@ -101,10 +101,10 @@ namespace StripchartOPC.Cntls {
       DataGridViewCell SelectedCell = this.SelectedCells[this.SelectedCells.Count - 1];
       foreach (DataGridViewCell Cell in this.SelectedCells) {
         if (Cell != SelectedCell) {
-          // A Boolean cell here is taken to mean the row's pen, so colour, dash style and width
+          // A line-image cell here is taken to mean the row's pen, so colour, dash style and width
           // are copied between the LocalPenSetups entries directly rather than through the cell
           // value.
-          if (Cell.ValueType == typeof(System.Boolean)) {
+          if (Cell.ValueType == typeof(System.Drawing.Image)) {
             LocalPenSetups[Cell.RowIndex].LinePen.Color = LocalPenSetups[RowIndex].LinePen.Color;
             LocalPenSetups[Cell.RowIndex].LinePen.DashStyle = LocalPenSetups[RowIndex].LinePen.DashStyle;
             LocalPenSetups[Cell.RowIndex].LinePen.Width = LocalPenSetups[RowIndex].LinePen.Width;

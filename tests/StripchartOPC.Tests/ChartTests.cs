@@ -117,6 +117,37 @@ namespace StripchartOPC.Tests
         }
 
         [Fact]
+        public void SampleBoxesTakeTheNumberSetOrEnteredWhileFocused()
+        {
+            using (clsfrmMain form = Open())
+            {
+                clstbSpecial duration = Field<clstbSpecial>(form, "tbDuration"), pre = Field<clstbSpecial>(form, "tbPreTrigger");
+                // A number set by code while the box has the focus.
+                duration.Focus();
+                duration.Value = 60;
+                Assert.Equal(60, duration.Value);
+                Assert.Equal(60, form.Data.Duration);
+
+                // While sampling Max Count is locked, as StartOPC leaves it (StartOPC itself stops
+                // here at a hidden column name, see NOTES), so Enter in the pre-trigger box finds no
+                // next box to take the focus. Two numbers typed one after the other, the second
+                // below the low limit of 0.
+                Field<clstbSpecial>(form, "tbCount").Enabled = false;
+                pre.Focus();
+                foreach (var typed in new[] { ("300", 300), ("-5", 0) })
+                {
+                    pre.Text = typed.Item1;
+                    typeof(TextBox).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pre, new object[] { new KeyPressEventArgs((char)13) });
+                    Assert.True(pre.Focused);
+                    Assert.Equal(typed.Item2.ToString(), pre.Text);
+                    Assert.Equal(typed.Item2, pre.Value);
+                    Assert.Equal(typed.Item2, form.Data.PreTrigger);
+                }
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void SettingsReadBackAsStoredAndChartTakesThemAtStart()
         {
             bool dark = clsStatic.GetDarkBackground(), mode = clsStatic.GetCursorMode(), dt = clsStatic.GetDTFormat();

@@ -42,6 +42,7 @@ namespace StripchartOPC.Cntls
                 // Value is only set through the text and validation path, so the limits apply to
                 // it as well.
                 this.Text = value.ToString();
+                this.OnValidating( new CancelEventArgs() );
                 this.OnValidated( new EventArgs() );
             }
         }
@@ -112,6 +113,7 @@ namespace StripchartOPC.Cntls
                 e.Handled = true; //Important: this keypress will not get passed on!
                 if ( this.Parent.GetNextControl( this, true ) != null )
                     this.Parent.GetNextControl( this, true ).Select();
+                this.OnValidating( new CancelEventArgs() );
                 this.OnValidated( new EventArgs() );
                 if ( this.Parent != null )
                     this.Parent.Invalidate();

@@ -990,9 +990,9 @@ namespace StripchartOPC.Cntls
 					if (zgPlot.DTFormat)
 					{
 						DateTime dDateTime = RunTime.StartTime.AddSeconds(dBlue);
-						dBlues = dDateTime.ToString("yyyy/MM/dd - HH:mm:ss") + '.' + dDateTime.Millisecond.ToString();
+						dBlues = dDateTime.ToString("yyyy/MM/dd - HH:mm:ss") + '.' + dDateTime.Millisecond.ToString("000");
 						dDateTime = RunTime.StartTime.AddSeconds(dRed);
-						xred = dDateTime.ToString("yyyy/MM/dd - HH:mm:ss") + '.' + dDateTime.Millisecond.ToString();
+						xred = dDateTime.ToString("yyyy/MM/dd - HH:mm:ss") + '.' + dDateTime.Millisecond.ToString("000");
 					}
 
 					dgvCursors[0, 0].Value = dBlues;
@@ -1019,6 +1019,7 @@ namespace StripchartOPC.Cntls
 				rtbNote.BringToFront();
 				rtbNote.Visible = true;
 				cbShowAll.Checked = false;
+				FilterGroup();
 				Invalidate(true);
 			}
 
@@ -1051,6 +1052,7 @@ namespace StripchartOPC.Cntls
 			{
 				rtbNote.Visible = false;
 				cbShowAll.Checked = RunTime.PlotSetup.PlotPages[PlotIndex].ShowAllPens;
+				FilterGroup();
 				Invalidate(true);
 			}
 		}

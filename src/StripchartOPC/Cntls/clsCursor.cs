@@ -161,12 +161,13 @@ namespace StripchartOPC.Cntls
             if (Pts[MidIdx].X > X)
             {
                 High = MidIdx - 1;
-                // Stops when the new bound lies on the other side of X and returns that bound.
-                return Pts[High].X <= X ? High : ClosestPointIndex(X, Low, High, Pts);
+                // Stops when the new bound lies on the other side of X and returns whichever of it
+                // and MidIdx is nearer to X.
+                return Pts[High].X <= X ? (X - Pts[High].X <= Pts[MidIdx].X - X ? High : MidIdx) : ClosestPointIndex(X, Low, High, Pts);
             }
 
             Low = MidIdx + 1;
-            return Pts[Low].X >= X ? Low : ClosestPointIndex(X, Low, High, Pts);
+            return Pts[Low].X >= X ? (Pts[Low].X - X < X - Pts[MidIdx].X ? Low : MidIdx) : ClosestPointIndex(X, Low, High, Pts);
         }
 
         /// <summary>

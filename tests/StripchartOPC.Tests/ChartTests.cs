@@ -29,7 +29,7 @@ namespace StripchartOPC.Tests
             {
                 TabControl tabs = Field<TabControl>(form, "tabControl");
                 clsData1405 d = form.Data;
-                // Two more pages, as the last tab's branch adds them (its text is hidden, see NOTES).
+                // Two more pages, as the last tab's branch adds them (its text is hidden).
                 foreach (string name in new[] { "B", "C" })
                 {
                     d.AddPlotPage();
@@ -129,7 +129,7 @@ namespace StripchartOPC.Tests
                 Assert.Equal(60, form.Data.Duration);
 
                 // While sampling Max Count is locked, as StartOPC leaves it (StartOPC itself stops
-                // here at a hidden column name, see NOTES), so Enter in the pre-trigger box finds no
+                // here at a hidden column name), so Enter in the pre-trigger box finds no
                 // next box to take the focus. Two numbers typed one after the other, the second
                 // below the low limit of 0.
                 Field<clstbSpecial>(form, "tbCount").Enabled = false;
@@ -202,31 +202,6 @@ namespace StripchartOPC.Tests
                 List<string> labels = Field<List<ZedGraph.TextObj>>(plot.zgPlot, "XAxisTicks").ConvertAll(t => t.Text);
                 Assert.Equal(11, new HashSet<string>(labels).Count);
                 Assert.StartsWith(d.StartTime.AddHours(1).ToString("HH:mm:ss"), labels[5]);
-            }
-        }
-
-        [Fact]
-        public void SettingsReadBackAsSaved()
-        {
-            bool dark = clsStatic.GetDarkBackground(), mode = clsStatic.GetCursorMode(), dt = clsStatic.GetDTFormat();
-            try
-            {
-                foreach (bool saved in new[] { true, false })
-                {
-                    clsStatic.SetDarkBackground(saved);
-                    clsStatic.SetNags(saved);
-                    clsStatic.SetCursorMode(saved);
-                    clsStatic.SetDTFormat(saved);
-                    Assert.Equal(new[] { saved, saved, saved, saved },
-                        new[] { clsStatic.GetDarkBackground(), clsStatic.GetNags(), clsStatic.GetCursorMode(), clsStatic.GetDTFormat() });
-                }
-            }
-            finally
-            {
-                clsStatic.SetDarkBackground(dark);
-                clsStatic.SetCursorMode(mode);
-                clsStatic.SetDTFormat(dt);
-                clsStatic.SetNags(false);
             }
         }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ZedGraph;
 
@@ -133,6 +135,34 @@ namespace Stripchart
         }
     }
 
+    /// <summary>
+    /// Binds only the types that a version 1300 file holds; any other type named in the file is
+    /// refused, so reading a file cannot build objects of other types. As the formatter's own
+    /// binding does, it ignores the version, culture and key of each assembly.
+    /// </summary>
+    public class Binder1300 : SerializationBinder
+    {
+        private static readonly Type[] Allowed = { typeof(Double), typeof(DateTime), typeof(List<clsPenSetup>),
+            typeof(List<clsTrendData>), typeof(clsPenSetup), typeof(clsPenLine), typeof(clsTrendData),
+            typeof(RollingPointPairList), typeof(PointPair), typeof(System.Drawing.Color),
+            typeof(clsPenSetup[]), typeof(clsTrendData[]), typeof(PointPair[]) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (Type t in Allowed)
+            {
+                if (Bare(t.FullName) == Bare(typeName) && t.Assembly.GetName().Name == new System.Reflection.AssemblyName(assemblyName).Name)
+                    return t;
+            }
+            throw new SerializationException("The file holds a type that a chart file does not: " + typeName);
+        }
+
+        private static string Bare(string name)
+        {
+            return Regex.Replace(name, @", (Version|Culture|PublicKeyToken)=[^,\]]*", "");
+        }
+    }
+
     public class ReadConvert1300
     {
         static public bool Read1300(ref StripchartOPC.Apps.clsData1405 Data, string filename)
@@ -145,6 +175,7 @@ namespace Stripchart
             Data.Pens.Clear();
             FileStream fs = File.Open(filename, FileMode.Open);
             BinaryFormatter binStream = new BinaryFormatter();
+            binStream.Binder = new Binder1300();
             try
             {
                 Data.OPCServer = (String)binStream.Deserialize(fs);
@@ -167,7 +198,8 @@ namespace Stripchart
                 int count = 0;
                 foreach (clsPenSetup cPen in Pens)
                 {
-                    RollingPointPairList rPoints = new RollingPointPairList(TrendData[count].EUData);
+                    // Only enabled pens have trend entries, and ConvertNew takes points only for them.
+                    RollingPointPairList rPoints = cPen.penEnable ? new RollingPointPairList(TrendData[count].EUData) : null;
                     Data.Pens.Add(cPen.ConvertNew(Data, rPoints));
                     //Need to add all points associated with a given pen, i.e. the one with the same count, then increment count
                     if (cPen.penEnable)

@@ -79,6 +79,7 @@ namespace StripchartOPC.Apps
                 {
                     //version1313 and older
 
+                    PlotPages.Clear();
                     Data.SetPenPlotCount(n);
                     List<clsPenSetup1405> CurrentPens = Data.GetRunPens();
 
@@ -206,8 +207,11 @@ namespace StripchartOPC.Apps
 
             byte[] Tabsbyte = new byte[20];
 
-            //first four bytes is the number of Page
-            System.BitConverter.GetBytes(TabMain.TabCount - 2).CopyTo(Tabsbyte, 0);
+            //first four bytes is the number of Page, counting only the tabs SaveTab writes
+            int PageCount = 0;
+            for (int i = 1; i < TabMain.TabCount - 1; i++)
+                if (TabMain.TabPages[i].Text != "+") PageCount++;
+            System.BitConverter.GetBytes(PageCount).CopyTo(Tabsbyte, 0);
             System.Reflection.Assembly myAssembly = System.Reflection.Assembly.GetExecutingAssembly();
             int RawVersion = 1000 + myAssembly.GetName().Version.Minor * 100 + myAssembly.GetName().Version.Major * 10 + myAssembly.GetName().Version.Revision;
             System.BitConverter.GetBytes(RawVersion).CopyTo(Tabsbyte, 4);
@@ -366,12 +370,14 @@ namespace StripchartOPC.Apps
 
             byte[] Tabsbyte = new byte[200];
 
-            //first 88 bytes is the name
-            System.Text.Encoding.UTF8.GetBytes(tabpage.Text).CopyTo(Tabsbyte, 0);
+            //first 88 bytes is the name; a longer name is cut to fit
+            byte[] Text = System.Text.Encoding.UTF8.GetBytes(tabpage.Text);
+            Array.Copy(Text, Tabsbyte, Math.Min(Text.Length, 88));
             //always equal to data.Pens.Count
             System.BitConverter.GetBytes(Data.Pens.Count).CopyTo(Tabsbyte, 88);
-            //Then Selectedgroup 40 bytes
-            System.Text.Encoding.UTF8.GetBytes(PlotPages[PlotIndex].SelectedGroup).CopyTo(Tabsbyte, 92);
+            //Then Selectedgroup 40 bytes, cut to fit as well
+            Text = System.Text.Encoding.UTF8.GetBytes(PlotPages[PlotIndex].SelectedGroup);
+            Array.Copy(Text, 0, Tabsbyte, 92, Math.Min(Text.Length, 40));
             //next byte is ShowAllPens
             System.BitConverter.GetBytes(PlotPages[PlotIndex].ShowAllPens).CopyTo(Tabsbyte, 132);
 

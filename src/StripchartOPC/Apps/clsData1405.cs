@@ -255,6 +255,8 @@ namespace StripchartOPC.Apps
                 // This runs while the old pens are still in the list; the new pens are built by
                 // clsPenSetup1405 itself.
                 this.SetPenPlotCount( 1 );
+                // The user has already agreed above, so ClearData does not ask a second time.
+                isDirty = false;
                 this.ClearData();
                 this.Pens.Clear();
                 this._SelectedPlot = 0;
@@ -268,9 +270,8 @@ namespace StripchartOPC.Apps
 
             DateTime t = DateTime.Now;
                 // The start time is truncated to whole seconds, e.g. 12:00:05.730 becomes
-                // 12:00:05.000. Now is read twice, so the result can be off by up to a second when
-                // the two reads straddle a second boundary.
-                _StartTime = t.AddMilliseconds(-DateTime.Now.Millisecond);
+                // 12:00:05.000.
+                _StartTime = t.AddTicks(-(t.Ticks % TimeSpan.TicksPerSecond));
                 for (int i = 0; i < 20; i++ )
                 {
                     Pens.Add( new clsPenSetup1405( this, i ) );
@@ -364,7 +365,7 @@ namespace StripchartOPC.Apps
 
                 {
                     DateTime t = DateTime.Now;
-                    this.StartTime = t.AddMilliseconds(-DateTime.Now.Millisecond);
+                    this.StartTime = t.AddTicks(-(t.Ticks % TimeSpan.TicksPerSecond));
                     this.Triggered = false;
                     if (ClearEventHandler != null) ClearEventHandler(this, new EventArgs());
                     isDirty = false;
@@ -547,10 +548,10 @@ namespace StripchartOPC.Apps
                 PreTrigger = BitConverter.ToInt32( inBuffer, 76 );
                 Count = BitConverter.ToInt32( inBuffer, 80 );
                 // The fixed-width text fields are zero-padded, so trailing NULs are trimmed.
-                String Str = System.Text.Encoding.UTF8.GetString( inBuffer, 84, 100 );
+                String Str = System.Text.Encoding.UTF8.GetString( inBuffer, 84, 200 );
                 char[] charsToTrim = { '\0' };
                 OPCServer = Str.TrimEnd( charsToTrim );
-                Str = System.Text.Encoding.UTF8.GetString( inBuffer, 284, 500 );
+                Str = System.Text.Encoding.UTF8.GetString( inBuffer, 284, 1000 );
                 charsToTrim[ 0 ] = '\0';
                 Note = Str.TrimEnd( charsToTrim );
                 this.StartTime = DateTime.FromBinary( BitConverter.ToInt64( inBuffer, 1284 ) );
@@ -568,9 +569,9 @@ namespace StripchartOPC.Apps
                     clsfrmFileProgress.frmProgress.pbReadProgress.PerformStep();
                 }
                 // If the stored sample count differs from the capacity of the first pen's point
-                // list, every pen is cut back to its newest Count points. Indexing Pens[0] fails
-                // when the file holds no pens.
-                if ( Count != Pens[ 0 ].Points.Capacity )
+                // list, every pen is cut back to its newest Count points. A file with no pens has
+                // nothing to cut.
+                if ( Pens.Count > 0 && Count != Pens[ 0 ].Points.Capacity )
                 {
                     foreach ( clsPenSetup1405 tpen in Pens )
                     {
@@ -600,7 +601,7 @@ namespace StripchartOPC.Apps
 
         public void Save( FileStream fstream )
         {
-            if ( NagPrompt() )
+            // Saving loses no data, so it does not ask.
             {
                 BinaryWriter bw = new BinaryWriter( fstream );
                 byte[] Bytes = new byte[ 2000 ];
@@ -621,10 +622,12 @@ namespace StripchartOPC.Apps
                     BitConverter.GetBytes( Duration ).CopyTo( Bytes, 72 );
                     BitConverter.GetBytes( PreTrigger ).CopyTo( Bytes, 76 );
                     BitConverter.GetBytes( Count ).CopyTo( Bytes, 80 );
-                    // The strings are not length-checked, so text longer than its slot runs into
-                    // the next field or past the buffer and ends up in the catch block.
+                    // The note is cut to its 1000-byte slot. The other strings are not
+                    // length-checked, so text longer than its slot runs into the next field or past
+                    // the buffer and ends up in the catch block.
                     System.Text.Encoding.UTF8.GetBytes( OPCServer ).CopyTo( Bytes, 84 );
-                    System.Text.Encoding.UTF8.GetBytes( Note ).CopyTo( Bytes, 284 );
+                    byte[] NoteBytes = System.Text.Encoding.UTF8.GetBytes( Note );
+                    Array.Copy( NoteBytes, 0, Bytes, 284, Math.Min( NoteBytes.Length, 1000 ) );
                     BitConverter.GetBytes( StartTime.Ticks ).CopyTo( Bytes, 1284 );
                     BitConverter.GetBytes( this.Pens.Count ).CopyTo( Bytes, 1292 );
                     BitConverter.GetBytes( this.MenuColor ).CopyTo( Bytes, 1296 );

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using StripchartOPC.Apps;
@@ -15,17 +16,34 @@ namespace StripchartOPC.Tests
     public class FilesTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "FilesTests" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> boxes = new List<string>();
+        private readonly Timer closer = new Timer { Interval = 50 };
 
         public FilesTests()
         {
             Directory.CreateDirectory(dir);
             clsStatic.SetNags(false);
             clsData1405.isDirty = false;
+            closer.Tick += CloseBoxes;
+            closer.Start();
         }
 
         public void Dispose()
         {
+            closer.Dispose();
             Directory.Delete(dir, true);
+        }
+
+        // Closes the error boxes that a failed read shows, keeping their titles, so a failing
+        // case ends instead of waiting for a click.
+        private void CloseBoxes(object sender, EventArgs e)
+        {
+            foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>()))
+            {
+                if (!box.Modal) continue;
+                boxes.Add(box.Text);
+                box.Close();
+            }
         }
 
         // A setup as the main form holds it: tab 0 is the fixed page, then plot pages, then "+".
@@ -208,6 +226,101 @@ namespace StripchartOPC.Tests
             using (FileStream fs = File.Open(file, FileMode.Open))
                 Assert.False(d.Open(fs));
             Assert.False(clsData.Read1403(ref d, file));
+        }
+
+        // A note comes back whole up to the 1000 bytes of its slot; a longer one is cut there and
+        // leaves the fields after it intact.
+        [Fact]
+        public void LongNoteComesBackUpToItsSlot()
+        {
+            string file = Path.Combine(dir, "note.sfs");
+            foreach (string note in new[] { new string('n', 600) + "end", new string('m', 1800) })
+            {
+                clsData1405 d = NewData();
+                d.Note = note;
+                d.StartTime = new DateTime(2020, 5, 6, 7, 8, 9);
+                clsFileIO.Save(file, d);
+
+                clsData1405 o = NewData();
+                Assert.True(clsFileIO.Open(ref o, file));
+                Assert.Empty(boxes);
+                Assert.Equal(note.Substring(0, Math.Min(note.Length, 1000)), o.Note);
+                Assert.Equal(new object[] { d.StartTime, 20, "<none>" }, new object[] { o.StartTime, o.Pens.Count, o.MenuText });
+            }
+        }
+
+        // The page layout comes back as saved, with one plot page for each page tab.
+        [Fact]
+        public void LayoutWithATabNamedPlusOpensWithItsOtherPages()
+        {
+            clsData1405 d = NewData();
+            TabControl tc = Tabs(d);
+            d.AddPlotPage();
+            tc.TabPages.Insert(tc.TabPages.Count - 1, new TabPage("Flow"));
+            tc.TabPages[1].Text = "+";
+            d.PlotSetup.PlotPages[1].SelectedGroup = "G1";
+            string file = Path.Combine(dir, "plus.sfs");
+            clsFileIO.Save(file, d);
+
+            clsData1405 o = NewData();
+            Assert.True(clsFileIO.Open(ref o, file));
+            Assert.Empty(boxes);
+            TabControl ot = Tabs(o);
+            Assert.Equal(new[] { "Sample", "Flow", "+" }, ot.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+            Assert.Equal("G1", Assert.Single(o.PlotSetup.PlotPages).SelectedGroup);
+        }
+
+        [Fact]
+        public void OldLayoutReplacesThePagesOfNew()
+        {
+            clsData1405 d = NewData();
+            string file = Path.Combine(dir, "old-layout.sfs");
+            clsFileIO.Save(file, d);
+            // the layout written before version 1411: a 100-byte page record, its first 40-byte
+            // entry (group at 18, show-all at 38), then 10 bytes of show flags
+            byte[] layout = new byte[20 + 100 + 40 + 10];
+            BitConverter.GetBytes(1).CopyTo(layout, 0);
+            BitConverter.GetBytes(1313).CopyTo(layout, 4);
+            System.Text.Encoding.UTF8.GetBytes("Old").CopyTo(layout, 20);
+            BitConverter.GetBytes(1).CopyTo(layout, 20 + 96);
+            System.Text.Encoding.UTF8.GetBytes("G1").CopyTo(layout, 120 + 18);
+            using (FileStream fs = File.Open(file, FileMode.Open))
+            {
+                fs.SetLength(fs.Length - (20 + 200 + 40 * d.Pens.Count));
+                fs.Seek(0, SeekOrigin.End);
+                fs.Write(layout, 0, layout.Length);
+            }
+
+            clsData1405 o = NewData();
+            Assert.True(clsFileIO.Open(ref o, file));
+            Assert.Equal(new[] { "Sample", "Old", "+" }, Tabs(o).TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+            clsPlotPage page = Assert.Single(o.PlotSetup.PlotPages);
+            Assert.Equal("G1", page.SelectedGroup);
+            Assert.False(page.ShowAllPens);
+        }
+
+        [Fact]
+        public void Version1300FileWithADisabledLastPenIsConverted()
+        {
+            Stripchart.clsPenSetup on = new Stripchart.clsPenSetup { Tag = "Old.On", Label = "On", euHi = 10, dataHi = 100, penEnable = true, Trigger = "", penLine = new Stripchart.clsPenLine() };
+            Stripchart.clsPenSetup off = new Stripchart.clsPenSetup { Tag = "Old.Off", Label = "Off", euHi = 10, dataHi = 100, penEnable = false, Trigger = "", penLine = new Stripchart.clsPenLine() };
+            Stripchart.clsTrendData trend = new Stripchart.clsTrendData();
+            trend.EUData.Add(5, 6);
+            string file = Path.Combine(dir, "v1300off.sfs");
+            using (FileStream fs = File.Create(file))
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                foreach (object o in new object[] { "Demo.Sim", "", "", "", "", "200", 0.0, 0.0, new DateTime(2010, 1, 2),
+                    new List<Stripchart.clsPenSetup> { on, off }, new List<Stripchart.clsTrendData> { trend } })
+                    bf.Serialize(fs, o);
+            }
+
+            clsData1405 d = NewData();
+            Assert.True(clsFileIO.Open(ref d, file));
+            Assert.Empty(boxes);
+            Assert.Equal(new[] { "Old.On", "Old.Off" }, d.Pens.Select(p => p.Tag).ToArray());
+            Assert.Equal(6, d.Pens[0].Points[0].Y);
+            Assert.Empty(d.Pens[1].Points);
         }
     }
 }

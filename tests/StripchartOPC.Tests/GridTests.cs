@@ -118,6 +118,17 @@ namespace StripchartOPC.Tests
                 grid.Paste(false);
                 Assert.Equal(22, pens.Count);
                 Assert.Equal(new[] { "Sim.A", "Sim.B" }, new[] { pens[10].Tag, pens[11].Tag });
+
+                // Rows copied before a chart page is added paste onto pens with one more plot entry.
+                pens[0]._Show[0] = false; pens[0]._PlotLo[0] = 5;
+                Select(grid, null, 0, 1);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Copy);
+                form.Data.AddPlotPage();
+                Select(grid, null, 12);
+                grid.Paste(true);
+                Assert.Equal(24, pens.Count);
+                Assert.Equal(new object[] { "Sim.A", false, 5.0, true, "Sim.B" },
+                    new object[] { pens[12].Tag, pens[12]._Show[0], pens[12]._PlotLo[0], pens[12]._Show[1], pens[13].Tag });
             }
         }
 
@@ -143,6 +154,24 @@ namespace StripchartOPC.Tests
                 grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Cut);
                 Assert.Equal(17, pens.Count);
                 Assert.Contains("Sim.C", Clipboard.GetText());
+
+                // Rows chosen from the bottom up are removed just the same.
+                a = pens[4]; b = pens[5]; after = pens[6];
+                Select(grid, null, 5, 4);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Delete);
+                Assert.Equal(15, pens.Count);
+                Assert.DoesNotContain(a, pens);
+                Assert.DoesNotContain(b, pens);
+                Assert.Same(after, pens[4]);
+
+                // Rows chosen apart (Ctrl+click) are cut, and go to the clipboard, without the rows between.
+                pens[1].Tag = "Sim.1"; pens[2].Tag = "Sim.2"; pens[3].Tag = "Sim.3";
+                clsPenSetup1405 between = pens[2];
+                Select(grid, null, 1, 3);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Cut);
+                Assert.Equal(13, pens.Count);
+                Assert.Same(between, pens[1]);
+                Assert.Equal(new[] { true, false, true }, new[] { "Sim.1", "Sim.2", "Sim.3" }.Select(t => Clipboard.GetText().Contains(t)));
             }
         }
 

@@ -763,6 +763,8 @@ namespace StripchartOPC.Cntls
             // _Show, _PlotLo and _PlotHi lists, each comma-joined.
             for (int row = RMinRow; row < RMinRow + RMaxRow; row++)
             {
+                // A row left out of a Ctrl+click selection is skipped, and the range grows by one.
+                if (!Rows[row].Selected) { RMaxRow++; continue; }
                 for (int col = 0; col < Columns.Count; col++)
                 {
                     DataGridViewCell CellCopy = this.Rows[row].Cells[col];
@@ -807,11 +809,11 @@ namespace StripchartOPC.Cntls
             }
             if (e != enumCutMode.Copy)
             {
-                foreach (DataGridViewRow Row in this.SelectedRows)
+                for (int row = data.Pens.Count - 1; row >= 0; row--)
                 {
-                    // Rows are removed by their current index while the loop runs over
-                    // SelectedRows.
-                    data.Pens.RemoveAt(Row.Index);
+                    // Rows are removed from the bottom up, so the indexes still to come do not
+                    // shift.
+                    if (Rows[row].Selected) data.Pens.RemoveAt(row);
                 }
                 // Rebinding is required so the grid drops the removed rows, and Collapse reapplies
                 // row heights afterwards.
@@ -885,13 +887,15 @@ namespace StripchartOPC.Cntls
                         String[] xy;
                         string tempstrng = lines[line];
                         // The pen format is "argb|width|dashstyle". Text without exactly three
-                        // parts is skipped. Non-numeric parts make Parse throw.
+                        // numeric parts is skipped.
                         xy = tempstrng.Split('|');
-                        if (xy.Length == 3)
+                        int argb, dash;
+                        float width;
+                        if (xy.Length == 3 && Int32.TryParse(xy[0], out argb) && float.TryParse(xy[1], out width) && Int32.TryParse(xy[2], out dash))
                         {
-                            data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(Int32.Parse(xy[0]));
-                            data.Pens[CellPaste.RowIndex].LinePen.Width = float.Parse(xy[1]);
-                            data.Pens[CellPaste.RowIndex].LinePen.DashStyle = (DashStyle)Int32.Parse(xy[2]);
+                            data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(argb);
+                            data.Pens[CellPaste.RowIndex].LinePen.Width = width;
+                            data.Pens[CellPaste.RowIndex].LinePen.DashStyle = (DashStyle)dash;
                         }
                     }
                     else if (CellPaste.ValueType == typeof(clsPenSetup1405.enumTriggerType))
@@ -986,10 +990,10 @@ namespace StripchartOPC.Cntls
                             data.Pens[CellPaste.RowIndex].TriggerType = clsPenSetup1405.enumTriggerType.None;
                     }
                 }
-                // The three fields after the column values hold the per-plot lists. A line with
-                // fewer fields throws.
+                // The three fields after the column values hold the per-plot lists, each ending in
+                // a comma. A line with fewer fields throws.
                 string strPlot1 = cellFields[Columns.Count];
-                string[] strPlotList1 = strPlot1.Split(',');
+                string[] strPlotList1 = strPlot1.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                 string strPlot2 = cellFields[Columns.Count + 1];
                 string[] strPlotList2 = strPlot2.Split(',');

@@ -242,10 +242,22 @@ namespace StripchartOPC.Tests
                 Assert.Equal(24, pens.Count);
                 Assert.Equal(new[] { "G3", "G3" }, new[] { pens[6].Group, pens[7].Group });
 
-                // With pens present and no row chosen, Append adds nothing.
+                // With no row chosen, Append adds one pen at the end in the last pen's group.
+                pens[23].Group = "G9";
                 grid.ClearSelection();
                 grid.AppendRow();
-                Assert.Equal(24, pens.Count);
+                Assert.Equal(25, pens.Count);
+                Assert.Equal("G9", pens[24].Group);
+
+                // With every row deleted there is no current cell: a key press does nothing, and
+                // Append starts the list again.
+                Select(grid, null, Enumerable.Range(0, pens.Count).ToArray());
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Delete);
+                Assert.Empty(pens);
+                typeof(DataGridView).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new KeyPressEventArgs('a') });
+                grid.AppendRow();
+                Assert.Single(pens);
             }
         }
 
@@ -289,6 +301,18 @@ namespace StripchartOPC.Tests
                 Select(grid, "Trigger", 4, 5);
                 grid.MakeSame();
                 Assert.NotEqual(pens[4].TriggerType, pens[5].TriggerType);
+
+                // Make Same writes only to cells of the source's value type that may be edited.
+                pens[3].Tag = "Sim.S"; pens[2].Group = "G"; pens[3].Group = "G";
+                grid.Refresh();
+                Select(grid, "BarGroup", 2);
+                grid.Rows[2].Cells["Trigger"].Selected = true;
+                grid.Rows[2].Cells["Name"].Selected = true;
+                grid.Rows[3].Cells["Name"].Selected = true;
+                Assert.Equal("Name", grid.SelectedCells[grid.SelectedCells.Count - 1].OwningColumn.Name);
+                grid.MakeSame();
+                Assert.Equal(new object[] { "Sim.S", clsPenSetup1405.enumTriggerType.None, "G" },
+                    new object[] { pens[2].Tag, pens[2].TriggerType, pens[2].Group });
 
                 pens[8].Enable = true;
                 Select(grid, "LongName", 7, 8, 9);

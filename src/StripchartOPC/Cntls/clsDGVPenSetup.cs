@@ -602,7 +602,8 @@ namespace StripchartOPC.Cntls
             // Esc clears the selection.
             if (e.KeyChar == '\u001b') //esc key
                 ClearSelection();
-            // CurrentCell is used without a null check, so a current cell must exist.
+            // Without a current cell, as in a grid with no rows, the key goes straight to the base.
+            if (CurrentCell == null) { base.OnKeyPress(e); return; }
             DataGridViewCellEventArgs args = new DataGridViewCellEventArgs(CurrentCell.ColumnIndex,
                 CurrentCell.RowIndex);
             // Space acts like a click on the current cell, so trigger and group toggles also work
@@ -1057,12 +1058,13 @@ namespace StripchartOPC.Cntls
                 // Rows are added after the selection and take the group of the last selected row.
                 data.Insert(rminrow + rmaxrow, rmaxrow, data.Pens[rminrow + rmaxrow - 1].Group);
             }
-            if (data.Pens.Count > 0)
-            {
-                grp = data.Pens[data.Pens.Count - 1].Group;
-            }
             else
-                data.Insert(data.Pens.Count - 1, 1, grp);
+            {
+                // With no row selected, one row goes at the end in the last pen's group.
+                if (data.Pens.Count > 0)
+                    grp = data.Pens[data.Pens.Count - 1].Group;
+                data.Insert(data.Pens.Count, 1, grp);
+            }
             Refresh();
         }
 
@@ -1108,7 +1110,7 @@ namespace StripchartOPC.Cntls
                         data.Pens[Cell.RowIndex].LinePen.DashStyle = data.Pens[lastrow].LinePen.DashStyle;
                         data.Pens[Cell.RowIndex].LinePen.Width = data.Pens[lastrow].LinePen.Width;
                     }
-                    else if (Cell.GetType() == clonecell.GetType())
+                    else if (Cell.ValueType == clonecell.ValueType && !Cell.ReadOnly)
                         Cell.Value = clonecell.Value;
                 }
             }

@@ -86,6 +86,8 @@ namespace StripchartOPC.Cntls
         {
             // Clearing first keeps a repeated Init from adding the column set twice.
             Columns.Clear();
+            // The data object of an earlier Init no longer repaints this grid.
+            if (this.data != null) this.data.ReadEvent -= this.mOnReadEvent;
             this.data = Data;
 
             // Repaint whenever the data object reports a read, so live values in the grid stay
@@ -465,7 +467,7 @@ namespace StripchartOPC.Cntls
                 List<string> ListOfGroups = new List<string>();
                 for (int i = 0; i < data.Pens.Count; i++)
                 {
-                    if (m_Collapsed)
+                    if (!m_Collapsed)
                     {
                         if (data.Pens[i].Group != "")
                         {
@@ -490,8 +492,8 @@ namespace StripchartOPC.Cntls
                         data.Pens[i].Expand = true;
                     }
                 }
-                // The flag is flipped after the rows are set, so the branch above uses the state
-                // from before the click.
+                // The flag is flipped after the rows are set, so it and the header show the state
+                // the click has just applied.
                 m_Collapsed = !m_Collapsed;
                 if (m_Collapsed)
                     Columns["BarGroup"].HeaderText = "BarGroup(+)";

@@ -118,6 +118,17 @@ namespace StripchartOPC.Tests
                 grid.Paste(false);
                 Assert.Equal(22, pens.Count);
                 Assert.Equal(new[] { "Sim.A", "Sim.B" }, new[] { pens[10].Tag, pens[11].Tag });
+
+                // Rows copied before a chart page is added paste onto pens with one more plot entry.
+                pens[0]._Show[0] = false; pens[0]._PlotLo[0] = 5;
+                Select(grid, null, 0, 1);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Copy);
+                form.Data.AddPlotPage();
+                Select(grid, null, 12);
+                grid.Paste(true);
+                Assert.Equal(24, pens.Count);
+                Assert.Equal(new object[] { "Sim.A", false, 5.0, true, "Sim.B" },
+                    new object[] { pens[12].Tag, pens[12]._Show[0], pens[12]._PlotLo[0], pens[12]._Show[1], pens[13].Tag });
             }
         }
 
@@ -143,6 +154,24 @@ namespace StripchartOPC.Tests
                 grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Cut);
                 Assert.Equal(17, pens.Count);
                 Assert.Contains("Sim.C", Clipboard.GetText());
+
+                // Rows chosen from the bottom up are removed just the same.
+                a = pens[4]; b = pens[5]; after = pens[6];
+                Select(grid, null, 5, 4);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Delete);
+                Assert.Equal(15, pens.Count);
+                Assert.DoesNotContain(a, pens);
+                Assert.DoesNotContain(b, pens);
+                Assert.Same(after, pens[4]);
+
+                // Rows chosen apart (Ctrl+click) are cut, and go to the clipboard, without the rows between.
+                pens[1].Tag = "Sim.1"; pens[2].Tag = "Sim.2"; pens[3].Tag = "Sim.3";
+                clsPenSetup1405 between = pens[2];
+                Select(grid, null, 1, 3);
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Cut);
+                Assert.Equal(13, pens.Count);
+                Assert.Same(between, pens[1]);
+                Assert.Equal(new[] { true, false, true }, new[] { "Sim.1", "Sim.2", "Sim.3" }.Select(t => Clipboard.GetText().Contains(t)));
             }
         }
 
@@ -213,10 +242,22 @@ namespace StripchartOPC.Tests
                 Assert.Equal(24, pens.Count);
                 Assert.Equal(new[] { "G3", "G3" }, new[] { pens[6].Group, pens[7].Group });
 
-                // With pens present and no row chosen, Append adds nothing.
+                // With no row chosen, Append adds one pen at the end in the last pen's group.
+                pens[23].Group = "G9";
                 grid.ClearSelection();
                 grid.AppendRow();
-                Assert.Equal(24, pens.Count);
+                Assert.Equal(25, pens.Count);
+                Assert.Equal("G9", pens[24].Group);
+
+                // With every row deleted there is no current cell: a key press does nothing, and
+                // Append starts the list again.
+                Select(grid, null, Enumerable.Range(0, pens.Count).ToArray());
+                grid.CutCopyDelete(clsDGVPenSetup.enumCutMode.Delete);
+                Assert.Empty(pens);
+                typeof(DataGridView).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new KeyPressEventArgs('a') });
+                grid.AppendRow();
+                Assert.Single(pens);
             }
         }
 
@@ -260,6 +301,18 @@ namespace StripchartOPC.Tests
                 Select(grid, "Trigger", 4, 5);
                 grid.MakeSame();
                 Assert.NotEqual(pens[4].TriggerType, pens[5].TriggerType);
+
+                // Make Same writes only to cells of the source's value type that may be edited.
+                pens[3].Tag = "Sim.S"; pens[2].Group = "G"; pens[3].Group = "G";
+                grid.Refresh();
+                Select(grid, "BarGroup", 2);
+                grid.Rows[2].Cells["Trigger"].Selected = true;
+                grid.Rows[2].Cells["Name"].Selected = true;
+                grid.Rows[3].Cells["Name"].Selected = true;
+                Assert.Equal("Name", grid.SelectedCells[grid.SelectedCells.Count - 1].OwningColumn.Name);
+                grid.MakeSame();
+                Assert.Equal(new object[] { "Sim.S", clsPenSetup1405.enumTriggerType.None, "G" },
+                    new object[] { pens[2].Tag, pens[2].TriggerType, pens[2].Group });
 
                 pens[8].Enable = true;
                 Select(grid, "LongName", 7, 8, 9);

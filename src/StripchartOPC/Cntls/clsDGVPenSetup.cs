@@ -86,6 +86,8 @@ namespace StripchartOPC.Cntls
         {
             // Clearing first keeps a repeated Init from adding the column set twice.
             Columns.Clear();
+            // The data object of an earlier Init no longer repaints this grid.
+            if (this.data != null) this.data.ReadEvent -= this.mOnReadEvent;
             this.data = Data;
 
             // Repaint whenever the data object reports a read, so live values in the grid stay
@@ -465,7 +467,7 @@ namespace StripchartOPC.Cntls
                 List<string> ListOfGroups = new List<string>();
                 for (int i = 0; i < data.Pens.Count; i++)
                 {
-                    if (m_Collapsed)
+                    if (!m_Collapsed)
                     {
                         if (data.Pens[i].Group != "")
                         {
@@ -490,8 +492,8 @@ namespace StripchartOPC.Cntls
                         data.Pens[i].Expand = true;
                     }
                 }
-                // The flag is flipped after the rows are set, so the branch above uses the state
-                // from before the click.
+                // The flag is flipped after the rows are set, so it and the header show the state
+                // the click has just applied.
                 m_Collapsed = !m_Collapsed;
                 if (m_Collapsed)
                     Columns["BarGroup"].HeaderText = "BarGroup(+)";
@@ -602,7 +604,8 @@ namespace StripchartOPC.Cntls
             // Esc clears the selection.
             if (e.KeyChar == '\u001b') //esc key
                 ClearSelection();
-            // CurrentCell is used without a null check, so a current cell must exist.
+            // Without a current cell, as in a grid with no rows, the key goes straight to the base.
+            if (CurrentCell == null) { base.OnKeyPress(e); return; }
             DataGridViewCellEventArgs args = new DataGridViewCellEventArgs(CurrentCell.ColumnIndex,
                 CurrentCell.RowIndex);
             // Space acts like a click on the current cell, so trigger and group toggles also work
@@ -763,6 +766,8 @@ namespace StripchartOPC.Cntls
             // _Show, _PlotLo and _PlotHi lists, each comma-joined.
             for (int row = RMinRow; row < RMinRow + RMaxRow; row++)
             {
+                // A row left out of a Ctrl+click selection is skipped, and the range grows by one.
+                if (!Rows[row].Selected) { RMaxRow++; continue; }
                 for (int col = 0; col < Columns.Count; col++)
                 {
                     DataGridViewCell CellCopy = this.Rows[row].Cells[col];
@@ -807,11 +812,11 @@ namespace StripchartOPC.Cntls
             }
             if (e != enumCutMode.Copy)
             {
-                foreach (DataGridViewRow Row in this.SelectedRows)
+                for (int row = data.Pens.Count - 1; row >= 0; row--)
                 {
-                    // Rows are removed by their current index while the loop runs over
-                    // SelectedRows.
-                    data.Pens.RemoveAt(Row.Index);
+                    // Rows are removed from the bottom up, so the indexes still to come do not
+                    // shift.
+                    if (Rows[row].Selected) data.Pens.RemoveAt(row);
                 }
                 // Rebinding is required so the grid drops the removed rows, and Collapse reapplies
                 // row heights afterwards.
@@ -885,13 +890,15 @@ namespace StripchartOPC.Cntls
                         String[] xy;
                         string tempstrng = lines[line];
                         // The pen format is "argb|width|dashstyle". Text without exactly three
-                        // parts is skipped. Non-numeric parts make Parse throw.
+                        // numeric parts is skipped.
                         xy = tempstrng.Split('|');
-                        if (xy.Length == 3)
+                        int argb, dash;
+                        float width;
+                        if (xy.Length == 3 && Int32.TryParse(xy[0], out argb) && float.TryParse(xy[1], out width) && Int32.TryParse(xy[2], out dash))
                         {
-                            data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(Int32.Parse(xy[0]));
-                            data.Pens[CellPaste.RowIndex].LinePen.Width = float.Parse(xy[1]);
-                            data.Pens[CellPaste.RowIndex].LinePen.DashStyle = (DashStyle)Int32.Parse(xy[2]);
+                            data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(argb);
+                            data.Pens[CellPaste.RowIndex].LinePen.Width = width;
+                            data.Pens[CellPaste.RowIndex].LinePen.DashStyle = (DashStyle)dash;
                         }
                     }
                     else if (CellPaste.ValueType == typeof(clsPenSetup1405.enumTriggerType))
@@ -986,10 +993,10 @@ namespace StripchartOPC.Cntls
                             data.Pens[CellPaste.RowIndex].TriggerType = clsPenSetup1405.enumTriggerType.None;
                     }
                 }
-                // The three fields after the column values hold the per-plot lists. A line with
-                // fewer fields throws.
+                // The three fields after the column values hold the per-plot lists, each ending in
+                // a comma. A line with fewer fields throws.
                 string strPlot1 = cellFields[Columns.Count];
-                string[] strPlotList1 = strPlot1.Split(',');
+                string[] strPlotList1 = strPlot1.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                 string strPlot2 = cellFields[Columns.Count + 1];
                 string[] strPlotList2 = strPlot2.Split(',');
@@ -1053,12 +1060,13 @@ namespace StripchartOPC.Cntls
                 // Rows are added after the selection and take the group of the last selected row.
                 data.Insert(rminrow + rmaxrow, rmaxrow, data.Pens[rminrow + rmaxrow - 1].Group);
             }
-            if (data.Pens.Count > 0)
-            {
-                grp = data.Pens[data.Pens.Count - 1].Group;
-            }
             else
-                data.Insert(data.Pens.Count - 1, 1, grp);
+            {
+                // With no row selected, one row goes at the end in the last pen's group.
+                if (data.Pens.Count > 0)
+                    grp = data.Pens[data.Pens.Count - 1].Group;
+                data.Insert(data.Pens.Count, 1, grp);
+            }
             Refresh();
         }
 
@@ -1104,7 +1112,7 @@ namespace StripchartOPC.Cntls
                         data.Pens[Cell.RowIndex].LinePen.DashStyle = data.Pens[lastrow].LinePen.DashStyle;
                         data.Pens[Cell.RowIndex].LinePen.Width = data.Pens[lastrow].LinePen.Width;
                     }
-                    else if (Cell.GetType() == clonecell.GetType())
+                    else if (Cell.ValueType == clonecell.ValueType && !Cell.ReadOnly)
                         Cell.Value = clonecell.Value;
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using StripchartOPC.Apps;
@@ -208,6 +209,61 @@ namespace StripchartOPC.Tests
             using (FileStream fs = File.Open(file, FileMode.Open))
                 Assert.False(d.Open(fs));
             Assert.False(clsData.Read1403(ref d, file));
+        }
+
+        // Runs a job while a timer answers its Save dialog with the file name and closes any
+        // other box, keeping its text.
+        private static List<string> Answering(string file, Action job)
+        {
+            List<string> boxes = new List<string>();
+            const System.Reflection.BindingFlags all = Hidden | System.Reflection.BindingFlags.Public;
+            using (Timer t = new Timer { Interval = 50 })
+            {
+                t.Tick += delegate
+                {
+                    foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>().Where(f => f.Modal)))
+                    {
+                        System.Reflection.FieldInfo owner = box.GetType().GetField("owner", all);
+                        FileDialog dlg = owner == null ? null : owner.GetValue(box) as FileDialog;
+                        if (dlg == null)
+                        {
+                            System.Reflection.FieldInfo text = box.GetType().GetField("msgbox_text", all);
+                            boxes.Add(text == null ? box.Text : (string)text.GetValue(box));
+                            box.Close();
+                            continue;
+                        }
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", all).GetValue(dlg)).Text = file;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", all).GetValue(dlg)).PerformClick();
+                    }
+                };
+                t.Start();
+                job();
+            }
+            return boxes;
+        }
+
+        // Each label sits quoted in its pen's column, under its tag, and numbers keep a '.' in
+        // any culture.
+        [Fact]
+        public void CsvExportKeepsLabelsAndValuesInTheirColumns()
+        {
+            clsData1405 d = NewData();
+            d.Pens[0].Tag = "T.Flow"; d.Pens[0].Label = "Flow, \"main\""; d.Pens[0].Enable = true;
+            d.Pens[1].Tag = "T.Temp"; d.Pens[1].Label = "Temp"; d.Pens[1].Enable = true;
+            d.Pens[0].Points.Add(0.5, 10); d.Pens[1].Points.Add(0.5, 20.25);
+            string file = Path.Combine(dir, "out.csv");
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Empty(Answering(file, () => clsFileIO.csvExport(d, "Untitled.sfs")));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new[] { ",T.Flow,,T.Temp,", ",\"Flow, \"\"main\"\"\",,\"Temp\",", "0.5,10,0.5,20.25," },
+                File.ReadAllLines(file).Skip(2).ToArray());
         }
     }
 }

@@ -523,6 +523,7 @@ namespace StripchartOPC.Properties {
 }
 namespace StripchartOPC.Apps {
     using System;
+	using System.Globalization;
 	using System.IO;
 	using System.Text;
     using System.Collections.Generic;
@@ -695,7 +696,7 @@ namespace StripchartOPC.Apps {
                 fstream.WriteLine();
 
                 foreach (clsPenSetup1405 penS in RunPens)
-                    fstream.Write("\"" + penS.Label + ",");
+                    fstream.Write(",\"" + penS.Label.Replace("\"", "\"\"") + "\",");
 
                 fstream.WriteLine();
 
@@ -706,7 +707,7 @@ namespace StripchartOPC.Apps {
                 // points. An empty pen list throws here and ends up in the error box.
                 for (int i = 0; i != RunPens[0].Points.Count; i++) {
                     foreach (clsPenSetup1405 penS in RunPens)
-                        fstream.Write(penS.Points[i].X + "," + penS.Points[i].Y + ",");
+                        fstream.Write(penS.Points[i].X.ToString(CultureInfo.InvariantCulture) + "," + penS.Points[i].Y.ToString(CultureInfo.InvariantCulture) + ",");
 
                     fstream.WriteLine();
                 }
@@ -720,6 +721,7 @@ namespace StripchartOPC.Apps {
 
             catch (Exception e) {
 
+                fstream.Close();
                 MessageBox.Show("A problem was encountered while saving the file.\n" + e.Message,
                     "File Save Error",
                     MessageBoxButtons.OK);

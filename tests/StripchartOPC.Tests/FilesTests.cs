@@ -265,5 +265,19 @@ namespace StripchartOPC.Tests
             Assert.Equal(new[] { ",T.Flow,,T.Temp,", ",\"Flow, \"\"main\"\"\",,\"Temp\",", "0.5,10,0.5,20.25," },
                 File.ReadAllLines(file).Skip(2).ToArray());
         }
+
+        // A cut-short .st3 file, and a save into a folder that is gone, end in a box, not in an
+        // exception out of the file job.
+        [Fact]
+        public void FileErrorsAreReportedNotThrown()
+        {
+            string file = Path.Combine(dir, "short.st3");
+            File.WriteAllBytes(file, new byte[100]);
+            clsData1405 d = NewData();
+            bool opened = true;
+            Assert.Single(Answering(null, () => opened = clsFileIO.Open(ref d, file)));
+            Assert.False(opened);
+            Assert.Single(Answering(null, () => clsFileIO.Save(Path.Combine(dir, "gone", "setup.sfs"), d)));
+        }
     }
 }

@@ -609,8 +609,14 @@ namespace StripchartOPC.Apps {
 
             // The .st3 format is chosen by a substring of the name. Otherwise the current format
             // is tried, then the 1403 reader, then the 1300 reader.
-            if (filename.Contains(".st3"))
-                ReadST3(Data, fstream);
+            if (filename.Contains(".st3")) {
+                try { ReadST3(Data, fstream); }
+                catch (Exception e) {
+                    MessageBox.Show("ERROR: File Corrupt or Not Recognized by this App!\n" + e.Message, "File Open", MessageBoxButtons.OK);
+                    fstream.Close();
+                    return false;
+                }
+            }
             else if (!Data.Open(fstream)) {
 
                 if (!clsData.Read1403(ref Data, filename))
@@ -633,9 +639,12 @@ namespace StripchartOPC.Apps {
 
         public static void Save(string filename, clsData1405 Data) {
 
-            System.IO.FileStream fstream = System.IO.File.Open(filename, FileMode.OpenOrCreate);
+            System.IO.FileStream fstream = null;
 
             try {
+
+                // A file that cannot be opened, e.g. in a folder that is gone, is reported below.
+                fstream = System.IO.File.Open(filename, FileMode.OpenOrCreate);
 
                 // OpenOrCreate keeps old contents. Truncating first stops a shorter save from
                 // leaving stale bytes at the end.
@@ -653,7 +662,7 @@ namespace StripchartOPC.Apps {
                     MessageBoxButtons.OK);
 
             }
-            fstream.Close();
+            if (fstream != null) fstream.Close();
 
         }
 

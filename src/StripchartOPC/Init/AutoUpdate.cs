@@ -454,10 +454,13 @@ namespace StripchartOPC.Apps {
 
             try {
 
-                // The group is removed from the server before its reference is replaced. A failure
-                // is only reported, and the old reference stays.
-                if (OPCgroup != null)
+                // The group is removed from the server and its reference dropped, so a second
+                // Clear does not remove it again. A failure is only reported, and the old
+                // reference stays.
+                if (OPCgroup != null) {
                     OPCgroup.Remove(false);
+                    OPCgroup = null;
+                }
             }
             catch (Exception e) {
 

@@ -963,6 +963,7 @@ public class GListBox : System.Windows.Forms.ListBox {
 
   protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e) {
 
+        SolidBrush brush = new SolidBrush(e.ForeColor);
         try {
           e.DrawBackground();
           e.DrawFocusRectangle();
@@ -980,19 +981,19 @@ public class GListBox : System.Windows.Forms.ListBox {
                 // With LeftImage, the image is drawn 25 pixels in and the text starts at the left
                 // edge.
                 ImageList.Draw(e.Graphics, rect.Left + 25, rect.Top, item.ImageIndex);
-                e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+                e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left, rect.Top);
               } else {
                 ImageList.Draw(e.Graphics, rect.Left, rect.Top, item.ImageIndex);
-                e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left + size.Width, rect.Top);
+                e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left + size.Width, rect.Top);
               }
             } else {
-              e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left, rect.Top);
             }
           } catch {
             if (e.Index != -1) {
-              e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, brush, rect.Left, rect.Top);
             } else {
-              e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(this.Text, e.Font, brush, rect.Left, rect.Top);
             }
           }
 
@@ -1000,6 +1001,7 @@ public class GListBox : System.Windows.Forms.ListBox {
         }
           
 
+      brush.Dispose();
       base.OnDrawItem(e);
     }
 

@@ -118,6 +118,7 @@ namespace StripchartOPC.clsForms
             this.Show();
             Application.OpenForms[0].Enabled = false;
             this.Cursor = Cursors.WaitCursor;
+            OPCDA.NET.SyncIOGroup myGroup = null;
 
             try
             {
@@ -135,12 +136,13 @@ namespace StripchartOPC.clsForms
                     i++;
                 }
                 string mFind = "";
-                OPCDA.NET.SyncIOGroup myGroup = OPCRead.Srv.AddSyncIOGroup();
+                myGroup = OPCRead.Srv.AddSyncIOGroup();
                 int mUnfound=0;
                 int mFound=0;
                 int mErr=0;
                 string mAutoTag = "";
                 string[] ItemNames = new string[0];
+                string mBrowsed = "";
                 string[] BrowseNames;
                 foreach (clsPenSetup1405 cx in Pens)
                 {
@@ -150,13 +152,13 @@ namespace StripchartOPC.clsForms
                         if (mErr == 0)
                         {
                             UpdateText("\tUnmapped: " + cx.Tag);
-                            mUnfound++;
                         }
                         else
                         {
                             mFind = cx.Tag.Split(']')[0].Remove(0,1);
-                            if (ItemNames.Length == 0)
+                            if (ItemNames.Length == 0 || mBrowsed != mFind)
                             {
+                                mBrowsed = mFind;
                                 mErr = OPCRead.Srv.ChangeBrowsePosition(OPCDA.OPCBROWSEDIRECTION.OPC_BROWSE_TO, "");
                                 mErr = OPCRead.Srv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_BRANCH, "", null, OPCDA.OPCACCESSRIGHTS.OPC_UNKNOWN, out BrowseNames);
                                 mErr = OPCRead.Srv.ChangeBrowsePosition(OPCDA.OPCBROWSEDIRECTION.OPC_BROWSE_DOWN, mFind);
@@ -222,6 +224,7 @@ namespace StripchartOPC.clsForms
                                     {
                                         UpdateText("\tUnmapped: " + cx.Tag + " disabling " + cx.Label);
                                         cx.Enable = false;
+                                        mUnfound++;
                                     }
                                     break;
                                 }
@@ -240,6 +243,10 @@ namespace StripchartOPC.clsForms
             {
                 this.Cursor = Cursors.Arrow;
                 MessageBox.Show("Error encountered while mapping tags.\r\n" + ex.Message, "Stipchart AutoMapping");
+            }
+            finally
+            {
+                if (myGroup != null) myGroup.Dispose();
             }
         }
 

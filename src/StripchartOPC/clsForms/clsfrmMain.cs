@@ -229,7 +229,8 @@ namespace StripchartOPC.clsForms
 				else
 				{
 					// A failed load falls back to a fresh, empty setup rather than a half-loaded
-					// one.
+					// one, with no prompt to keep what was half read.
+					StripchartOPC.Apps.clsData1405.isDirty=false;
 					NewFile_Click(this,new EventArgs());
 				}
 				this.Cursor=Cursors.Arrow;
@@ -358,14 +359,14 @@ namespace StripchartOPC.clsForms
 		/// </summary>
 		protected override void OnClosing(CancelEventArgs e)
 		{
-			if (OPCRead!=null) OPCRead.Disconnect();
-			// The OPC link is dropped before the prompt. Cancelling the close still leaves it
-			// disconnected.
+			// The OPC link is dropped after the prompt, so cancelling the close leaves it
+			// connected.
 			if ( ! StripchartOPC.Apps.clsData1405.NagPrompt())
 			{
 				e.Cancel=true;
 				return;
 			}
+			if (OPCRead!=null) OPCRead.Disconnect();
 			base.OnClosing(e);
 		}
 
@@ -1010,9 +1011,12 @@ namespace StripchartOPC.clsForms
 		/// </summary>
 		private void SaveAs_Click(object sender, System.EventArgs e)
 		{
-			// Resetting the label makes SaveFile_Click always show the Save dialog.
+			// Resetting the label makes SaveFile_Click always show the Save dialog. A cancelled
+			// dialog puts the old path back.
+			string path=lblFilePath.Text;
 			lblFilePath.Text=JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606);
 			SaveFile_Click(this,new EventArgs());
+			if (lblFilePath.Text==JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606)) lblFilePath.Text=path;
 		}
 		
 		
@@ -1022,6 +1026,7 @@ namespace StripchartOPC.clsForms
 		private void Exit_Click(object sender, System.EventArgs e)
 		{
 			if ( ! StripchartOPC.Apps.clsData1405.NagPrompt()) return;
+			if (OPCRead!=null) OPCRead.Disconnect();
       Dispose(true);
 		}
 		
@@ -1677,7 +1682,7 @@ namespace StripchartOPC.clsForms
         // 
         this.appendMenuItem.Enabled = false;
         this.appendMenuItem.Name = "appendMenuItem";
-        this.appendMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.P)));
+        this.appendMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.E)));
         this.appendMenuItem.Size = new System.Drawing.Size(246, 24);
         this.appendMenuItem.Text = "Append Rows";
         this.appendMenuItem.Click += new System.EventHandler(this.Append_Click);

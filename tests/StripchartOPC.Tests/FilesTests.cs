@@ -17,11 +17,14 @@ namespace StripchartOPC.Tests
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "FilesTests" + Guid.NewGuid().ToString("N"));
         private readonly List<string> boxes = new List<string>();
+        private string answer;
         private readonly Timer closer = new Timer { Interval = 50 };
 
         public FilesTests()
         {
             Directory.CreateDirectory(dir);
+            // Mono's file dialog may start in the desktop folder and stops on a box where it is missing.
+            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Desktop"));
             clsStatic.SetNags(false);
             clsData1405.isDirty = false;
             closer.Tick += CloseBoxes;
@@ -35,15 +38,25 @@ namespace StripchartOPC.Tests
         }
 
         // Closes the error boxes that a failed read shows, keeping their titles, so a failing
-        // case ends instead of waiting for a click.
+        // case ends instead of waiting for a click. A file dialog is answered with answer; the
+        // boxes it shows itself (a missing start folder) are closed and not kept. The newest box
+        // goes first.
         private void CloseBoxes(object sender, EventArgs e)
         {
-            foreach (Form box in new List<Form>(Application.OpenForms.Cast<Form>()))
+            const System.Reflection.BindingFlags all = Hidden | System.Reflection.BindingFlags.Public;
+            List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList();
+            Func<Form, FileDialog> dialog = f => f.GetType().GetField("owner", all)?.GetValue(f) as FileDialog;
+            Form box = open.LastOrDefault();
+            if (box == null) return;
+            FileDialog dlg = dialog(box);
+            if (dlg == null)
             {
-                if (!box.Modal) continue;
-                boxes.Add(box.Text);
+                if (!open.Any(f => dialog(f) != null)) boxes.Add(box.Text);
                 box.Close();
+                return;
             }
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", all).GetValue(dlg)).Text = answer;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", all).GetValue(dlg)).PerformClick();
         }
 
         // A setup as the main form holds it: tab 0 is the fixed page, then plot pages, then "+".
@@ -323,6 +336,46 @@ namespace StripchartOPC.Tests
             Assert.Equal(new[] { "Old.On", "Old.Off" }, d.Pens.Select(p => p.Tag).ToArray());
             Assert.Equal(6, d.Pens[0].Points[0].Y);
             Assert.Empty(d.Pens[1].Points);
+        }
+
+        // Each label sits quoted in its pen's column, under its tag, and numbers keep a '.' in
+        // any culture.
+        [Fact]
+        public void CsvExportKeepsLabelsAndValuesInTheirColumns()
+        {
+            clsData1405 d = NewData();
+            d.Pens[0].Tag = "T.Flow"; d.Pens[0].Label = "Flow, \"main\""; d.Pens[0].Enable = true;
+            d.Pens[1].Tag = "T.Temp"; d.Pens[1].Label = "Temp"; d.Pens[1].Enable = true;
+            d.Pens[0].Points.Add(0.5, 10); d.Pens[1].Points.Add(0.5, 20.25);
+            string file = Path.Combine(dir, "out.csv");
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            answer = file;
+            try
+            {
+                clsFileIO.csvExport(d, "Untitled.sfs");
+                Assert.Empty(boxes);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new[] { ",T.Flow,,T.Temp,", ",\"Flow, \"\"main\"\"\",,\"Temp\",", "0.5,10,0.5,20.25," },
+                File.ReadAllLines(file).Skip(2).ToArray());
+        }
+
+        // A cut-short .st3 file, and a save into a folder that is gone, end in a box, not in an
+        // exception out of the file job.
+        [Fact]
+        public void FileErrorsAreReportedNotThrown()
+        {
+            string file = Path.Combine(dir, "short.st3");
+            File.WriteAllBytes(file, new byte[100]);
+            clsData1405 d = NewData();
+            Assert.False(clsFileIO.Open(ref d, file));
+            Assert.Single(boxes);
+            clsFileIO.Save(Path.Combine(dir, "gone", "setup.sfs"), d);
+            Assert.Equal(2, boxes.Count);
         }
     }
 }

@@ -454,10 +454,13 @@ namespace StripchartOPC.Apps {
 
             try {
 
-                // The group is removed from the server before its reference is replaced. A failure
-                // is only reported, and the old reference stays.
-                if (OPCgroup != null)
+                // The group is removed from the server and its reference dropped, so a second
+                // Clear does not remove it again. A failure is only reported, and the old
+                // reference stays.
+                if (OPCgroup != null) {
                     OPCgroup.Remove(false);
+                    OPCgroup = null;
+                }
             }
             catch (Exception e) {
 
@@ -523,6 +526,7 @@ namespace StripchartOPC.Properties {
 }
 namespace StripchartOPC.Apps {
     using System;
+	using System.Globalization;
 	using System.IO;
 	using System.Text;
     using System.Collections.Generic;
@@ -608,8 +612,14 @@ namespace StripchartOPC.Apps {
 
             // The .st3 format is chosen by a substring of the name. Otherwise the current format
             // is tried, then the 1403 reader, then the 1300 reader.
-            if (filename.Contains(".st3"))
-                ReadST3(Data, fstream);
+            if (filename.Contains(".st3")) {
+                try { ReadST3(Data, fstream); }
+                catch (Exception e) {
+                    MessageBox.Show("ERROR: File Corrupt or Not Recognized by this App!\n" + e.Message, "File Open", MessageBoxButtons.OK);
+                    fstream.Close();
+                    return false;
+                }
+            }
             else if (!Data.Open(fstream)) {
 
                 if (!clsData.Read1403(ref Data, filename))
@@ -632,9 +642,12 @@ namespace StripchartOPC.Apps {
 
         public static void Save(string filename, clsData1405 Data) {
 
-            System.IO.FileStream fstream = System.IO.File.Open(filename, FileMode.OpenOrCreate);
+            System.IO.FileStream fstream = null;
 
             try {
+
+                // A file that cannot be opened, e.g. in a folder that is gone, is reported below.
+                fstream = System.IO.File.Open(filename, FileMode.OpenOrCreate);
 
                 // OpenOrCreate keeps old contents. Truncating first stops a shorter save from
                 // leaving stale bytes at the end.
@@ -652,7 +665,7 @@ namespace StripchartOPC.Apps {
                     MessageBoxButtons.OK);
 
             }
-            fstream.Close();
+            if (fstream != null) fstream.Close();
 
         }
 
@@ -695,7 +708,7 @@ namespace StripchartOPC.Apps {
                 fstream.WriteLine();
 
                 foreach (clsPenSetup1405 penS in RunPens)
-                    fstream.Write("\"" + penS.Label + ",");
+                    fstream.Write(",\"" + penS.Label.Replace("\"", "\"\"") + "\",");
 
                 fstream.WriteLine();
 
@@ -706,7 +719,7 @@ namespace StripchartOPC.Apps {
                 // points. An empty pen list throws here and ends up in the error box.
                 for (int i = 0; i != RunPens[0].Points.Count; i++) {
                     foreach (clsPenSetup1405 penS in RunPens)
-                        fstream.Write(penS.Points[i].X + "," + penS.Points[i].Y + ",");
+                        fstream.Write(penS.Points[i].X.ToString(CultureInfo.InvariantCulture) + "," + penS.Points[i].Y.ToString(CultureInfo.InvariantCulture) + ",");
 
                     fstream.WriteLine();
                 }
@@ -720,6 +733,7 @@ namespace StripchartOPC.Apps {
 
             catch (Exception e) {
 
+                fstream.Close();
                 MessageBox.Show("A problem was encountered while saving the file.\n" + e.Message,
                     "File Save Error",
                     MessageBoxButtons.OK);
@@ -949,6 +963,7 @@ public class GListBox : System.Windows.Forms.ListBox {
 
   protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e) {
 
+        SolidBrush brush = new SolidBrush(e.ForeColor);
         try {
           e.DrawBackground();
           e.DrawFocusRectangle();
@@ -966,19 +981,19 @@ public class GListBox : System.Windows.Forms.ListBox {
                 // With LeftImage, the image is drawn 25 pixels in and the text starts at the left
                 // edge.
                 ImageList.Draw(e.Graphics, rect.Left + 25, rect.Top, item.ImageIndex);
-                e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+                e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left, rect.Top);
               } else {
                 ImageList.Draw(e.Graphics, rect.Left, rect.Top, item.ImageIndex);
-                e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left + size.Width, rect.Top);
+                e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left + size.Width, rect.Top);
               }
             } else {
-              e.Graphics.DrawString(item.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(item.Text, e.Font, brush, rect.Left, rect.Top);
             }
           } catch {
             if (e.Index != -1) {
-              e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font, brush, rect.Left, rect.Top);
             } else {
-              e.Graphics.DrawString(this.Text, e.Font, new SolidBrush(e.ForeColor), rect.Left, rect.Top);
+              e.Graphics.DrawString(this.Text, e.Font, brush, rect.Left, rect.Top);
             }
           }
 
@@ -986,6 +1001,7 @@ public class GListBox : System.Windows.Forms.ListBox {
         }
           
 
+      brush.Dispose();
       base.OnDrawItem(e);
     }
 

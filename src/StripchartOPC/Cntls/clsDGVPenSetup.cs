@@ -39,11 +39,11 @@ namespace StripchartOPC.Cntls
         /// drag instead of a normal click.
         /// </summary>
         private bool dragStart;
-        private ToolStripMenuItem ctmPaste;
+        private ToolStripMenuItem ctmiCut;
+        private ToolStripMenuItem ctmiCopy;
         private ToolStripMenuItem ctmiPaste;
-        private ToolStripMenuItem ctmiPasteIn;
-        private ToolStripMenuItem ctmiPasteOut;
         private ToolStripMenuItem ctmiPasteInsert;
+        private ToolStripMenuItem ctmiInsertRow;
         private ToolStripMenuItem ctmiAppend;
         private ToolStripMenuItem ctmSameValue;
         private ToolStripMenuItem ctmiToggle;
@@ -60,22 +60,22 @@ namespace StripchartOPC.Cntls
             // Init adds every column by hand with its DataPropertyName.
             AutoGenerateColumns = false;
             ContextMenuStrip ctmGridView = new ContextMenuStrip();
-            ctmPaste = new ToolStripMenuItem("Cut");
-            ctmiPaste = new ToolStripMenuItem("Copy");
-            ctmiPasteIn = new ToolStripMenuItem("Insert");
-            ctmiPasteOut = new ToolStripMenuItem("PasteInsert");
-            ctmiPasteInsert = new ToolStripMenuItem("PasteAppend");
+            ctmiCut = new ToolStripMenuItem("Cut");
+            ctmiCopy = new ToolStripMenuItem("Copy");
+            ctmiPaste = new ToolStripMenuItem("Insert");
+            ctmiPasteInsert = new ToolStripMenuItem("PasteInsert");
+            ctmiInsertRow = new ToolStripMenuItem("PasteAppend");
             ctmiAppend = new ToolStripMenuItem("AppendX");
             ctmSameValue = new ToolStripMenuItem("Make Same");
             ctmiToggle = new ToolStripMenuItem("Toggle Visible");
             ctmGridView.Items.AddRange(new ToolStripItem[] {
-                ctmPaste, ctmiPaste, ctmiPasteIn, ctmiPasteOut, new ToolStripSeparator(),
-                ctmiPasteInsert, ctmiAppend, new ToolStripSeparator(),
+                ctmiCut, ctmiCopy, ctmiPaste, ctmiPasteInsert, new ToolStripSeparator(),
+                ctmiInsertRow, ctmiAppend, new ToolStripSeparator(),
                 new ToolStripMenuItem("Select All"), new ToolStripMenuItem("Find/Replace"), ctmSameValue, ctmiToggle });
             ctmGridView.ItemClicked += new ToolStripItemClickedEventHandler(ctmGridView_ItemClicked);
             this.ContextMenuStrip = ctmGridView;
 
-            this.SelectionChanged += new EventHandler(clsDGVPenSetup_EnabledChanged);
+            this.SelectionChanged += new EventHandler(clsDGVPenSetup_SelectionChanged);
             this.DataError += new DataGridViewDataErrorEventHandler(clsDataGridView_DataError);
             this.DragDrop += new DragEventHandler(clsDataGridView_DragDrop);
             this.DragEnter += new DragEventHandler(clsDataGridView_DragEnter);
@@ -375,15 +375,15 @@ namespace StripchartOPC.Cntls
 
         }
 
-        private void clsDGVPenSetup_EnabledChanged(object sender, EventArgs e)
+        private void clsDGVPenSetup_SelectionChanged(object sender, EventArgs e)
         {
             // Row insert and append need a row selection, or an empty pen list.
-            ctmiPasteInsert.Enabled = SelectedRows.Count > 0 | data.Pens.Count < 1;
+            ctmiInsertRow.Enabled = SelectedRows.Count > 0 | data.Pens.Count < 1;
             ctmiAppend.Enabled = SelectedRows.Count > 0 | data.Pens.Count < 1;
-            ctmPaste.Enabled = SelectedCells.Count > 0;
-            ctmiPaste.Enabled = SelectedCells.Count > 0;
-            ctmiPasteIn.Enabled = Clipboard.ContainsText();
-            ctmiPasteOut.Enabled = Clipboard.ContainsText();
+            ctmiCut.Enabled = SelectedCells.Count > 0;
+            ctmiCopy.Enabled = SelectedCells.Count > 0;
+            ctmiPaste.Enabled = Clipboard.ContainsText();
+            ctmiPasteInsert.Enabled = Clipboard.ContainsText();
             ctmSameValue.Enabled = SelectedCells.Count > 1;
 
             // Nothing more to compute without a selection. cellBox keeps its previous value.

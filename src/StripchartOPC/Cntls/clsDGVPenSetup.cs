@@ -241,15 +241,15 @@ namespace StripchartOPC.Cntls
 
         //-- 
         private void AppendColumn(
-            DataGridViewColumn e,
-            string i, string m)
+            DataGridViewColumn column,
+            string propertyName, string columnName)
         {
-            e.DataPropertyName = i;
-            e.Name = m;
+            column.DataPropertyName = propertyName;
+            column.Name = columnName;
             // The cell rules test ValueType, which .NET takes from the bound property; Mono's cells
             // keep their own type, so the template is given the property's type.
-            e.CellTemplate.ValueType = typeof(clsPenSetup1405).GetProperty(i).PropertyType;
-            Columns.Add(e);
+            column.CellTemplate.ValueType = typeof(clsPenSetup1405).GetProperty(propertyName).PropertyType;
+            Columns.Add(column);
         }
 
         //
@@ -303,17 +303,17 @@ namespace StripchartOPC.Cntls
                 // first, so the target shifts up by the selected row count. It then moves one row
                 // further to land after the target. Example: rows 2-3 selected and dropped on row
                 // 6 gives 6 - 2 + 1 = 5.
-                int dest_NARROW_RowIndex = position.RowIndex;
+                int destRowIndex = position.RowIndex;
 
                 bool dropIntoRows = false;
                 if (SelectedRows.Count > 0)
                 {
                     dropIntoRows = true;
-                    if (SelectedRows[0].Index < dest_NARROW_RowIndex)
+                    if (SelectedRows[0].Index < destRowIndex)
                     {
-                        dest_NARROW_RowIndex -= SelectedRows.Count;
+                        destRowIndex -= SelectedRows.Count;
                     }
-                    dest_NARROW_RowIndex++;
+                    destRowIndex++;
                 }
 
                 // Cell drops cannot land in a read-only column. Row drops can, since whole rows
@@ -337,7 +337,7 @@ namespace StripchartOPC.Cntls
                 {
                     for (int i = 0; i <= RMaxRow - RMinRow; i++)
                     {
-                        int dest_row = dest_NARROW_RowIndex + i;
+                        int dest_row = destRowIndex + i;
                         if (dest_row < Rows.Count)
                         {
                             Rows[dest_row].Selected = true;
@@ -348,7 +348,7 @@ namespace StripchartOPC.Cntls
                 {
                     for (int i = 0; i <= RMaxRow - RMinRow; i++)
                     {
-                        int dest_row = dest_NARROW_RowIndex + i;
+                        int dest_row = destRowIndex + i;
                         for (int j = 0; j <= RMaxCol - RMinCol; j++)
                         {
                             int dest_col = position.ColumnIndex + j;
@@ -691,7 +691,7 @@ namespace StripchartOPC.Cntls
         }
 
         //--
-        private void CutCopyDeleteCells(enumCutMode e)
+        private void CutCopyDeleteCells(enumCutMode CutMode)
         {
 
             //copy selected cells to clipboard
@@ -715,7 +715,7 @@ namespace StripchartOPC.Cntls
                     if (CellValue.GetType() == typeof(System.Drawing.Bitmap))
                         CopyMe = data.Pens[CellCopy.RowIndex].LinePen.ToString();
                     TempString += CopyMe + "\t";
-                    if (e != enumCutMode.Copy)
+                    if (CutMode != enumCutMode.Copy)
                     {
                         if (CellValue.GetType() == typeof(double))
                             CellCopy.Value = 0.0;
@@ -744,7 +744,7 @@ namespace StripchartOPC.Cntls
             // ignored.
             try
             {
-                if (e != enumCutMode.Delete) 
+                if (CutMode != enumCutMode.Delete) 
                     Clipboard.SetText(TempString);
             }
             catch
@@ -753,21 +753,21 @@ namespace StripchartOPC.Cntls
         }
 
         //--
-        private void CutCopyDeleteRows(enumCutMode e)
+        private void CutCopyDeleteRows(enumCutMode CutMode)
         {
             // A leading newline marks row data. Paste checks for it to tell row data from cell
             // data.
             string TempString = "\n";
             int RMinRow;
-            int RMaxRow;
-            clsTools.DGVSelRange(this, out RMinRow, out RMaxRow);
+            int SelCount;
+            clsTools.DGVSelRange(this, out RMinRow, out SelCount);
 
             // Each row holds every column's value, then three extra tab-separated fields: the
             // _Show, _PlotLo and _PlotHi lists, each comma-joined.
-            for (int row = RMinRow; row < RMinRow + RMaxRow; row++)
+            for (int row = RMinRow; row < RMinRow + SelCount; row++)
             {
                 // A row left out of a Ctrl+click selection is skipped, and the range grows by one.
-                if (!Rows[row].Selected) { RMaxRow++; continue; }
+                if (!Rows[row].Selected) { SelCount++; continue; }
                 for (int col = 0; col < Columns.Count; col++)
                 {
                     DataGridViewCell CellCopy = this.Rows[row].Cells[col];
@@ -777,7 +777,7 @@ namespace StripchartOPC.Cntls
                     if (CellValue.GetType() == typeof(System.Drawing.Bitmap))
                         CopyMe = data.Pens[CellCopy.RowIndex].LinePen.ToString();
                     TempString += CopyMe + "\t";
-                    if (e != enumCutMode.Copy)
+                    if (CutMode != enumCutMode.Copy)
                     {
                         if (CellValue.GetType() == typeof(double))
                             CellCopy.Value = 0.0;
@@ -810,7 +810,7 @@ namespace StripchartOPC.Cntls
                 TempString += strPlot1 + '\t' +
                             strPlot2 + '\t' + strPlot3 + "\n";
             }
-            if (e != enumCutMode.Copy)
+            if (CutMode != enumCutMode.Copy)
             {
                 for (int row = data.Pens.Count - 1; row >= 0; row--)
                 {
@@ -826,7 +826,7 @@ namespace StripchartOPC.Cntls
             }
             try
             {
-                if (e != enumCutMode.Delete)
+                if (CutMode != enumCutMode.Delete)
                     Clipboard.SetText(TempString);
             }
             catch
@@ -952,29 +952,29 @@ namespace StripchartOPC.Cntls
                 }
                 Rows[start_position + cline].Selected = true;
                 cellFields = lines[cline].Split('\t');
-                for (int row = 0; row < Columns.Count; row++)
+                for (int col = 0; col < Columns.Count; col++)
                 {
-                    DataGridViewCell CellPaste = this.Rows[start_position + cline].Cells[row];
+                    DataGridViewCell CellPaste = this.Rows[start_position + cline].Cells[col];
                     if (CellPaste.ValueType == typeof(string))
-                        CellPaste.Value = cellFields[row];
+                        CellPaste.Value = cellFields[col];
                     else if (CellPaste.ValueType == typeof(double))
                     {
                         double value = 0;
-                        if (double.TryParse(cellFields[row], out value))
+                        if (double.TryParse(cellFields[col], out value))
                             CellPaste.Value = value;
                     }
                     else if (CellPaste.ValueType == typeof(int))
                     {
                         int value = 0;
-                        if (int.TryParse(cellFields[row], out value))
+                        if (int.TryParse(cellFields[col], out value))
                             CellPaste.Value = value;
                     }
                     else if (CellPaste.ValueType == typeof(bool))
-                        CellPaste.Value = (cellFields[row].ToLower() == "true");
+                        CellPaste.Value = (cellFields[col].ToLower() == "true");
                     else if (CellPaste.ValueType == typeof(Image))
                     {
                         String[] xy;
-                        string tempstring = cellFields[row];
+                        string tempstring = cellFields[col];
                         xy = tempstring.Split('|');
                         if (xy.Length == 3)
                         {
@@ -985,9 +985,9 @@ namespace StripchartOPC.Cntls
                     }
                     else if (CellPaste.ValueType == typeof(clsPenSetup1405.enumTriggerType))
                     {
-                        if (cellFields[row] == "Rising")
+                        if (cellFields[col] == "Rising")
                             data.Pens[CellPaste.RowIndex].TriggerType = clsPenSetup1405.enumTriggerType.Rising;
-                        else if (cellFields[row] == "Falling")
+                        else if (cellFields[col] == "Falling")
                             data.Pens[CellPaste.RowIndex].TriggerType = clsPenSetup1405.enumTriggerType.Falling;
                         else
                             data.Pens[CellPaste.RowIndex].TriggerType = clsPenSetup1405.enumTriggerType.None;
@@ -1031,11 +1031,11 @@ namespace StripchartOPC.Cntls
             if (SelectedRows.Count > 0)
             {
                 int RMinRow;
-                int RMaxRow;
-                clsTools.DGVSelRange(this, out RMinRow, out RMaxRow);
+                int SelCount;
+                clsTools.DGVSelRange(this, out RMinRow, out SelCount);
                 // New rows take the group of the first selected row. With no selection, they are
                 // placed at the top with the first pen's group.
-                data.Insert(RMinRow, RMaxRow, data.Pens[RMinRow].Group);
+                data.Insert(RMinRow, SelCount, data.Pens[RMinRow].Group);
             }
             else
             {
@@ -1055,10 +1055,10 @@ namespace StripchartOPC.Cntls
             if (SelectedRows.Count > 0)
             {
                 int rminrow;
-                int rmaxrow;
-                clsTools.DGVSelRange(this, out rminrow, out rmaxrow);
+                int selcount;
+                clsTools.DGVSelRange(this, out rminrow, out selcount);
                 // Rows are added after the selection and take the group of the last selected row.
-                data.Insert(rminrow + rmaxrow, rmaxrow, data.Pens[rminrow + rmaxrow - 1].Group);
+                data.Insert(rminrow + selcount, selcount, data.Pens[rminrow + selcount - 1].Group);
             }
             else
             {

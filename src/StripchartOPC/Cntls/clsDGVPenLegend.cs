@@ -128,7 +128,6 @@ namespace StripchartOPC.Cntls {
       // A checkbox edit stays pending until the cell loses focus; committing on the dirty flag
       // makes Show take effect on the click itself.
       if (Columns[CurrentCell.ColumnIndex].Name == "Show" && IsCurrentCellDirty) {
-        Int32 RowIndex = CurrentCell.RowIndex;
         CommitEdit(DataGridViewDataErrorContexts.Commit);
       }
     }

@@ -849,8 +849,7 @@ namespace StripchartOPC.Cntls
         {
             if (SelectedCells.Count < 1) return;
             // Newlines become tabs, so the clipboard is read as one flat list of values.
-            string stringContent = Clipboard.GetText().Replace("\n", "\t");
-            clipboardcontent = stringContent.TrimEnd('\t');
+            clipboardcontent = Clipboard.GetText().Replace("\n", "\t").TrimEnd('\t');
             string[] lines = clipboardcontent.Split('\t');
 
             int line = 0;
@@ -887,11 +886,9 @@ namespace StripchartOPC.Cntls
                         CellPaste.Value = (lines[line].ToLower() == "true");
                     else if (CellPaste.ValueType == typeof(Image))
                     {
-                        String[] xy;
-                        string tempstrng = lines[line];
                         // The pen format is "argb|width|dashstyle". Text without exactly three
                         // numeric parts is skipped.
-                        xy = tempstrng.Split('|');
+                        String[] xy = lines[line].Split('|');
                         int argb, dash;
                         float width;
                         if (xy.Length == 3 && Int32.TryParse(xy[0], out argb) && float.TryParse(xy[1], out width) && Int32.TryParse(xy[2], out dash))
@@ -921,8 +918,7 @@ namespace StripchartOPC.Cntls
         private void PasteRows(string clipboardcontent, bool Insert)
         {
             clipboardcontent = clipboardcontent.Replace("\r", "");
-            string line = clipboardcontent;
-            string[] lines = line.Split("\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = clipboardcontent.Split("\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string[] cellFields = { "" };
             if (lines.Length > 0)
             {
@@ -973,9 +969,7 @@ namespace StripchartOPC.Cntls
                         CellPaste.Value = (cellFields[col].ToLower() == "true");
                     else if (CellPaste.ValueType == typeof(Image))
                     {
-                        String[] xy;
-                        string tempstring = cellFields[col];
-                        xy = tempstring.Split('|');
+                        String[] xy = cellFields[col].Split('|');
                         if (xy.Length == 3)
                         {
                             data.Pens[CellPaste.RowIndex].LinePen.Color = Color.FromArgb(Int32.Parse(xy[0]));

@@ -242,7 +242,7 @@ namespace StripchartOPC.Cntls
             this.btnSampleFile.TabIndex = 0;
             this.btnSampleFile.Text = "File Sample";
             this.btnSampleFile.UseVisualStyleBackColor = true;
-            this.btnSampleFile.Click += new System.EventHandler(this.tbStartStop_Click);
+            this.btnSampleFile.Click += new System.EventHandler(this.btnSampleFile_Click);
             // 
             // btnDataClear
             // 
@@ -253,7 +253,7 @@ namespace StripchartOPC.Cntls
             this.btnDataClear.TabIndex = 1;
             this.btnDataClear.Text = "Clear";
             this.btnDataClear.UseVisualStyleBackColor = true;
-            this.btnDataClear.Click += new System.EventHandler(this.btnSampleFile_Click);
+            this.btnDataClear.Click += new System.EventHandler(this.btnDataClear_Click);
             // 
             // btnPlotClear
             // 
@@ -275,7 +275,7 @@ namespace StripchartOPC.Cntls
             this.tbStartStop.TabIndex = 3;
             this.tbStartStop.Text = "Reset";
             this.tbStartStop.UseVisualStyleBackColor = true;
-            this.tbStartStop.Click += new System.EventHandler(this.BtnPlotOption_Click);
+            this.tbStartStop.Click += new System.EventHandler(this.tbStartStop_Click);
             // 
             // tbTriggered
             // 
@@ -1235,7 +1235,7 @@ namespace StripchartOPC.Cntls
 
 		#region ButtonActions
 
-		private void btnSampleFile_Click(object sender, EventArgs e)
+		private void btnDataClear_Click(object sender, EventArgs e)
 		{
 			if (!Libs.NagPrompt()) return;
 			RunTime.ClearData();
@@ -1255,12 +1255,12 @@ namespace StripchartOPC.Cntls
 			zgPlot.XAutoScale();
 		}
 
-		private void tbStartStop_Click(object sender, EventArgs e)
+		private void btnSampleFile_Click(object sender, EventArgs e)
 		{
 			RunTime.Pause();	//	Toggles
 		}
 
-		private void BtnPlotOption_Click(object sender, EventArgs e)
+		private void tbStartStop_Click(object sender, EventArgs e)
 		{
 			((StripchartOPC.clsForms.clsfrmMain)Application.OpenForms[0]).btnSample_Click(this, new EventArgs());	// Cool solution	
 		}

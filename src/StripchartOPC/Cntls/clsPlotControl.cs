@@ -5,10 +5,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Libs = StripchartOPC.Apps.clsData1405;
-using Pens = StripchartOPC.Apps.clsPenSetup1405;
+using StripchartOPC.Apps;
 using Stats = StripchartOPC.Apps.clsStatic;
-using StartUps = StripchartOPC.clsForms.clsfrmLinePick;
+using StripchartOPC.clsForms;
 using Clib = StripchartOPC.Tools.clsTools;
 using ZedGraph;
 using Label = System.Windows.Forms.Label;
@@ -63,10 +62,10 @@ namespace StripchartOPC.Cntls
         private DataGridViewTextBoxColumn curCol;
         private DataGridViewTextBoxColumn ptCol;
         private DataGridViewTextBoxColumn dtCol;
-        private Libs RunTime;
+        private clsData1405 RunTime;
         private int PlotIndex;
-        private List<Pens> RunPenSetups;
-        private Pens PlotPen;
+        private List<clsPenSetup1405> RunPenSetups;
+        private clsPenSetup1405 PlotPen;
 
         public clsPlotControl()
         {
@@ -721,10 +720,10 @@ namespace StripchartOPC.Cntls
             this.ResumeLayout(false);
         }
 
-        public void Init(Libs Data)
+        public void Init(clsData1405 Data)
 		{
 			RunTime = Data;	//	Initialization
-			PlotPen = new Pens(RunTime, 0);	//	No pen plotted yet
+			PlotPen = new clsPenSetup1405(RunTime, 0);	//	No pen plotted yet
 
             zgPlot.Init(Data);
             SetColor();
@@ -754,11 +753,11 @@ namespace StripchartOPC.Cntls
 
 			if (RunPenSetups.Count < 1)
 			{
-				PlotPen = new Pens(RunTime, 0);	//	Plotted pen or pens
+				PlotPen = new clsPenSetup1405(RunTime, 0);	//	Plotted pen or pens
 			}
 			else
 			{
-				foreach (Pens rPen in RunPenSetups)
+				foreach (clsPenSetup1405 rPen in RunPenSetups)
 				{
 					if (rPen.Show)
 					{
@@ -827,7 +826,7 @@ namespace StripchartOPC.Cntls
 
             if (RunTime.PlotSetup.PlotPages[PlotIndex].SelectedGroup != "")
 			{
-				foreach (Pens rPen in RunPenSetups)
+				foreach (clsPenSetup1405 rPen in RunPenSetups)
 				{
 					colorAll &= (rPen.Group == RunTime.PlotSetup.PlotPages[PlotIndex].SelectedGroup);
 
@@ -1088,7 +1087,7 @@ namespace StripchartOPC.Cntls
 				return;	//	Prevents false ploting
 			}
 
-			foreach (Pens rPen in RunPenSetups)
+			foreach (clsPenSetup1405 rPen in RunPenSetups)
 			{
 				rPen.Show = rPen.Group == SGroup | SGroup == "";
 			}
@@ -1137,7 +1136,7 @@ namespace StripchartOPC.Cntls
 				return;
 			}
 
-			StartUps.frmLinePick.Init(PlotPen, RunTime);
+			clsfrmLinePick.frmLinePick.Init(PlotPen, RunTime);
 
 			if (RunPenSetups[i].Show)
 			{
@@ -1224,10 +1223,10 @@ namespace StripchartOPC.Cntls
 
 			if (dgvPenLegend.Columns[e.ColumnIndex].Name == "Linea")
 			{
-				StartUps.frmLinePick.Init(RunPenSetups[e.RowIndex], RunTime);
-				StartUps.frmLinePick.Location = Cursor.Position;
-				StartUps.frmLinePick.Left -= 150;
-				StartUps.frmLinePick.Show();
+				clsfrmLinePick.frmLinePick.Init(RunPenSetups[e.RowIndex], RunTime);
+				clsfrmLinePick.frmLinePick.Location = Cursor.Position;
+				clsfrmLinePick.frmLinePick.Left -= 150;
+				clsfrmLinePick.frmLinePick.Show();
 			}
 		}
 
@@ -1237,7 +1236,7 @@ namespace StripchartOPC.Cntls
 
 		private void btnDataClear_Click(object sender, EventArgs e)
 		{
-			if (!Libs.NagPrompt()) return;
+			if (!clsData1405.NagPrompt()) return;
 			RunTime.ClearData();
 
 			btnCursorStop_Click(this, new EventArgs());

@@ -108,7 +108,7 @@ namespace StripchartOPC.Cntls
         {
             // Enter moves focus to the next control and validates, instead of being passed on to
             // the text box.
-            if ( e.KeyChar == (char)13 )
+            if ( e.KeyChar == (char)Keys.Enter )
             {
                 e.Handled = true; //Important: this keypress will not get passed on!
                 if ( this.Parent.GetNextControl( this, true ) != null )

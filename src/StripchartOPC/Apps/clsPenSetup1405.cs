@@ -553,8 +553,7 @@ namespace StripchartOPC.Apps
         /// <returns>Raw value</returns>
         public double GetRaw(double EUVal)
         {
-            double Value = (EUVal - _EULo) / (_EUHi - _EULo) * (_DataHi - _DataLo) + _DataLo;
-            return Value;
+            return (EUVal - _EULo) / (_EUHi - _EULo) * (_DataHi - _DataLo) + _DataLo;
         }
 
         /// <summary>
@@ -682,8 +681,8 @@ namespace StripchartOPC.Apps
             // The ends are checked first, so anything before the first sample gives 0 and anything
             // after the last gives Count - 1. Points must be sorted by ascending X, and the list
             // must not be empty.
-            if (x <= Points[0].X) return System.Convert.ToInt32(0);
-            if (x >= Points[Points.Count - 1].X) return System.Convert.ToInt32(Points.Count - 1);
+            if (x <= Points[0].X) return 0;
+            if (x >= Points[Points.Count - 1].X) return Points.Count - 1;
             i = (UL + LL) / 2;
             if (Points[i].X == x) return i;
             if (Points[i].X > x)
@@ -691,13 +690,13 @@ namespace StripchartOPC.Apps
                 UL = i - 1;
                 // When x falls between two neighbours, the lower one is returned on this side and
                 // the upper one on the other side, so the result is not always the floor index.
-                if (Points[UL].X <= x) return System.Convert.ToInt32(UL);
+                if (Points[UL].X <= x) return UL;
                 return BisectFind(x, LL, UL, Points);
             }
             else
             {
                 LL = i + 1;
-                if (Points[LL].X >= x) return System.Convert.ToInt32(LL);
+                if (Points[LL].X >= x) return LL;
                 return BisectFind(x, LL, UL, Points);
             }
         }
@@ -801,9 +800,7 @@ namespace StripchartOPC.Apps
         /// <returns>pen</returns>
         public object Clone()
         {
-            clsPenSetup1405 Clone = new clsPenSetup1405(data, 0);
-            Clone = Clone.Clone(this);
-            return Clone;
+            return Clone(this);
         }
 
         #endregion
@@ -918,7 +915,7 @@ namespace StripchartOPC.Apps
             clsPenSetup1405 Pen = new clsPenSetup1405(Data, 0);
             BinaryReader breader = new BinaryReader(fstream);
             byte[] data = new byte[700];
-            data = breader.ReadBytes((int)data.Length);
+            data = breader.ReadBytes(data.Length);
             Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 120).TrimEnd('\0');
             Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 200).TrimEnd('\0');
             // Fixed 700-byte header: label at 0, tag at 120, enable at 320, raw value as a double
@@ -955,7 +952,7 @@ namespace StripchartOPC.Apps
             if (cnt < 0 || cnt > (fstream.Length - fstream.Position) / 16)
                 throw new InvalidDataException("Invalid point count in chart file.");
             byte[] pts = new byte[16 * cnt];
-            pts = breader.ReadBytes((int)pts.Length);
+            pts = breader.ReadBytes(pts.Length);
             for (int i = 0; i < cnt; i++)
             {
                 double x0 = BitConverter.ToDouble(pts, i * 16);

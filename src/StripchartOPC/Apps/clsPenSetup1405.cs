@@ -813,9 +813,9 @@ namespace StripchartOPC.Apps
         /// <returns></returns>
         public int CompareTo(object item)
         {
-            clsPenSetup1405 cpsUR = (clsPenSetup1405)item;
+            clsPenSetup1405 other = (clsPenSetup1405)item;
 
-            int UR = -9999;
+            int number = -9999;
             // Looks for the longest numeric suffix by growing the substring from the end, so
             // "Pen12" gives 12. The scan stops at the first substring that does not parse.
             for (int n = Label.Length - 1; n >= 0; n--)
@@ -823,28 +823,28 @@ namespace StripchartOPC.Apps
                 int nt;
                 if (!Int32.TryParse(Label.Substring(n, Label.Length - n), out nt))
                     break;
-                UR = nt;
+                number = nt;
             }
-            int NR = -9999;
-            for (int n = cpsUR.Label.Length - 1; n >= 0; n--)
+            int otherNumber = -9999;
+            for (int n = other.Label.Length - 1; n >= 0; n--)
             {
                 int nt;
-                if (!Int32.TryParse(cpsUR.Label.Substring(n, cpsUR.Label.Length - n), out nt))
+                if (!Int32.TryParse(other.Label.Substring(n, other.Label.Length - n), out nt))
                     break;
-                NR = nt;
+                otherNumber = nt;
             }
             // When both labels end in numbers, the text before the number is compared first and
             // then the numbers themselves, so "Pen2" sorts before "Pen10". A leading zero or sign
             // changes the suffix length and affects which prefix is cut off.
-            if ((UR != -9999) && (NR != -9999))
+            if ((number != -9999) && (otherNumber != -9999))
             {
-                string lh = Label.Substring(0, Label.Length - UR.ToString().Length);
-                string nl = cpsUR.Label.Substring(0, cpsUR.Label.Length - NR.ToString().Length);
-                int i = lh.CompareTo(nl);
+                string prefix = Label.Substring(0, Label.Length - number.ToString().Length);
+                string otherPrefix = other.Label.Substring(0, other.Label.Length - otherNumber.ToString().Length);
+                int i = prefix.CompareTo(otherPrefix);
                 if (i != 0) return i;
-                return UR.CompareTo(NR);
+                return number.CompareTo(otherNumber);
             }
-            return this.Label.CompareTo(cpsUR.Label);
+            return this.Label.CompareTo(other.Label);
         }
 
         #endregion

@@ -95,7 +95,7 @@ namespace StripchartOPC.Apps
                         {
                             //create tab
                             TabPage NewPage = new TabPage(PageName);
-                            clsPlotPage ps = new clsPlotPage();
+                            clsPlotPage page = new clsPlotPage();
 
                             //Now read number of pens stored, and pen info - there's only one page info eaech full page 1311 and older
                             int PenCount = System.BitConverter.ToInt32(SetupTabByte, 96);
@@ -111,8 +111,8 @@ namespace StripchartOPC.Apps
                                 if (j == 0)
                                 {
                                     //This is the PAGE info
-                                    ps.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 18, 20).TrimEnd('\0');
-                                    ps.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 38);
+                                    page.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 18, 20).TrimEnd('\0');
+                                    page.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 38);
 
                                     //for 1313 Plot file, the pens were not stored at all with the Data class, so they can be read
                                     //only here.
@@ -135,7 +135,7 @@ namespace StripchartOPC.Apps
                             }
 
                             TabMain.TabPages.Add(NewPage);
-                            PlotPages.Add(ps);
+                            PlotPages.Add(page);
                         }
                     }
                     //add the + at the end - after it has been stripped and where it was. Awful way of doining theis
@@ -247,19 +247,19 @@ namespace StripchartOPC.Apps
 
                 //create tab
                 TabPage NewPage = new TabPage(PageName);
-                clsPlotPage ps = new clsPlotPage();
+                clsPlotPage page = new clsPlotPage();
 
                 //Now read number of pens stored, and pen info
                 int PenCount = System.BitConverter.ToInt32(SetupTabByte, 88);
-                ps.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 92, 40).TrimEnd('\0');
-                ps.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 132);
+                page.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 92, 40).TrimEnd('\0');
+                page.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 132);
 
                 //Show of pens different after upgrade to DATA1407
-                foreach (clsPenSetup1405 ps1 in Data.Pens)
+                foreach (clsPenSetup1405 pen in Data.Pens)
                 {
                     // Every pen starts hidden on this page, so pens the file does not list stay
                     // hidden.
-                    ps1._Show[PlotIndex] = false;
+                    pen._Show[PlotIndex] = false;
                 }
 
                 for (int j = 0; j < PenCount; j++)
@@ -286,7 +286,7 @@ namespace StripchartOPC.Apps
                 }
 
                 TabMain.TabPages.Add(NewPage);
-                PlotPages.Add(ps);
+                PlotPages.Add(page);
             }
             catch (System.Exception e)
             {
@@ -320,27 +320,27 @@ namespace StripchartOPC.Apps
 
                 //create tab
                 TabPage NewPage = new TabPage(PageName);
-                clsPlotPage ps = new clsPlotPage();
+                clsPlotPage page = new clsPlotPage();
 
                 //Now read number of pens stored, and pen info
                 int PenCount = System.BitConverter.ToInt32(SetupTabByte, 88);
-                ps.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 92, 40).TrimEnd('\0');
-                ps.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 132);
+                page.SelectedGroup = System.Text.Encoding.UTF8.GetString(SetupTabByte, 92, 40).TrimEnd('\0');
+                page.ShowAllPens = System.BitConverter.ToBoolean(SetupTabByte, 132);
                 
-                foreach (clsPenSetup1405 ps1 in Data.Pens)
+                foreach (clsPenSetup1405 pen in Data.Pens)
                 {
                     SetupTabByte = new byte[40];
                     SetupTabByte = br.ReadBytes(40);
 
                     //the first entry in SetupTabByte is the PenIndex, but this is not used.
                     int tagIndex = System.BitConverter.ToInt32(SetupTabByte, 0);
-                    ps1._PlotHi[PlotIndex] = System.BitConverter.ToDouble(SetupTabByte, 4);
-                    ps1._PlotLo[PlotIndex] = System.BitConverter.ToDouble(SetupTabByte, 12);
-                    ps1._Show[PlotIndex] = System.BitConverter.ToBoolean(SetupTabByte, 20);
+                    pen._PlotHi[PlotIndex] = System.BitConverter.ToDouble(SetupTabByte, 4);
+                    pen._PlotLo[PlotIndex] = System.BitConverter.ToDouble(SetupTabByte, 12);
+                    pen._Show[PlotIndex] = System.BitConverter.ToBoolean(SetupTabByte, 20);
                 }
 
                 TabMain.TabPages.Add(NewPage);
-                PlotPages.Add(ps);
+                PlotPages.Add(page);
             }
             catch (System.Exception e)
             {

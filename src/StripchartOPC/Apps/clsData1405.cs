@@ -47,7 +47,7 @@ namespace StripchartOPC.Apps
         private bool _Running;
         public bool Paused;
         public static bool isDirty;
-        private bool OnOpen;
+        private bool Opened;
         private bool justStarted;
         private EventHandler TriggerEventHandler;
         private EventHandler DurationEventHandler;
@@ -240,8 +240,7 @@ namespace StripchartOPC.Apps
     
         public static string ImagePath()
         {
-            string Path = Application.StartupPath + @"\sysDocs\imgStripChartOPC\";
-            return Path;
+            return Application.StartupPath + @"\sysDocs\imgStripChartOPC\";
         }
 
         /// <summary>
@@ -345,13 +344,13 @@ namespace StripchartOPC.Apps
     
         public List<clsPenSetup1405> GetRunPens()
         {
-            List<clsPenSetup1405> x = new List<clsPenSetup1405>();
+            List<clsPenSetup1405> RunPens = new List<clsPenSetup1405>();
             foreach ( clsPenSetup1405 pen in Pens )
             {
                 if ( pen.Enable )
-                    x.Add( pen );
+                    RunPens.Add( pen );
             }
-            return x;
+            return RunPens;
         }
 
         public bool ClearData()
@@ -423,7 +422,7 @@ namespace StripchartOPC.Apps
         {
             // Scale changes are forwarded only after Open completes, so pens being loaded do not
             // fire events.
-            if ( this.OnOpen )
+            if ( this.Opened )
             {
                 if ( this.PenScaleEventHandler != null )
                     this.PenScaleEventHandler( ChangePen );
@@ -483,14 +482,14 @@ namespace StripchartOPC.Apps
         {
             if ( !Running )
                 return;
-            string S = "Pause";
+            string Caption = "Pause";
             // Each call toggles the state; the event gets the caption for the button's next
             // action.
             Paused = !Paused;
             if ( Paused )
-                S = "Resume";
+                Caption = "Resume";
             if ( PausedEventHandler != null )
-                PausedEventHandler( S );
+                PausedEventHandler( Caption );
         }
 
         public void AutoMapTags( clsOPCread OPCRead )
@@ -523,7 +522,7 @@ namespace StripchartOPC.Apps
         /// </summary>
         public bool Open( FileStream fstream, int MinVersion = 1405 )
         {
-            this.OnOpen = false;
+            this.Opened = false;
             this._SelectedPlot = 0;
             this.Pens.Clear();
             try
@@ -587,7 +586,7 @@ namespace StripchartOPC.Apps
                     }
                 }
                 this.Host = clsHost.Open( fstream );
-                this.OnOpen = true;
+                this.Opened = true;
                 return true;
 
             }

@@ -119,7 +119,7 @@ namespace StripchartOPC.Apps
             return UseNags;
         }
 
-        public static void SetCursorMode(bool SetCursorMode)
+        public static void SetCursorMode(bool Pan)
         {
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
@@ -141,7 +141,7 @@ namespace StripchartOPC.Apps
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC", 
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("52Mode", SetCursorMode);
+                rk.SetValue("52Mode", Pan);
             }
             catch (Exception e)
             {
@@ -174,8 +174,8 @@ namespace StripchartOPC.Apps
         /// <summary>
         /// Set DT format used in data storage.
         /// </summary>
-        /// <param name="SetDTFormat">If true, the DT format is used.</param>
-        public static void SetDTFormat(bool SetDTFormat)
+        /// <param name="DTFormat">If true, the DT format is used.</param>
+        public static void SetDTFormat(bool DTFormat)
         {
             string user = Environment.UserDomainName + "\\" + Environment.UserName;
 
@@ -197,7 +197,7 @@ namespace StripchartOPC.Apps
             {
                 rk = Registry.CurrentUser.CreateSubKey(@"Software\PRIVERIX\StripChartOPC",
                     RegistryKeyPermissionCheck.Default, rs);
-                rk.SetValue("DTFormat", SetDTFormat);
+                rk.SetValue("DTFormat", DTFormat);
             }
             catch (Exception e)
             {
@@ -269,12 +269,12 @@ namespace StripchartOPC.Apps
             // null.
             if (rk == null) return "";
 
-            string Mode = "";
+            string Server = "";
             try
             {
-                Mode = (string)rk.GetValue("FavOPCServer");
-                if (Mode == null) return "";
-                return Mode;
+                Server = (string)rk.GetValue("FavOPCServer");
+                if (Server == null) return "";
+                return Server;
             }
             catch
             {

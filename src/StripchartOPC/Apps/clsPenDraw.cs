@@ -64,7 +64,7 @@ namespace StripchartOPC.Apps
         public static clsPenDraw Open(FileStream fstream)
         {
             clsPenDraw pendraw = null;
-            string strTemp;
+            string dashName;
             pendraw = new clsPenDraw();
             BinaryReader BinStreamReader = new BinaryReader(fstream);
 
@@ -72,11 +72,11 @@ namespace StripchartOPC.Apps
             buffer = BinStreamReader.ReadBytes(60);
             pendraw.Color = Color.FromArgb(BitConverter.ToInt32(buffer, 0));
             pendraw.Width = BitConverter.ToSingle(buffer, 4);
-            strTemp = Encoding.UTF8.GetString(buffer, 8, 20).TrimEnd(char.MinValue);
-            if (strTemp == DashStyle.Solid.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid; return pendraw; }
-            if (strTemp == DashStyle.Dash.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash; return pendraw; }
-            if (strTemp == DashStyle.Dot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot; return pendraw; }
-            if (strTemp == DashStyle.DashDotDot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot; return pendraw; }
+            dashName = Encoding.UTF8.GetString(buffer, 8, 20).TrimEnd(char.MinValue);
+            if (dashName == DashStyle.Solid.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid; return pendraw; }
+            if (dashName == DashStyle.Dash.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash; return pendraw; }
+            if (dashName == DashStyle.Dot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot; return pendraw; }
+            if (dashName == DashStyle.DashDotDot.ToString()) { pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot; return pendraw; }
             pendraw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot; return pendraw;
         }
         public void Save(FileStream fstream)

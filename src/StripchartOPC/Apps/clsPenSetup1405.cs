@@ -931,10 +931,10 @@ namespace StripchartOPC.Apps
             Pen.PlotHid = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 490, 20).TrimEnd('\0'));
             Pen.PlotLod = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 530, 20).TrimEnd('\0'));
             Pen.Show = BitConverter.ToBoolean(data, 570);
-            string x = System.Text.Encoding.UTF8.GetString(data, 571, 20).TrimEnd('\0');
-            if (x == clsStatic.TriggerType.Falling.ToString())
+            string trigger = System.Text.Encoding.UTF8.GetString(data, 571, 20).TrimEnd('\0');
+            if (trigger == clsStatic.TriggerType.Falling.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Falling;
-            else if (x == clsStatic.TriggerType.None.ToString())
+            else if (trigger == clsStatic.TriggerType.None.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.None;
             else
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Rising;

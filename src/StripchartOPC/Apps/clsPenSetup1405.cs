@@ -914,33 +914,33 @@ namespace StripchartOPC.Apps
         {
             clsPenSetup1405 Pen = new clsPenSetup1405(Data, 0);
             BinaryReader breader = new BinaryReader(fstream);
-            byte[] data = new byte[700];
-            data = breader.ReadBytes(data.Length);
-            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 120).TrimEnd('\0');
-            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 200).TrimEnd('\0');
+            byte[] header = new byte[700];
+            header = breader.ReadBytes(header.Length);
+            Pen.Label = System.Text.Encoding.UTF8.GetString(header, 0, 120).TrimEnd('\0');
+            Pen.Tag = System.Text.Encoding.UTF8.GetString(header, 120, 200).TrimEnd('\0');
             // Fixed 700-byte header: label at 0, tag at 120, enable at 320, raw value as a double
             // at 321, ranges as text at 330/370/410/450/490/530, show at 570, trigger type at 571,
             // trigger value at 611, point count at 651, expand at 655, group at 657. Save writes
             // the same offsets, so both must change together.
-            Pen.Enable = BitConverter.ToBoolean(data, 320);
-            Pen.RawValue = BitConverter.ToDouble(data, 321);
-            Pen._DataHi = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 330, 20).TrimEnd('\0'));
-            Pen._DataLo = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 370, 20).TrimEnd('\0'));
-            Pen._EUHi = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 410, 20).TrimEnd('\0'));
-            Pen._EULo = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 450, 20).TrimEnd('\0'));
-            Pen.PlotHid = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 490, 20).TrimEnd('\0'));
-            Pen.PlotLod = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 530, 20).TrimEnd('\0'));
-            Pen.Show = BitConverter.ToBoolean(data, 570);
-            string trigger = System.Text.Encoding.UTF8.GetString(data, 571, 20).TrimEnd('\0');
+            Pen.Enable = BitConverter.ToBoolean(header, 320);
+            Pen.RawValue = BitConverter.ToDouble(header, 321);
+            Pen._DataHi = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 330, 20).TrimEnd('\0'));
+            Pen._DataLo = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 370, 20).TrimEnd('\0'));
+            Pen._EUHi = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 410, 20).TrimEnd('\0'));
+            Pen._EULo = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 450, 20).TrimEnd('\0'));
+            Pen.PlotHid = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 490, 20).TrimEnd('\0'));
+            Pen.PlotLod = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 530, 20).TrimEnd('\0'));
+            Pen.Show = BitConverter.ToBoolean(header, 570);
+            string trigger = System.Text.Encoding.UTF8.GetString(header, 571, 20).TrimEnd('\0');
             if (trigger == clsStatic.TriggerType.Falling.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Falling;
             else if (trigger == clsStatic.TriggerType.None.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.None;
             else
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Rising;
-            Pen.TriggerValue = System.Text.Encoding.UTF8.GetString(data, 611, 20).TrimEnd('\0');
-            int cnt = BitConverter.ToInt32(data, 651);
-            Pen.Group = System.Text.Encoding.UTF8.GetString(data, 657, 20).TrimEnd('\0');
+            Pen.TriggerValue = System.Text.Encoding.UTF8.GetString(header, 611, 20).TrimEnd('\0');
+            int cnt = BitConverter.ToInt32(header, 651);
+            Pen.Group = System.Text.Encoding.UTF8.GetString(header, 657, 20).TrimEnd('\0');
             if (Pen._Group == "") Pen.Expand = true;
             // The expand flag stored at 655 is not read back; a pen comes back expanded only when
             // it has no group.
@@ -971,30 +971,30 @@ namespace StripchartOPC.Apps
         public void Save(FileStream fstream)
         {
             BinaryWriter bwriter = new BinaryWriter(fstream);
-            byte[] data = new byte[700];
+            byte[] header = new byte[700];
             // Fields are copied into the buffer without a length check. A label over 700 bytes
             // throws, and longer fields can run into the next offset.
-            System.Text.Encoding.UTF8.GetBytes(Label).CopyTo(data, 0);
-            System.Text.Encoding.UTF8.GetBytes(Tag).CopyTo(data, 120);
-            BitConverter.GetBytes(Enable).CopyTo(data, 320);
-            BitConverter.GetBytes(RawValue).CopyTo(data, 321);
-            System.Text.Encoding.UTF8.GetBytes(DataHi).CopyTo(data, 330);
-            System.Text.Encoding.UTF8.GetBytes(DataLo).CopyTo(data, 370);
-            System.Text.Encoding.UTF8.GetBytes(EUHi).CopyTo(data, 410);
-            System.Text.Encoding.UTF8.GetBytes(EULo).CopyTo(data, 450);
-            System.Text.Encoding.UTF8.GetBytes(PlotHid.ToString()).CopyTo(data, 490);
-            System.Text.Encoding.UTF8.GetBytes(PlotLod.ToString()).CopyTo(data, 530);
+            System.Text.Encoding.UTF8.GetBytes(Label).CopyTo(header, 0);
+            System.Text.Encoding.UTF8.GetBytes(Tag).CopyTo(header, 120);
+            BitConverter.GetBytes(Enable).CopyTo(header, 320);
+            BitConverter.GetBytes(RawValue).CopyTo(header, 321);
+            System.Text.Encoding.UTF8.GetBytes(DataHi).CopyTo(header, 330);
+            System.Text.Encoding.UTF8.GetBytes(DataLo).CopyTo(header, 370);
+            System.Text.Encoding.UTF8.GetBytes(EUHi).CopyTo(header, 410);
+            System.Text.Encoding.UTF8.GetBytes(EULo).CopyTo(header, 450);
+            System.Text.Encoding.UTF8.GetBytes(PlotHid.ToString()).CopyTo(header, 490);
+            System.Text.Encoding.UTF8.GetBytes(PlotLod.ToString()).CopyTo(header, 530);
             // Byte 570 is always written as true; each page's show state is not kept in the file.
-            BitConverter.GetBytes(true).CopyTo(data, 570);// this was Show under old format; now ignored, but this is the location where Show is saved
-            System.Text.Encoding.UTF8.GetBytes(TriggerType.ToString()).CopyTo(data, 571);
-            System.Text.Encoding.UTF8.GetBytes(TriggerValue).CopyTo(data, 611);
-            BitConverter.GetBytes(Points.Count).CopyTo(data, 651);
-            BitConverter.GetBytes(_Expand).CopyTo(data, 655);
+            BitConverter.GetBytes(true).CopyTo(header, 570);// this was Show under old format; now ignored, but this is the location where Show is saved
+            System.Text.Encoding.UTF8.GetBytes(TriggerType.ToString()).CopyTo(header, 571);
+            System.Text.Encoding.UTF8.GetBytes(TriggerValue).CopyTo(header, 611);
+            BitConverter.GetBytes(Points.Count).CopyTo(header, 651);
+            BitConverter.GetBytes(_Expand).CopyTo(header, 655);
             // The group is cut to 20 characters because Open reads 20 bytes at offset 657.
             // Multi-byte UTF-8 text can still exceed 20 bytes.
             if (_Group.Length > 20) _Group = _Group.Substring(0, 20);
-            System.Text.Encoding.UTF8.GetBytes(_Group).CopyTo(data, 657);
-            bwriter.Write(data);
+            System.Text.Encoding.UTF8.GetBytes(_Group).CopyTo(header, 657);
+            bwriter.Write(header);
 
             byte[] samples = new byte[16 * Points.Count];
             for (int i = 0; i < Points.Count; i++)

@@ -553,8 +553,7 @@ namespace StripchartOPC.Apps
         /// <returns>Raw value</returns>
         public double GetRaw(double EUVal)
         {
-            double Value = (EUVal - _EULo) / (_EUHi - _EULo) * (_DataHi - _DataLo) + _DataLo;
-            return Value;
+            return (EUVal - _EULo) / (_EUHi - _EULo) * (_DataHi - _DataLo) + _DataLo;
         }
 
         /// <summary>
@@ -682,8 +681,8 @@ namespace StripchartOPC.Apps
             // The ends are checked first, so anything before the first sample gives 0 and anything
             // after the last gives Count - 1. Points must be sorted by ascending X, and the list
             // must not be empty.
-            if (x <= Points[0].X) return System.Convert.ToInt32(0);
-            if (x >= Points[Points.Count - 1].X) return System.Convert.ToInt32(Points.Count - 1);
+            if (x <= Points[0].X) return 0;
+            if (x >= Points[Points.Count - 1].X) return Points.Count - 1;
             i = (UL + LL) / 2;
             if (Points[i].X == x) return i;
             if (Points[i].X > x)
@@ -691,13 +690,13 @@ namespace StripchartOPC.Apps
                 UL = i - 1;
                 // When x falls between two neighbours, the lower one is returned on this side and
                 // the upper one on the other side, so the result is not always the floor index.
-                if (Points[UL].X <= x) return System.Convert.ToInt32(UL);
+                if (Points[UL].X <= x) return UL;
                 return BisectFind(x, LL, UL, Points);
             }
             else
             {
                 LL = i + 1;
-                if (Points[LL].X >= x) return System.Convert.ToInt32(LL);
+                if (Points[LL].X >= x) return LL;
                 return BisectFind(x, LL, UL, Points);
             }
         }
@@ -801,9 +800,7 @@ namespace StripchartOPC.Apps
         /// <returns>pen</returns>
         public object Clone()
         {
-            clsPenSetup1405 Clone = new clsPenSetup1405(data, 0);
-            Clone = Clone.Clone(this);
-            return Clone;
+            return Clone(this);
         }
 
         #endregion
@@ -816,9 +813,9 @@ namespace StripchartOPC.Apps
         /// <returns></returns>
         public int CompareTo(object item)
         {
-            clsPenSetup1405 cpsUR = (clsPenSetup1405)item;
+            clsPenSetup1405 other = (clsPenSetup1405)item;
 
-            int UR = -9999;
+            int number = -9999;
             // Looks for the longest numeric suffix by growing the substring from the end, so
             // "Pen12" gives 12. The scan stops at the first substring that does not parse.
             for (int n = Label.Length - 1; n >= 0; n--)
@@ -826,28 +823,28 @@ namespace StripchartOPC.Apps
                 int nt;
                 if (!Int32.TryParse(Label.Substring(n, Label.Length - n), out nt))
                     break;
-                UR = nt;
+                number = nt;
             }
-            int NR = -9999;
-            for (int n = cpsUR.Label.Length - 1; n >= 0; n--)
+            int otherNumber = -9999;
+            for (int n = other.Label.Length - 1; n >= 0; n--)
             {
                 int nt;
-                if (!Int32.TryParse(cpsUR.Label.Substring(n, cpsUR.Label.Length - n), out nt))
+                if (!Int32.TryParse(other.Label.Substring(n, other.Label.Length - n), out nt))
                     break;
-                NR = nt;
+                otherNumber = nt;
             }
             // When both labels end in numbers, the text before the number is compared first and
             // then the numbers themselves, so "Pen2" sorts before "Pen10". A leading zero or sign
             // changes the suffix length and affects which prefix is cut off.
-            if ((UR != -9999) && (NR != -9999))
+            if ((number != -9999) && (otherNumber != -9999))
             {
-                string lh = Label.Substring(0, Label.Length - UR.ToString().Length);
-                string nl = cpsUR.Label.Substring(0, cpsUR.Label.Length - NR.ToString().Length);
-                int i = lh.CompareTo(nl);
+                string prefix = Label.Substring(0, Label.Length - number.ToString().Length);
+                string otherPrefix = other.Label.Substring(0, other.Label.Length - otherNumber.ToString().Length);
+                int i = prefix.CompareTo(otherPrefix);
                 if (i != 0) return i;
-                return UR.CompareTo(NR);
+                return number.CompareTo(otherNumber);
             }
-            return this.Label.CompareTo(cpsUR.Label);
+            return this.Label.CompareTo(other.Label);
         }
 
         #endregion
@@ -917,33 +914,33 @@ namespace StripchartOPC.Apps
         {
             clsPenSetup1405 Pen = new clsPenSetup1405(Data, 0);
             BinaryReader breader = new BinaryReader(fstream);
-            byte[] data = new byte[700];
-            data = breader.ReadBytes((int)data.Length);
-            Pen.Label = System.Text.Encoding.UTF8.GetString(data, 0, 120).TrimEnd('\0');
-            Pen.Tag = System.Text.Encoding.UTF8.GetString(data, 120, 200).TrimEnd('\0');
+            byte[] header = new byte[700];
+            header = breader.ReadBytes(header.Length);
+            Pen.Label = System.Text.Encoding.UTF8.GetString(header, 0, 120).TrimEnd('\0');
+            Pen.Tag = System.Text.Encoding.UTF8.GetString(header, 120, 200).TrimEnd('\0');
             // Fixed 700-byte header: label at 0, tag at 120, enable at 320, raw value as a double
             // at 321, ranges as text at 330/370/410/450/490/530, show at 570, trigger type at 571,
             // trigger value at 611, point count at 651, expand at 655, group at 657. Save writes
             // the same offsets, so both must change together.
-            Pen.Enable = BitConverter.ToBoolean(data, 320);
-            Pen.RawValue = BitConverter.ToDouble(data, 321);
-            Pen._DataHi = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 330, 20).TrimEnd('\0'));
-            Pen._DataLo = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 370, 20).TrimEnd('\0'));
-            Pen._EUHi = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 410, 20).TrimEnd('\0'));
-            Pen._EULo = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 450, 20).TrimEnd('\0'));
-            Pen.PlotHid = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 490, 20).TrimEnd('\0'));
-            Pen.PlotLod = Double.Parse(System.Text.Encoding.UTF8.GetString(data, 530, 20).TrimEnd('\0'));
-            Pen.Show = BitConverter.ToBoolean(data, 570);
-            string x = System.Text.Encoding.UTF8.GetString(data, 571, 20).TrimEnd('\0');
-            if (x == clsStatic.TriggerType.Falling.ToString())
+            Pen.Enable = BitConverter.ToBoolean(header, 320);
+            Pen.RawValue = BitConverter.ToDouble(header, 321);
+            Pen._DataHi = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 330, 20).TrimEnd('\0'));
+            Pen._DataLo = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 370, 20).TrimEnd('\0'));
+            Pen._EUHi = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 410, 20).TrimEnd('\0'));
+            Pen._EULo = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 450, 20).TrimEnd('\0'));
+            Pen.PlotHid = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 490, 20).TrimEnd('\0'));
+            Pen.PlotLod = Double.Parse(System.Text.Encoding.UTF8.GetString(header, 530, 20).TrimEnd('\0'));
+            Pen.Show = BitConverter.ToBoolean(header, 570);
+            string trigger = System.Text.Encoding.UTF8.GetString(header, 571, 20).TrimEnd('\0');
+            if (trigger == clsStatic.TriggerType.Falling.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Falling;
-            else if (x == clsStatic.TriggerType.None.ToString())
+            else if (trigger == clsStatic.TriggerType.None.ToString())
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.None;
             else
                 Pen.TriggerType = clsPenSetup1405.enumTriggerType.Rising;
-            Pen.TriggerValue = System.Text.Encoding.UTF8.GetString(data, 611, 20).TrimEnd('\0');
-            int cnt = BitConverter.ToInt32(data, 651);
-            Pen.Group = System.Text.Encoding.UTF8.GetString(data, 657, 20).TrimEnd('\0');
+            Pen.TriggerValue = System.Text.Encoding.UTF8.GetString(header, 611, 20).TrimEnd('\0');
+            int cnt = BitConverter.ToInt32(header, 651);
+            Pen.Group = System.Text.Encoding.UTF8.GetString(header, 657, 20).TrimEnd('\0');
             if (Pen._Group == "") Pen.Expand = true;
             // The expand flag stored at 655 is not read back; a pen comes back expanded only when
             // it has no group.
@@ -955,7 +952,7 @@ namespace StripchartOPC.Apps
             if (cnt < 0 || cnt > (fstream.Length - fstream.Position) / 16)
                 throw new InvalidDataException("Invalid point count in chart file.");
             byte[] pts = new byte[16 * cnt];
-            pts = breader.ReadBytes((int)pts.Length);
+            pts = breader.ReadBytes(pts.Length);
             for (int i = 0; i < cnt; i++)
             {
                 double x0 = BitConverter.ToDouble(pts, i * 16);
@@ -974,30 +971,30 @@ namespace StripchartOPC.Apps
         public void Save(FileStream fstream)
         {
             BinaryWriter bwriter = new BinaryWriter(fstream);
-            byte[] data = new byte[700];
+            byte[] header = new byte[700];
             // Fields are copied into the buffer without a length check. A label over 700 bytes
             // throws, and longer fields can run into the next offset.
-            System.Text.Encoding.UTF8.GetBytes(Label).CopyTo(data, 0);
-            System.Text.Encoding.UTF8.GetBytes(Tag).CopyTo(data, 120);
-            BitConverter.GetBytes(Enable).CopyTo(data, 320);
-            BitConverter.GetBytes(RawValue).CopyTo(data, 321);
-            System.Text.Encoding.UTF8.GetBytes(DataHi).CopyTo(data, 330);
-            System.Text.Encoding.UTF8.GetBytes(DataLo).CopyTo(data, 370);
-            System.Text.Encoding.UTF8.GetBytes(EUHi).CopyTo(data, 410);
-            System.Text.Encoding.UTF8.GetBytes(EULo).CopyTo(data, 450);
-            System.Text.Encoding.UTF8.GetBytes(PlotHid.ToString()).CopyTo(data, 490);
-            System.Text.Encoding.UTF8.GetBytes(PlotLod.ToString()).CopyTo(data, 530);
+            System.Text.Encoding.UTF8.GetBytes(Label).CopyTo(header, 0);
+            System.Text.Encoding.UTF8.GetBytes(Tag).CopyTo(header, 120);
+            BitConverter.GetBytes(Enable).CopyTo(header, 320);
+            BitConverter.GetBytes(RawValue).CopyTo(header, 321);
+            System.Text.Encoding.UTF8.GetBytes(DataHi).CopyTo(header, 330);
+            System.Text.Encoding.UTF8.GetBytes(DataLo).CopyTo(header, 370);
+            System.Text.Encoding.UTF8.GetBytes(EUHi).CopyTo(header, 410);
+            System.Text.Encoding.UTF8.GetBytes(EULo).CopyTo(header, 450);
+            System.Text.Encoding.UTF8.GetBytes(PlotHid.ToString()).CopyTo(header, 490);
+            System.Text.Encoding.UTF8.GetBytes(PlotLod.ToString()).CopyTo(header, 530);
             // Byte 570 is always written as true; each page's show state is not kept in the file.
-            BitConverter.GetBytes(true).CopyTo(data, 570);// this was Show under old format; now ignored, but this is the location where Show is saved
-            System.Text.Encoding.UTF8.GetBytes(TriggerType.ToString()).CopyTo(data, 571);
-            System.Text.Encoding.UTF8.GetBytes(TriggerValue).CopyTo(data, 611);
-            BitConverter.GetBytes(Points.Count).CopyTo(data, 651);
-            BitConverter.GetBytes(_Expand).CopyTo(data, 655);
+            BitConverter.GetBytes(true).CopyTo(header, 570);// this was Show under old format; now ignored, but this is the location where Show is saved
+            System.Text.Encoding.UTF8.GetBytes(TriggerType.ToString()).CopyTo(header, 571);
+            System.Text.Encoding.UTF8.GetBytes(TriggerValue).CopyTo(header, 611);
+            BitConverter.GetBytes(Points.Count).CopyTo(header, 651);
+            BitConverter.GetBytes(_Expand).CopyTo(header, 655);
             // The group is cut to 20 characters because Open reads 20 bytes at offset 657.
             // Multi-byte UTF-8 text can still exceed 20 bytes.
             if (_Group.Length > 20) _Group = _Group.Substring(0, 20);
-            System.Text.Encoding.UTF8.GetBytes(_Group).CopyTo(data, 657);
-            bwriter.Write(data);
+            System.Text.Encoding.UTF8.GetBytes(_Group).CopyTo(header, 657);
+            bwriter.Write(header);
 
             byte[] samples = new byte[16 * Points.Count];
             for (int i = 0; i < Points.Count; i++)

@@ -18,7 +18,7 @@ namespace StripchartOPC.clsForms
             lblVersion.Text = "Version " + asm.Version.ToString();
         }
 
-        private void btnOK_Click(object e, EventArgs i)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             this.Hide();
         }

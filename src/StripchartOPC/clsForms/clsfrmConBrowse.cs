@@ -58,7 +58,7 @@ namespace StripchartOPC.clsForms
         /// Lists the servers of the host. The setup's server is preselected, or the last one
         /// chosen when the setup has none.
         /// </summary>
-        private void btnFind_Click(object e, EventArgs i)
+        private void btnFind_Click(object sender, EventArgs e)
         {
             StoreHost();
             cbServer.Items.Clear();
@@ -70,13 +70,13 @@ namespace StripchartOPC.clsForms
                 cbServer.SelectedItem = fav;
         }
 
-        private void cbServer_SelectedIndexChanged(object e, EventArgs i)
+        private void cbServer_SelectedIndexChanged(object sender, EventArgs e)
         {
             data.OPCServer = cbServer.Text;
             clsStatic.SetFavServer(cbServer.Text);
         }
 
-        private void btnConnect_Click(object e, EventArgs i)
+        private void btnConnect_Click(object sender, EventArgs e)
         {
             StoreHost();
             tvBranches.Nodes.Clear();
@@ -98,11 +98,11 @@ namespace StripchartOPC.clsForms
         /// Browses to the selected branch, adds its sub-branches to the tree the first time and
         /// lists its items.
         /// </summary>
-        private void tvBranches_AfterSelect(object e, TreeViewEventArgs i)
+        private void tvBranches_AfterSelect(object sender, TreeViewEventArgs e)
         {
             lstItems.Items.Clear();
             List<string> path = new List<string>();
-            for (TreeNode node = i.Node; node.Parent != null; node = node.Parent)
+            for (TreeNode node = e.Node; node.Parent != null; node = node.Parent)
                 path.Insert(0, node.Text);
             string[] names;
             try
@@ -110,12 +110,12 @@ namespace StripchartOPC.clsForms
                 opcread.Srv.ChangeBrowsePosition(OPCDA.OPCBROWSEDIRECTION.OPC_BROWSE_TO, "");
                 foreach (string branch in path)
                     opcread.Srv.ChangeBrowsePosition(OPCDA.OPCBROWSEDIRECTION.OPC_BROWSE_DOWN, branch);
-                if (i.Node.Nodes.Count == 0)
+                if (e.Node.Nodes.Count == 0)
                 {
                     opcread.Srv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_BRANCH, "", null, OPCDA.OPCACCESSRIGHTS.OPC_UNKNOWN, out names);
                     foreach (string name in names)
-                        i.Node.Nodes.Add(name);
-                    i.Node.Expand();
+                        e.Node.Nodes.Add(name);
+                    e.Node.Expand();
                 }
                 opcread.Srv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_LEAF, "", null, OPCDA.OPCACCESSRIGHTS.OPC_UNKNOWN, out names);
                 foreach (string name in names)
@@ -137,9 +137,9 @@ namespace StripchartOPC.clsForms
         /// <summary>
         /// Dragging the selected items carries their tree nodes, which the pen grid accepts.
         /// </summary>
-        private void lstItems_MouseMove(object e, MouseEventArgs i)
+        private void lstItems_MouseMove(object sender, MouseEventArgs e)
         {
-            if (i.Button != MouseButtons.Left || lstItems.SelectedItems.Count == 0) return;
+            if (e.Button != MouseButtons.Left || lstItems.SelectedItems.Count == 0) return;
             List<TreeNode> nodes = new List<TreeNode>();
             foreach (GListBoxItem item in lstItems.SelectedItems)
                 nodes.Add(item.Node);
@@ -163,9 +163,9 @@ namespace StripchartOPC.clsForms
                 dgvpensetup.Rows[start + Nodes.Count].Selected = true;
         }
 
-        private void clsfrmConBrowse_KeyDown(object e, KeyEventArgs i)
+        private void clsfrmConBrowse_KeyDown(object sender, KeyEventArgs e)
         {
-            if (i.KeyCode == Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 this.Hide();
             }

@@ -34,7 +34,7 @@ namespace StripchartOPC.clsForms
             base.OnVisibleChanged(e);
         }
 
-        private void btnColor_Click(object e, EventArgs i)
+        private void btnColor_Click(object sender, EventArgs e)
         {
             // The custom colours live in data, shared with the line dialog.
             colorDialog.CustomColors = data.CustomColors;
@@ -44,7 +44,7 @@ namespace StripchartOPC.clsForms
             }
         }
 
-        private void btnOK_Click(object e, EventArgs i)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             data.MenuText = txtMessage.Text;
             data.MenuColor = colorDialog.Color.ToArgb();
@@ -55,7 +55,7 @@ namespace StripchartOPC.clsForms
             this.Hide();
         }
 
-        private void btnCancel_Click(object e, EventArgs i)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             this.Hide();
         }

@@ -147,7 +147,7 @@ namespace StripchartOPC.clsForms
             fw.Dispose();
             return dd; ;
         }
-        private void picColor_Click(object e, EventArgs i)
+        private void picColor_Click(object sender, EventArgs e)
         {
              // The colour dialog's custom colours live in data, so they carry over between
              // openings. They start as 16 empty slots.
@@ -172,7 +172,7 @@ namespace StripchartOPC.clsForms
             }
         }
 
-        private void lstWidth_SelectedIndexChanged(object e, EventArgs i)
+        private void lstWidth_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Index 0 gives width 1 and index 3 gives width 4.
             penSetup.LinePen.Width = lstWidth.SelectedIndex + 1;
@@ -187,7 +187,7 @@ namespace StripchartOPC.clsForms
             }
         }
 
-        private void lstDashStyle_SelectedIndexChanged(object e, EventArgs i)
+        private void lstDashStyle_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Only correct while the list order matches the DashStyle values from 0 to 3.
             penSetup.LinePen.DashStyle = (System.Drawing.Drawing2D.DashStyle)lstDashStyle.SelectedIndex;
@@ -200,9 +200,9 @@ namespace StripchartOPC.clsForms
             }
         }
      
-        private void clsfrmLinePick_KeyDown(object e, KeyEventArgs i)
+        private void clsfrmLinePick_KeyDown(object sender, KeyEventArgs e)
         {
-            if (i.KeyCode == Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 this.Hide();
             }

@@ -27,7 +27,7 @@ namespace StripchartOPC.clsForms
             dgvPenSetup = DgvPenSetup;
         }
 
-        private void btnReplace_Click(object e, EventArgs i)
+        private void btnReplace_Click(object sender, EventArgs e)
         {
             // string.Replace refuses an empty search text.
             if (txtFind.Text == "") return;
@@ -39,7 +39,7 @@ namespace StripchartOPC.clsForms
             this.Hide();
         }
 
-        private void btnCancel_Click(object e, EventArgs i)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             this.Hide();
         }

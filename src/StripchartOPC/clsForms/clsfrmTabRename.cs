@@ -32,7 +32,7 @@ namespace StripchartOPC.clsForms
         /// This runs on any validation, including focus moving away, so leaving the box commits the
         /// name as well as hiding the dialog.
         /// </summary>
-        private void txtName_Validated(object e, EventArgs i)
+        private void txtName_Validated(object sender, EventArgs e)
         {
             // The name is written back only when a tab page has been set.
             if (tabPage != null)
@@ -42,9 +42,9 @@ namespace StripchartOPC.clsForms
             this.Hide();
         }
 
-        private void clsfrmTabRename_KeyDown(object e, KeyEventArgs i)
+        private void clsfrmTabRename_KeyDown(object sender, KeyEventArgs e)
         {
-            if (i.KeyCode == Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 this.Hide();
             }

@@ -40,28 +40,28 @@ namespace StripchartOPC.clsForms
             data = Data;
 
             
-            Bitmap dd = new Bitmap(110, 20);
-            Graphics gr = Graphics.FromImage(dd); ;
-            Pen fw = new Pen(pen.LinePen.Color);
+            Bitmap colorImage = new Bitmap(110, 20);
+            Graphics gr = Graphics.FromImage(colorImage);
+            Pen samplePen = new Pen(pen.LinePen.Color);
 
-            gr.FillRectangle(fw.Brush, new Rectangle(0, 0, 100, 20));
+            gr.FillRectangle(samplePen.Brush, new Rectangle(0, 0, 100, 20));
             gr.Dispose();
             if (picColor.Image != null) picColor.Image.Dispose();
-            picColor.Image = dd;
+            picColor.Image = colorImage;
 
 
-            Bitmap iuj = new Bitmap(100, 20);
-            Graphics hmw = Graphics.FromImage(iuj);
+            Bitmap patternImage = new Bitmap(100, 20);
+            Graphics patternGraphics = Graphics.FromImage(patternImage);
 
-            fw.Color = SystemColors.ControlText ;
+            samplePen.Color = SystemColors.ControlText ;
 
-            hmw.FillRectangle(fw.Brush, 0, 0, 110, 20);
+            patternGraphics.FillRectangle(samplePen.Brush, 0, 0, 110, 20);
 
-            hmw.DrawLine(penSetup.LinePen.GetPen() , 0, 8, 120, 8);
-            hmw.Dispose();
+            patternGraphics.DrawLine(penSetup.LinePen.GetPen() , 0, 8, 120, 8);
+            patternGraphics.Dispose();
 
             if (picPattern.Image != null) picPattern.Image.Dispose();
-            picPattern.Image = iuj;
+            picPattern.Image = patternImage;
 
             // A fresh ImageList is made on every call, so images from the previous call are not
             // kept.
@@ -71,28 +71,28 @@ namespace StripchartOPC.clsForms
             lstWidth.Items.Clear();
             lstWidth.ImageList.ImageSize = new Size(80, 20);
 
-            fw.Color = penSetup.LinePen.Color;
-            fw.Width = 1;
-            fw.DashStyle = penSetup.LinePen.DashStyle;
+            samplePen.Color = penSetup.LinePen.Color;
+            samplePen.Width = 1;
+            samplePen.DashStyle = penSetup.LinePen.DashStyle;
 
             // List position carries the value: width entry n draws width n+1, matching
             // lstWidth_SelectedIndexChanged.
-            lstWidth.ImageList.Images.Add(GetImage(fw));
+            lstWidth.ImageList.Images.Add(GetImage(samplePen));
             GListBoxItem i = new GListBoxItem("", 0);
             lstWidth.Items.Add(i);
 
-            fw.Width = 2;
-            lstWidth.ImageList.Images.Add(GetImage(fw));
+            samplePen.Width = 2;
+            lstWidth.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 1);
             lstWidth.Items.Add(i);
 
-            fw.Width = 3;
-            lstWidth.ImageList.Images.Add(GetImage(fw));
+            samplePen.Width = 3;
+            lstWidth.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 2);
             lstWidth.Items.Add(i);
 
-            fw.Width = 4;
-            lstWidth.ImageList.Images.Add(GetImage(fw));
+            samplePen.Width = 4;
+            lstWidth.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 3);
             lstWidth.Items.Add(i);
 
@@ -105,29 +105,29 @@ namespace StripchartOPC.clsForms
 
             // Dash previews use the pen's current width, so they stay in step with the chosen
             // width.
-            fw.Width = penSetup.LinePen.Width;
-            fw.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+            samplePen.Width = penSetup.LinePen.Width;
+            samplePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             // Entries run Solid, Dash, Dot, DashDot, which are DashStyle values 0 to 3. The
             // selected index is cast straight back to DashStyle, so this order must not change.
-            lstDashStyle.ImageList.Images.Add(GetImage(fw));
+            lstDashStyle.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 0);
             lstDashStyle.Items.Add(i);
 
-            fw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-            lstDashStyle.ImageList.Images.Add(GetImage(fw));
+            samplePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+            lstDashStyle.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 1);
             lstDashStyle.Items.Add(i);
 
-            fw.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-            lstDashStyle.ImageList.Images.Add(GetImage(fw));
+            samplePen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+            lstDashStyle.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 2);
             lstDashStyle.Items.Add(i);
 
-            fw.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot;
-            lstDashStyle.ImageList.Images.Add(GetImage(fw));
+            samplePen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot;
+            lstDashStyle.ImageList.Images.Add(GetImage(samplePen));
             i = new GListBoxItem("", 3);
             lstDashStyle.Items.Add(i);
-            fw.Dispose();
+            samplePen.Dispose();
         }
 
         /// <summary>
@@ -138,14 +138,14 @@ namespace StripchartOPC.clsForms
         {
            
            
-            Bitmap dd = new Bitmap(60, 20);
-            Graphics gr = Graphics.FromImage(dd); ;
-            Pen fw = new Pen(SystemColors.ControlText);
-            gr.FillRectangle(fw.Brush, new Rectangle(0, 0, 60, 20));
+            Bitmap image = new Bitmap(60, 20);
+            Graphics gr = Graphics.FromImage(image);
+            Pen backPen = new Pen(SystemColors.ControlText);
+            gr.FillRectangle(backPen.Brush, new Rectangle(0, 0, 60, 20));
             gr.DrawLine(pen, 0, 9, 60, 9);
             gr.Dispose();
-            fw.Dispose();
-            return dd; ;
+            backPen.Dispose();
+            return image;
         }
         private void picColor_Click(object sender, EventArgs e)
         {
@@ -283,7 +283,7 @@ namespace StripchartOPC.clsForms
             // 
             this.picPattern.Dock = System.Windows.Forms.DockStyle.Fill;
             this.picPattern.Location = new System.Drawing.Point(90, 3);
-            this.picPattern.Name = "GTPdCW1uuF";
+            this.picPattern.Name = "picPattern";
             this.picPattern.Size = new System.Drawing.Size(100, 20);
             this.picPattern.TabIndex = 0;
             this.picPattern.TabStop = false;
@@ -292,7 +292,7 @@ namespace StripchartOPC.clsForms
             // 
             this.picColor.Dock = System.Windows.Forms.DockStyle.Fill;
             this.picColor.Location = new System.Drawing.Point(90, 29);
-            this.picColor.Name = "Dc3dSncRL1";
+            this.picColor.Name = "picColor";
             this.picColor.Size = new System.Drawing.Size(100, 20);
             this.picColor.TabIndex = 1;
             this.picColor.TabStop = false;
@@ -340,7 +340,7 @@ namespace StripchartOPC.clsForms
             this.lstWidth.ItemHeight = 20;
             this.lstWidth.LeftImage = true;
             this.lstWidth.Location = new System.Drawing.Point(90, 55);
-            this.lstWidth.Name = "pVodjR9Gof";
+            this.lstWidth.Name = "lstWidth";
             this.lstWidth.Size = new System.Drawing.Size(100, 84);
             this.lstWidth.TabIndex = 0;
             this.lstWidth.SelectedIndexChanged += new System.EventHandler(this.lstWidth_SelectedIndexChanged);
@@ -354,7 +354,7 @@ namespace StripchartOPC.clsForms
             this.lstDashStyle.ItemHeight = 20;
             this.lstDashStyle.LeftImage = true;
             this.lstDashStyle.Location = new System.Drawing.Point(90, 145);
-            this.lstDashStyle.Name = "Huad3XreIX";
+            this.lstDashStyle.Name = "lstDashStyle";
             this.lstDashStyle.Size = new System.Drawing.Size(100, 84);
             this.lstDashStyle.TabIndex = 1;
             this.lstDashStyle.SelectedIndexChanged += new System.EventHandler(this.lstDashStyle_SelectedIndexChanged);

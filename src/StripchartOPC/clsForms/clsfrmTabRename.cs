@@ -81,7 +81,7 @@ namespace StripchartOPC.clsForms
             this.txtName.isNumeric = false;
             this.txtName.Location = new System.Drawing.Point(12, 12);
             this.txtName.LowLimit = -1000000000;
-            this.txtName.Name = "XTydM4x8Jm";
+            this.txtName.Name = "txtName";
             this.txtName.Size = new System.Drawing.Size(223, 20);
             this.txtName.TabIndex = 0;
             this.txtName.Text = "0";

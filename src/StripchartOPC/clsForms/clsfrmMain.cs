@@ -1520,7 +1520,7 @@ namespace StripchartOPC.clsForms
         // 
         // newMenuItem
         // 
-        this.newMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("vQyyW8MbxM.Image")));
+        this.newMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("newMenuItem.Image")));
         this.newMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.newMenuItem.Name = "newMenuItem";
         this.newMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N)));
@@ -1530,7 +1530,7 @@ namespace StripchartOPC.clsForms
         // 
         // openMenuItem
         // 
-        this.openMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("HDgyImou0M.Image")));
+        this.openMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("openMenuItem.Image")));
         this.openMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.openMenuItem.Name = "openMenuItem";
         this.openMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O)));
@@ -1545,7 +1545,7 @@ namespace StripchartOPC.clsForms
         // 
         // saveMenuItem
         // 
-        this.saveMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("hw0yLlQxom.Image")));
+        this.saveMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("saveMenuItem.Image")));
         this.saveMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.saveMenuItem.Name = "saveMenuItem";
         this.saveMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S)));
@@ -1574,7 +1574,7 @@ namespace StripchartOPC.clsForms
         // 
         // printMenuItem
         // 
-        this.printMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("s1IyXRp7qa.Image")));
+        this.printMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("printMenuItem.Image")));
         this.printMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.printMenuItem.Name = "printMenuItem";
         this.printMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.P)));
@@ -1584,7 +1584,7 @@ namespace StripchartOPC.clsForms
         // 
         // printPreviewMenuItem
         // 
-        this.printPreviewMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("SUIyuToqiM.Image")));
+        this.printPreviewMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("printPreviewMenuItem.Image")));
         this.printPreviewMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.printPreviewMenuItem.Name = "printPreviewMenuItem";
         this.printPreviewMenuItem.Size = new System.Drawing.Size(167, 24);
@@ -1625,7 +1625,7 @@ namespace StripchartOPC.clsForms
         // cutMenuItem
         // 
         this.cutMenuItem.Enabled = false;
-        this.cutMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("aXEyE4YXJr.Image")));
+        this.cutMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("cutMenuItem.Image")));
         this.cutMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.cutMenuItem.Name = "cutMenuItem";
         this.cutMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.X)));
@@ -1636,7 +1636,7 @@ namespace StripchartOPC.clsForms
         // deleteMenuItem
         // 
         this.deleteMenuItem.Enabled = false;
-        this.deleteMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("t0TPJrxMsQ.Image")));
+        this.deleteMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("deleteMenuItem.Image")));
         this.deleteMenuItem.Name = "deleteMenuItem";
         this.deleteMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Delete;
         this.deleteMenuItem.Size = new System.Drawing.Size(246, 24);
@@ -1646,7 +1646,7 @@ namespace StripchartOPC.clsForms
         // copyMenuItem
         // 
         this.copyMenuItem.Enabled = false;
-        this.copyMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("CLBPuiO7HP.Image")));
+        this.copyMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("copyMenuItem.Image")));
         this.copyMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.copyMenuItem.Name = "copyMenuItem";
         this.copyMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)));
@@ -1657,7 +1657,7 @@ namespace StripchartOPC.clsForms
         // pasteMenuItem
         // 
         this.pasteMenuItem.Enabled = false;
-        this.pasteMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("xwRPRPYp3U.Image")));
+        this.pasteMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("pasteMenuItem.Image")));
         this.pasteMenuItem.Name = "pasteMenuItem";
         this.pasteMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.V)));
         this.pasteMenuItem.Size = new System.Drawing.Size(246, 24);
@@ -1843,7 +1843,7 @@ namespace StripchartOPC.clsForms
         // newButton
         // 
         this.newButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-        this.newButton.Image = ((System.Drawing.Image)(resources.GetObject("v8xyRPSpWV.Image")));
+        this.newButton.Image = ((System.Drawing.Image)(resources.GetObject("newButton.Image")));
         this.newButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.newButton.Name = "newButton";
         this.newButton.Size = new System.Drawing.Size(23, 22);
@@ -1853,7 +1853,7 @@ namespace StripchartOPC.clsForms
         // openButton
         // 
         this.openButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-        this.openButton.Image = ((System.Drawing.Image)(resources.GetObject("YrkyGCycYB.Image")));
+        this.openButton.Image = ((System.Drawing.Image)(resources.GetObject("openButton.Image")));
         this.openButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.openButton.Name = "openButton";
         this.openButton.Size = new System.Drawing.Size(23, 22);
@@ -1863,7 +1863,7 @@ namespace StripchartOPC.clsForms
         // saveButton
         // 
         this.saveButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-        this.saveButton.Image = ((System.Drawing.Image)(resources.GetObject("QH2yMBTEZN.Image")));
+        this.saveButton.Image = ((System.Drawing.Image)(resources.GetObject("saveButton.Image")));
         this.saveButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.saveButton.Name = "saveButton";
         this.saveButton.Size = new System.Drawing.Size(23, 22);
@@ -1873,7 +1873,7 @@ namespace StripchartOPC.clsForms
         // printButton
         // 
         this.printButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-        this.printButton.Image = ((System.Drawing.Image)(resources.GetObject("a5kynj8hmu.Image")));
+        this.printButton.Image = ((System.Drawing.Image)(resources.GetObject("printButton.Image")));
         this.printButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.printButton.Name = "printButton";
         this.printButton.Size = new System.Drawing.Size(23, 22);
@@ -1889,7 +1889,7 @@ namespace StripchartOPC.clsForms
         // 
         this.cutButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
         this.cutButton.Enabled = false;
-        this.cutButton.Image = ((System.Drawing.Image)(resources.GetObject("tPbyekrsIe.Image")));
+        this.cutButton.Image = ((System.Drawing.Image)(resources.GetObject("cutButton.Image")));
         this.cutButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.cutButton.Name = "cutButton";
         this.cutButton.Size = new System.Drawing.Size(23, 22);
@@ -1900,7 +1900,7 @@ namespace StripchartOPC.clsForms
         // 
         this.copyButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
         this.copyButton.Enabled = false;
-        this.copyButton.Image = ((System.Drawing.Image)(resources.GetObject("sS1yNvB2fa.Image")));
+        this.copyButton.Image = ((System.Drawing.Image)(resources.GetObject("copyButton.Image")));
         this.copyButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.copyButton.Name = "copyButton";
         this.copyButton.Size = new System.Drawing.Size(23, 22);
@@ -1911,7 +1911,7 @@ namespace StripchartOPC.clsForms
         // 
         this.pasteButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
         this.pasteButton.Enabled = false;
-        this.pasteButton.Image = ((System.Drawing.Image)(resources.GetObject("yuGykuUuly.Image")));
+        this.pasteButton.Image = ((System.Drawing.Image)(resources.GetObject("pasteButton.Image")));
         this.pasteButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.pasteButton.Name = "pasteButton";
         this.pasteButton.Size = new System.Drawing.Size(23, 22);
@@ -1926,7 +1926,7 @@ namespace StripchartOPC.clsForms
         // helpButton
         // 
         this.helpButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-        this.helpButton.Image = ((System.Drawing.Image)(resources.GetObject("Gh2y4beV9g.Image")));
+        this.helpButton.Image = ((System.Drawing.Image)(resources.GetObject("helpButton.Image")));
         this.helpButton.ImageTransparentColor = System.Drawing.Color.Magenta;
         this.helpButton.Name = "helpButton";
         this.helpButton.Size = new System.Drawing.Size(23, 22);

@@ -188,7 +188,6 @@ namespace StripchartOPC.clsForms
 			StripchartOPC.Tools.clsTools.InitPrintSettings();
 			darkBackgroundMenuItem.Checked=StripchartOPC.Apps.clsStatic.GetDarkBackground();
 			nagsMenuItem.Checked=StripchartOPC.Apps.clsStatic.GetNags();
-			darkBackgroundMenuItem.Checked=StripchartOPC.Apps.clsStatic.GetDarkBackground();
 			// A setup is opened only when the file label no longer holds its default text.
 			if (lblFilePath.Text!=JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5606)) {
 				OpenFile();

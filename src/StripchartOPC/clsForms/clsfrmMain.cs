@@ -429,7 +429,7 @@ namespace StripchartOPC.clsForms
 				txtStatus.Text=JamL9h7kWK442Klksl.MTqcFBplVwQ1LgSAvW.AMk7OuQ3ex(5686);
 				// Scan rates above 100 ms take minrunrate as the lower limit while running. Faster
 				// rates keep minstartrate, which StopOPC restores.
-				if (Data.Scan>100)
+				if (Data.Scan>clsData1405.minrunrate)
 				{
 					tbScan.LowLimit=clsData1405.minrunrate;
 				}

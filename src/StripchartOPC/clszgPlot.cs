@@ -425,7 +425,7 @@ namespace StripchartOPC
                             // A click on a trace moves whichever cursor is nearer in X, measured
                             // on the first curve's points. The red cursor cannot be moved while
                             // live and unzoomed, so the blue one moves instead.
-                            IPointList points = ((List<CurveItem>)zed.CurveList)[0].Points;
+                            IPointList points = zed.CurveList[0].Points;
                             mouseDn = true;
 
                             double DistanceRed;
@@ -520,12 +520,12 @@ namespace StripchartOPC
 
                 // The nearest point is always searched on curve 0, which is the X reference for
                 // the cursors.
-                if (((List<CurveItem>)zed.CurveList)[0].Points.Count < 1)
+                if (zed.CurveList[0].Points.Count < 1)
                 {
                     return 0;
                 }
 
-                return FindNearestIndex(x, 0, ((List<CurveItem>)zed.CurveList)[0].Points.Count, ((List<CurveItem>)zed.CurveList)[0].Points);
+                return FindNearestIndex(x, 0, zed.CurveList[0].Points.Count, zed.CurveList[0].Points);
             }
 
             /// <summary>
@@ -626,7 +626,7 @@ namespace StripchartOPC
                 //  according to max and min time  
                 //  of the live trend (to ensure all points are visible)
 
-                IPointList points = ((List<CurveItem>)zed.CurveList)[0].Points;
+                IPointList points = zed.CurveList[0].Points;
 
                 int nPts = points.Count;
                 if (nPts < 1)
@@ -758,7 +758,7 @@ namespace StripchartOPC
                     return;
                 }
 
-                IPointList points = ((List<CurveItem>)zed.CurveList)[0].Points;
+                IPointList points = zed.CurveList[0].Points;
 
                 if (points.Count > 0)
                 {
@@ -880,7 +880,7 @@ namespace StripchartOPC
                     {
                         // This uses the first curve's point list and the cursors' point indexes,
                         // so it assumes at least one curve exists while in cursor mode.
-                        IPointList points = ((List<CurveItem>)zed.CurveList)[0].Points;
+                        IPointList points = zed.CurveList[0].Points;
                         if (points[BlueCursor.PtIndex].X < scale.Min | points[BlueCursor.PtIndex].X > scale.Max)
                             BlueCursor.Move(Math.Ceiling(scale.Min * 1.001));
 
@@ -1030,7 +1030,7 @@ namespace StripchartOPC
                     return;
                 }
 
-                LineItem Line = (LineItem)((List<CurveItem>)zed.CurveList)[Index];
+                LineItem Line = (LineItem)zed.CurveList[Index];
                 lock (Line)
                 {
                     float Width = Line.Line.Width;
@@ -1083,7 +1083,7 @@ namespace StripchartOPC
                         return;
                     }
 
-                    if (((List<CurveItem>)zed.CurveList)[0].Points.Count < 1)
+                    if (zed.CurveList[0].Points.Count < 1)
                     {
                         Show = false;
                     }
@@ -1101,12 +1101,12 @@ namespace StripchartOPC
                         // first sample. The red cursor starts at 90%, but never after the last
                         // sample. While live, unpaused and unzoomed, the red cursor keeps
                         // following the newest sample instead.
-                        BlueCursor.Move(Math.Max(((List<CurveItem>)zed.CurveList)[0].Points[0].X,
+                        BlueCursor.Move(Math.Max(zed.CurveList[0].Points[0].X,
                                                   zed.XAxis.Scale.Min + 0.1 * (zed.XAxis.Scale.Max - zed.XAxis.Scale.Min)));
 
                         if (!(HisTrend.Running) || HisTrend.Paused || zed.ZoomStack.Count > 0)
                         {
-                            RedCursor.Move(Math.Min(((List<CurveItem>)zed.CurveList)[0].Points[((List<CurveItem>)zed.CurveList)[0].NPts - 1].X,
+                            RedCursor.Move(Math.Min(zed.CurveList[0].Points[zed.CurveList[0].NPts - 1].X,
                                                      zed.XAxis.Scale.Min + 0.9 * (zed.XAxis.Scale.Max - zed.XAxis.Scale.Min)));
                         }
                         RedCursor.CLine.Line.Width = 3;

@@ -561,8 +561,7 @@ namespace StripchartOPC.Apps {
                 // read 800 bytes of data
 
                 BinaryReader reader = new BinaryReader(fstream);
-                byte[] input = new byte[800];
-                input = reader.ReadBytes(800);
+                byte[] input = reader.ReadBytes(800);
 
                 
 
@@ -755,9 +754,8 @@ namespace StripchartOPC.Apps {
             // big-endian, so each field is reversed before BitConverter reads it.
             fstream.Position = 0x2F4;
 
-            byte[] inp = new byte[50];
             // time, scan rate, number of pens
-            inp = ReadExact(reader, 14);
+            byte[] inp = ReadExact(reader, 14);
 
 
             //time
@@ -867,8 +865,6 @@ namespace StripchartOPC.Apps {
             // huge count from being looped over.
             if (iPoints < 0 || (long)iPoints * pPens * 8 > fstream.Length - fstream.Position)
                 throw new InvalidDataException("Invalid point count in chart file.");
-
-            inp = new byte[pPens * 8];
 
             StripchartOPC.clsForms.clsfrmFileProgress.frmProgress.pbReadProgress.Maximum = iPoints;
 
